@@ -1,0 +1,66 @@
+using UnityEngine;
+
+public class Board : MonoBehaviour
+{
+    public GameObject patatoe;
+    public GameObject tomatoe;
+    public GameObject chicken;
+    public GameObject fries;
+    public GameObject cutTomatoe;
+    public GameObject nuggets;
+
+    /// <summary>
+    /// Hides every ingredient model, raw and cut, so the board shows nothing until one of the
+    /// SetActive methods turns a single model back on.
+    /// </summary>
+    public void Clear()
+    {
+        patatoe.SetActive(false);
+        fries.SetActive(false);
+        tomatoe.SetActive(false);
+        cutTomatoe.SetActive(false);
+        nuggets.SetActive(false);
+        chicken.SetActive(false);
+    }
+
+    /// <summary>
+    /// Shows the raw model for the type. Any type other than potato, tomato or chicken leaves the
+    /// board empty.
+    /// </summary>
+    public void SetActivePre(CarrieableItemType type)
+    {
+        Clear();
+        switch (type)
+        {
+            case CarrieableItemType.Patatoe:
+                patatoe.SetActive(true);
+                break;
+            case CarrieableItemType.Tomatoe:
+                tomatoe.SetActive(true);
+                break;
+            case CarrieableItemType.Chicken:
+                chicken.SetActive(true);
+                break;
+        }
+    }
+    /// <summary>
+    /// Shows the cut form of the type: potato gives fries, tomato gives cut tomato, chicken gives
+    /// nuggets. Other types leave the board empty.
+    /// </summary>
+    public void SetActivePost(CarrieableItemType type)
+    {
+        Clear();
+        switch (type)
+        {
+            case CarrieableItemType.Patatoe:
+                fries.SetActive(true);
+                break;
+            case CarrieableItemType.Tomatoe:
+                cutTomatoe.SetActive(true);
+                break;
+            case CarrieableItemType.Chicken:
+                nuggets.SetActive(true);
+                break;
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using UnityEngine;
+
+public class CleanSeat : Interaction
+{
+
+    Seat dirtySeat;
+    Transform platePos;
+    public CleanSeat() { }
+    /// <summary>
+    /// Requires empty hands and ends with the waiter carrying dishes.
+    /// </summary>
+    public CleanSeat(Seat dirtySeat)
+    {
+        this.dirtySeat = dirtySeat;
+        preCarrieableItemType.Add(CarrieableItemType.None);
+        postCarrieableItemType = CarrieableItemType.Dishes;
+        if(dirtySeat == null)
+        {
+            Debug.LogError("Dirty seat connot be null");
+        }
+    }
+
+    protected override bool IsValid(AIBase staffMember)
+    {
+        if (Pathfinding.FindPath(staffMember.transform.position, dirtySeat.platePosition.position, true, true) == null)
+        {
+            return false;
+        }
+
+        return true;
+    }
+    protected override bool Initialisation()
+    {
+        platePos = dirtySeat.platePosition;
+        bool result = staffMember.agent.SetDestination(platePos.position);
+        return result;
+    }
+
+    protected override ExecutionStatus Execution()
+    {
+        // Waits both for arrival and for the carrier to hold an empty plate state before clearing.
+        if (staffMember.agent.HasReachedDestination && staffMember.plateCarrier.GetPlateState() == PlateState.Empty)
+        {
+            CleanTable();
+            return ExecutionStatus.Finished;
+        }
+        return ExecutionStatus.InProcess;
+    }
+
+    protected override void Cancelation()
+    {
+    }
+
+    void CleanTable()
+    {
+        // Iterates the children under the plate position, picking each up as a dirty plate and
+        // reporting it to the seat manager.
+        for(int i = 0; i < platePos.childCount; i++)
+        {
+            Transform dirty = platePos.GetChild(i);
+
+            // Pickup may reparent the child, which shifts the index of the remaining children.
+            staffMember.plateCarrier.PickUpPlate(dirty.GetComponent<Plate>(), PlateState.Dirty);
+            Singleton<SeatManager>.Instance.CleanSeat(dirtySeat, dirty);           
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class Cleaning : BehaviourBlock
+{
+    public override Interaction.Order[] ReturnOrder(StaffMember staffMember)
+    {
+        Interaction.Order[] order = null;
+
+        // Toilets are always preferred to sweeping; both requests pass true as the third argument.
+        order = Singleton<OrderManager>.Instance.RequestOrder(typeof(CleanToilet), staffMember, true);
+        if (order != null)
+            return order;
+
+        order = Singleton<OrderManager>.Instance.RequestOrder(typeof(Brooming), staffMember, true);
+
+        return order;
+    }
+}

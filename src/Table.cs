@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Holds the seats belonging to one table.
+/// </summary>
+public class Table
+{
+    public List<Seat> seats = new List<Seat>();
+}

@@ -1,0 +1,35 @@
+using System;
+using UnityEngine;
+
+namespace TypeReferences
+{
+#if UNITY_EDITOR
+    using UnityEditor;
+#endif
+
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = false)]
+    public sealed class ClassExtendsAttribute : ClassTypeConstraintAttribute
+    {
+        public ClassExtendsAttribute()
+        {
+        }
+
+        public ClassExtendsAttribute(Type baseType)
+        {
+            BaseType = baseType;
+        }
+
+        public Type BaseType
+        {
+            get;
+            private set;
+        }
+
+        public override bool IsConstraintSatisfied(Type type)
+        {
+            return base.IsConstraintSatisfied(type)
+                   && BaseType.IsAssignableFrom(type)
+                   && type != BaseType;
+        }
+    }
+}
