@@ -8,7 +8,7 @@ public class AddWine : Interaction
     {
         this.pan = pan;
         // Requires carrying condiments, which are consumed on arrival.
-        preCarrieableItemType.Add(CarrieableItemType.Condiments);
+        preCarrieableItemType.Add(CarrieableItemType.Ingredients.Wine);
         postCarrieableItemType = CarrieableItemType.None;
     }
 

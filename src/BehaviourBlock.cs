@@ -1,5 +1,4 @@
 using UnityEngine;
-using Order = Interaction.Order;
 
 public abstract class BehaviourBlock
 {

@@ -32,13 +32,13 @@ public class Board : MonoBehaviour
         Clear();
         switch (type)
         {
-            case CarrieableItemType.Patatoe:
+            case CarrieableItemType.Ingredients.CutPatatoe:
                 patatoe.SetActive(true);
                 break;
-            case CarrieableItemType.Tomatoe:
+            case CarrieableItemType.Ingredients.CutTomatoe:
                 tomatoe.SetActive(true);
                 break;
-            case CarrieableItemType.Chicken:
+            case CarrieableItemType.Ingredients.CutChicken:
                 chicken.SetActive(true);
                 break;
         }
@@ -52,13 +52,13 @@ public class Board : MonoBehaviour
         Clear();
         switch (type)
         {
-            case CarrieableItemType.Patatoe:
+            case CarrieableItemType.Ingredients.CutPatatoe:
                 fries.SetActive(true);
                 break;
-            case CarrieableItemType.Tomatoe:
+            case CarrieableItemType.Ingredients.CutTomatoe:
                 cutTomatoe.SetActive(true);
                 break;
-            case CarrieableItemType.Chicken:
+            case CarrieableItemType.Ingredients.CutChicken:
                 nuggets.SetActive(true);
                 break;
         }

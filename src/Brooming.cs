@@ -33,9 +33,9 @@ public class Brooming : Interaction
     {
         Vector3 point = (GetCornerPoint(staffMember.transform.position));
         staffMember.agent.SetDestination(point);
-        staffMember.broom.SetActive(true);
-        staffMember.broom.transform.localPosition = new Vector3(0.00589f, 0.00135f, -0.00487f);
-        staffMember.broom.transform.localEulerAngles = new Vector3(-4.258f, -56.734f, 187.564f);
+        ((StaffMember)staffMember).broom.SetActive(true);
+        ((StaffMember)staffMember).broom.transform.localPosition = new Vector3(0.00589f, 0.00135f, -0.00487f);
+        ((StaffMember)staffMember).broom.transform.localEulerAngles = new Vector3(-4.258f, -56.734f, 187.564f);
         return true;
     }
 
@@ -49,8 +49,8 @@ public class Brooming : Interaction
             float angle = Vector3.SignedAngle((Vector3.forward + Vector3.right).normalized, (staffMember.transform.position - cellCenter).normalized, Vector3.up);
             // Adding 180 turns the sweeper around to face the cell center.
             staffMember.agent.transform.eulerAngles = new Vector3(staffMember.transform.eulerAngles.x, angle + 180, staffMember.transform.eulerAngles.z);
-            staffMember.broom.transform.localEulerAngles = new Vector3(-4.631f, -93.901f, 300);
-            staffMember.broom.transform.localPosition = new Vector3(0.02027f, -0.0005f, 0.00043f);
+            ((StaffMember)staffMember).broom.transform.localEulerAngles = new Vector3(-4.631f, -93.901f, 300);
+            ((StaffMember)staffMember).broom.transform.localPosition = new Vector3(0.02027f, -0.0005f, 0.00043f);
             // Uses restaurant time, so game speed changes alter sweeping time.
             t += Singleton<Restaurant>.Instance.deltaTime;
             // Removes dirt once every 2.5 seconds until the cell has none left.
@@ -63,9 +63,9 @@ public class Brooming : Interaction
                 if (cell.stats.Dirt == 0)
                 {
                     staffMember.anim.SetBool("IsBrooming", false);
-                    staffMember.broom.transform.localPosition = new Vector3(0.00589f, 0.00135f, -0.00487f);
-                    staffMember.broom.transform.localEulerAngles = new Vector3(-4.258f, -56.734f, 187.564f);
-                    staffMember.broom.SetActive(false);
+                    ((StaffMember)staffMember).broom.transform.localPosition = new Vector3(0.00589f, 0.00135f, -0.00487f);
+                    ((StaffMember)staffMember).broom.transform.localEulerAngles = new Vector3(-4.258f, -56.734f, 187.564f);
+                    ((StaffMember)staffMember).broom.SetActive(false);
                     return ExecutionStatus.Finished;
                 }
             }
@@ -141,7 +141,7 @@ public class Brooming : Interaction
 
     protected override void Cancelation()
     {
-        staffMember.broom.SetActive(false);
+        ((StaffMember)staffMember).broom.SetActive(false);
         staffMember.anim.SetBool("IsBrooming", false);
     }
 }

@@ -10,7 +10,7 @@ public class BuildExteriourState : TutorialState
     public override bool StateCompleted()
     {
         // Any wall cell inside the restaurant counts as walls being built.
-        return Grid.Instance.GetRandomCellInRestaurant(GridLayer.Walls)!=null && Grid.Instance.gameObject.GetComponent<WallPlacer>().HasDoor();
+        return Grid.Instance.GetRandomCellInRestaurant(0)!=null && Grid.Instance.gameObject.GetComponent<WallPlacer>().HasDoor();
     }
 
     public override void UpdateState(ButtonFlasher flasher, Text textbox)
@@ -28,7 +28,7 @@ public class BuildExteriourState : TutorialState
         }
 
         // Once a wall exists the highlight moves on to the door, overriding the earlier choice.
-        if (Grid.Instance.GetRandomCellInRestaurant(GridLayer.Walls) != null)
+        if (Grid.Instance.GetRandomCellInRestaurant(0) != null)
         {
             flasher.targetObject = doorButton;
         }

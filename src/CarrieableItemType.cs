@@ -37,6 +37,7 @@ public struct CarrieableItemType
             public const int Burger = 104;
             public const int FriedChicken = 105;
             public const int Chicken = 106;
+            public const int Soup = 107;
         }
     }
 

@@ -13,8 +13,8 @@ public class CleanDishwasher : Interaction
     public CleanDishwasher(DishWasher dishWasher)
     {
         this.dishWasher = dishWasher;
-        preCarrieableItemType.Add(CarrieableItemType.Empty);
-        postCarrieableItemType = CarrieableItemType.Dirty;
+        preCarrieableItemType.Add(CarrieableItemType.None);
+        postCarrieableItemType = CarrieableItemType.CleanDishes;
     }
     protected override bool IsValid(AIBase staffMember)
     {
@@ -58,7 +58,7 @@ public class CleanDishwasher : Interaction
             dishes.GetComponent<CleanDishes>().dishes = plates;
 
             dishWasher.CleanDishwasher();
-            staffMember.plateCarrier.type = CarrieableItemType.Dirty;
+            staffMember.plateCarrier.type = CarrieableItemType.CleanDishes;
             return ExecutionStatus.Finished;
         }
         return ExecutionStatus.InProcess;

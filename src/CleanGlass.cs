@@ -15,7 +15,7 @@ public class CleanGlass : Interaction
         this.seat = seat;
         preCarrieableItemType.Add(CarrieableItemType.None);
 
-        postCarrieableItemType = CarrieableItemType.DirtyGlass;
+        postCarrieableItemType = CarrieableItemType.Glass.Dirty;
     }
 
     protected override bool IsValid(AIBase staffMember)

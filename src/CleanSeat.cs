@@ -13,7 +13,7 @@ public class CleanSeat : Interaction
     {
         this.dirtySeat = dirtySeat;
         preCarrieableItemType.Add(CarrieableItemType.None);
-        postCarrieableItemType = CarrieableItemType.Dishes;
+        postCarrieableItemType = CarrieableItemType.Plate.Dirty;
         if(dirtySeat == null)
         {
             Debug.LogError("Dirty seat connot be null");

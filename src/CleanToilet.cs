@@ -64,7 +64,7 @@ public class CleanToilet : Interaction
     protected override void Cancelation()
     {
         // Cancelling resets the broom, the animation and the brush, so no tool stays visible.
-        staffMember.broom.SetActive(false);
+        ((StaffMember)staffMember).broom.SetActive(false);
         staffMember.anim.SetBool("IsToiletCleaning", false);
         Waiter waiter = (Waiter)staffMember;
         waiter.toiletBrush.SetActive(false);

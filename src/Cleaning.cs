@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class Cleaning : BehaviourBlock
 {
-    public override Interaction.Order[] ReturnOrder(StaffMember staffMember)
+    public override Order[] ReturnOrder(StaffMember staffMember)
     {
-        Interaction.Order[] order = null;
+        Order[] order = null;
 
         // Toilets are always preferred to sweeping; both requests pass true as the third argument.
         order = Singleton<OrderManager>.Instance.RequestOrder(typeof(CleanToilet), staffMember, true);

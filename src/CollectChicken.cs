@@ -9,8 +9,8 @@ public class CollectChicken : Interaction
         this.pan = pan;
 
         // Requires an empty plate, which becomes a chicken plate.
-        preCarrieableItemType.Add(CarrieableItemType.Plate);
-        postCarrieableItemType = CarrieableItemType.PlateChickenItem;
+        preCarrieableItemType.Add(CarrieableItemType.Plate.Empty);
+        postCarrieableItemType = CarrieableItemType.Plate.Food.Chicken;
     }
 
     protected override bool IsValid(AIBase staffMember)
@@ -46,7 +46,7 @@ public class CollectChicken : Interaction
         pan.ResetSteak();
         ((Plate)staffMember.plateCarrier.item).ChangeState(PlateState.Food);
         ((Plate)staffMember.plateCarrier.item).SetFoodType(Dish.Chicken);
-        staffMember.plateCarrier.type = CarrieableItemType.PlateChickenItem;
+        staffMember.plateCarrier.type = CarrieableItemType.Plate.Food.Chicken;
     }
 
     protected override void Cancelation()

@@ -10,8 +10,8 @@ public class CollectDough : Interaction
         this.mixer = mixer;
 
         // Requires an empty plate, which becomes a dough plate.
-        preCarrieableItemType.Add(CarrieableItemType.Plate);
-        postCarrieableItemType = CarrieableItemType.PlateDough;
+        preCarrieableItemType.Add(CarrieableItemType.Plate.Empty);
+        postCarrieableItemType = CarrieableItemType.Plate.Dough;
     }
 
     protected override bool IsValid(AIBase staffMember)
@@ -45,7 +45,7 @@ public class CollectDough : Interaction
     {
         ((Plate)staffMember.plateCarrier.item).ChangeState(PlateState.Dough);
         ((Plate)staffMember.plateCarrier.item).foodQuallity = mixer.data.sliderValue / 2f;
-        staffMember.plateCarrier.type = CarrieableItemType.PlateDough;
+        staffMember.plateCarrier.type = CarrieableItemType.Plate.Dough;
         // Resets the mixer and re-offers UseMixer.
         mixer.TakeDough();
     }

@@ -9,8 +9,8 @@ public class CollectSteak : Interaction
         this.pan = pan;
 
         // Requires an empty plate, which becomes a steak plate.
-        preCarrieableItemType.Add(CarrieableItemType.Plate);
-        postCarrieableItemType = CarrieableItemType.PlateSteakItem;
+        preCarrieableItemType.Add(CarrieableItemType.Plate.Empty);
+        postCarrieableItemType = CarrieableItemType.Plate.Food.Steak;
     }
 
     protected override bool IsValid(AIBase staffMember)
@@ -46,7 +46,7 @@ public class CollectSteak : Interaction
         pan.ResetSteak();
         ((Plate)staffMember.plateCarrier.item).ChangeState(PlateState.Food);
         ((Plate)staffMember.plateCarrier.item).SetFoodType(Dish.Steak);
-        staffMember.plateCarrier.type = CarrieableItemType.PlateSteakItem;
+        staffMember.plateCarrier.type = CarrieableItemType.Plate.Food.Steak;
     }
 
     protected override void Cancelation()

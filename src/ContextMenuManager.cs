@@ -94,7 +94,7 @@ public class ContextMenuManager : Singleton<ContextMenuManager>
             {
                 if (ObjectManager.placementMode != PlacementMode.Edit)
                 {
-                    if (MouseInput.IsInteractable() != Interactable.NotInteractable)
+                    if (MouseInput.IsInteractable() != InteractableType.None)
                     {
                         GameObject gameObject = MouseInput.GetObject();
                         if (gameObject != null)

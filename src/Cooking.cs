@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class Cooking : BehaviourBlock
 {
-    public override Interaction.Order[] ReturnOrder(StaffMember staffMember)
+    public override Order[] ReturnOrder(StaffMember staffMember)
     {
-        Interaction.Order[] order = null;
+        Order[] order = null;
 
         //If Ingredients needed (done automatically)
         order = Singleton<FoodOrderManager>.Instance.GetOrder(staffMember);
@@ -46,7 +46,7 @@ public class Cooking : BehaviourBlock
 
         // With no empty plate in the kitchen, a dishwasher holding plates is started even if not
         // full.
-        if (Singleton<KitchenManager>.Instance.GetPlate(PlateState.Empty) == null)
+        if (Singleton<KitchenManager>.Instance.GetPlate(PlateState.Empty, 0) == null)
         {
             order = Singleton<OrderManager>.Instance.RequestOrder(typeof(TurnOnDishWasher), staffMember);
             if(order != null && ((TurnOnDishWasher)order[order.Length-1].GetActivity()).dishWasher.GetContents().plates > 0)
@@ -72,7 +72,7 @@ public class Cooking : BehaviourBlock
 
         if (order != null)
         {
-            Interaction.Order[] pizzaOrder = Singleton<OrderManager>.Instance.RequestOrder(typeof(PutPizzaOnCounter), staffMember);
+            Order[] pizzaOrder = Singleton<OrderManager>.Instance.RequestOrder(typeof(PutPizzaOnCounter), staffMember);
             bool needPizzaPut = false;
             if (pizzaOrder != null)
             {
@@ -89,7 +89,7 @@ public class Cooking : BehaviourBlock
                 {
                     // Appends only the final counter step, so the cook empties the fryer and then
                     // puts the food down.
-                    Interaction.Order[] newOrder = new Interaction.Order[order.Length+1];
+                    Order[] newOrder = new Order[order.Length+1];
                     System.Array.Copy(order, newOrder, order.Length);
                     newOrder[newOrder.Length - 1] = pizzaOrder[pizzaOrder.Length - 1];
                     return newOrder;
@@ -98,20 +98,20 @@ public class Cooking : BehaviourBlock
         }
 
         //If food in furance (oven) and staffMember does not hold food place item on counter
-        Interaction.Order foodOrder = Singleton<KitchenManager>.Instance.GetPlate(PlateState.Food, typeof(Furnace), staffMember);
+        Order foodOrder = Singleton<KitchenManager>.Instance.GetPlate(PlateState.Food, typeof(Furnace), staffMember);
         if (foodOrder != null)
         {
-            return new Interaction.Order[] { foodOrder };
+            return new Order[] { foodOrder };
         }
 
         //If bread in furance (oven) and staffmember does not hold food, place item on counter
-        Interaction.Order breadOrder = Singleton<KitchenManager>.Instance.GetPlate(PlateState.BurgerBread, typeof(Furnace), staffMember);
+        Order breadOrder = Singleton<KitchenManager>.Instance.GetPlate(PlateState.BurgerBread, typeof(Furnace), staffMember);
         if(breadOrder != null)
         {
             // Bread from the oven is only taken when a counter step is available; otherwise both
             // slots stay unused.
-            Interaction.Order[] newBreadOrder = new Interaction.Order[2];
-            Interaction.Order[] pizzaOrder = Singleton<OrderManager>.Instance.RequestOrder(typeof(PutPizzaOnCounter), staffMember);
+            Order[] newBreadOrder = new Order[2];
+            Order[] pizzaOrder = Singleton<OrderManager>.Instance.RequestOrder(typeof(PutPizzaOnCounter), staffMember);
             if (pizzaOrder != null)
             {
                 newBreadOrder[0] = breadOrder;

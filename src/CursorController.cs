@@ -23,7 +23,7 @@ public class CursorController : Singleton<CursorController>
     /// </summary>
     private void UpdateCursor()
     {
-        Interactable currentCollider = MouseInput.IsInteractable();
+        InteractableType currentCollider = MouseInput.IsInteractable();
         if (ObjectManager.placementMode == PlacementMode.Edit)
         {
             Cursor.SetCursor(removalCursor, Vector2.zero, CursorMode.Auto);

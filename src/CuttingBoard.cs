@@ -36,13 +36,13 @@ public class CuttingBoard : MonoBehaviour
     }
 
     /// <summary>
-    /// One order per vegetable. Each maps a whole item to its cut item.
+    /// One order per ingredient the board can cut. Each maps a whole item to its cut item.
     /// </summary>
     void SubmitCutOrders()
     {
-        interactable.SubmitOrder(new CutFood(this, CarrieableItemType.PlateTomateItem, CarrieableItemType.PlateTomateCutItem), false);
-        interactable.SubmitOrder(new CutFood(this, CarrieableItemType.PlateCarrotItem, CarrieableItemType.PlateCarrotCutItem), false);
-        interactable.SubmitOrder(new CutFood(this, CarrieableItemType.PlateOnionItem, CarrieableItemType.PlateOnionCutItem), false);
+        interactable.SubmitOrder(new CutFood(this, CarrieableItemType.Ingredients.Tomatoe, CarrieableItemType.Ingredients.CutTomatoe), false);
+        interactable.SubmitOrder(new CutFood(this, CarrieableItemType.Ingredients.Patatoe, CarrieableItemType.Ingredients.CutPatatoe), false);
+        interactable.SubmitOrder(new CutFood(this, CarrieableItemType.Ingredients.Chicken, CarrieableItemType.Ingredients.CutChicken), false);
     }
 
     void OrderInitialized()

@@ -16,12 +16,12 @@ public class DeliverBeer : Interaction
         this.guest = guest;
         if (dish == Dish.Beer)
         {
-            preCarrieableItemType.Add(CarrieableItemType.Beer);
+            preCarrieableItemType.Add(CarrieableItemType.Glass.Full);
             postCarrieableItemType = CarrieableItemType.None;
         }
         else
         {
-            preCarrieableItemType.Add(CarrieableItemType.Wine);
+            preCarrieableItemType.Add(CarrieableItemType.WineGlass.Full);
             postCarrieableItemType = CarrieableItemType.None;
         }
 

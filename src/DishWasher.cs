@@ -91,7 +91,7 @@ public class DishWasher : MonoBehaviour, ISaveable
             }
             else 
             {
-                platepivot.GetChild(i).GetComponent<Glass>().type = CarrieableItemType.CleanGlass;
+                platepivot.GetChild(i).GetComponent<Glass>().type = CarrieableItemType.Glass.Empty;
             }
             platepivot.GetChild(i).GetComponent<Interactable>().CancelOrders();
         }

@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class DishWashing : BehaviourBlock
 {
-    public override Interaction.Order[] ReturnOrder(StaffMember staffMember)
+    public override Order[] ReturnOrder(StaffMember staffMember)
     {
-        Interaction.Order[] order = null;
+        Order[] order = null;
         //Collect dishes and glasses
         //If dirty dishes on counter
         order = Singleton<OrderManager>.Instance.RequestOrder(typeof(TurnOnDishWasher), staffMember);

@@ -154,7 +154,7 @@ public class Eating : State {
         int length = ConsumedDishes.Count;
         for (int i = 0; i < length; i++)
         {
-            MoneyManager.Instance.ReceiveMoney(seat.chairPosition, price, (ConsumedDishes[i].dish.dish == Dish.Beer || ConsumedDishes[i].dish.dish == Dish.Wine)? MoneyType.Beer : MoneyType.Food);
+            MoneyManager.Instance.ReceiveMoney(seat.chairPosition, price, (ConsumedDishes[i].dish.dish == Dish.Beer || ConsumedDishes[i].dish.dish == Dish.Wine)? MoneyType.Drink : MoneyType.Food);
             MoneyManager.Instance.AddFoodMoney(price, ConsumedDishes[i].dish.dish);
             GuestManager.Instance.totalGuestsServer++;
         }
@@ -165,7 +165,7 @@ public class Eating : State {
         {
             // The offset of 100 maps a Dish value onto the matching CarrieableItemType value for
             // the carried plate.
-            interactable.SubmitOrder(new DeliverFood(this, (CarrieableItemType)currentOrderedDish.dish.dish + 100));
+            interactable.SubmitOrder(new DeliverFood(this, (int)currentOrderedDish.dish.dish + 100));
             recipe = FoodOrderManager.Instance.AddRecipe(currentOrderedDish.dish.dish);
         }
         else

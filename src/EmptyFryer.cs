@@ -13,10 +13,10 @@ public class EmptyFryer : Interaction
         this.basket = basket;
         this.dish = dish;
 
-        preCarrieableItemType.Add(CarrieableItemType.RawFries);
+        preCarrieableItemType.Add(CarrieableItemType.Plate.Empty);
         // The carried type is found by adding 100 to the dish value, so the CarrieableItemType
-        // enum must keep each plated dish exactly 100 above its Dish value.
-        postCarrieableItemType = (CarrieableItemType)dish + 100;
+        // Plate.Food codes must keep each plated dish exactly 100 above its Dish value.
+        postCarrieableItemType = (int)dish + 100;
     }
 
     protected override bool IsValid(AIBase staffMember)

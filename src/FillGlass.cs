@@ -10,9 +10,9 @@ public class FillGlass : Interaction
         this.tap = tap;
         this.pan = pan;
         // Needs an empty glass in hand; afterwards the held item counts as beer.
-        preCarrieableItemType.Add(CarrieableItemType.Glass);
+        preCarrieableItemType.Add(CarrieableItemType.Glass.Empty);
 
-        postCarrieableItemType = CarrieableItemType.Beer;
+        postCarrieableItemType = CarrieableItemType.Glass.Full;
     }
 
     protected override bool IsValid(AIBase staffMember)

@@ -10,9 +10,9 @@ public class FillWineGlass : Interaction
         bottle = tap;
         // The bottle must carry an Ingredient component; its shelf space is freed after use.
         shelfSpace = tap.GetComponent<Ingredient>().space;
-        // Requires the wine item in hand and turns it into a filled wine glass.
-        preCarrieableItemType.Add(CarrieableItemType.Wine);
-        postCarrieableItemType = CarrieableItemType.Wineglass;
+        // Requires an empty wine glass in hand and turns it into a filled wine glass.
+        preCarrieableItemType.Add(CarrieableItemType.WineGlass.Empty);
+        postCarrieableItemType = CarrieableItemType.WineGlass.Full;
     }
 
     protected override bool IsValid(AIBase staffMember)

@@ -44,7 +44,7 @@ public class FoodOrderManager : Singleton<FoodOrderManager>
         //let the kitchen manager know we have a recipe that requires x equipment
         for (int i = 0; i < recipe.requiredEquipment.Count; i++)
         {
-            KitchenManager.Equipment equipment = recipe.requiredEquipment[i];
+            KitchenEquipment equipment = recipe.requiredEquipment[i];
 
             // Each queued recipe adds one demand per equipment use; RemoveRecipe undoes exactly
             // these increments.
@@ -128,7 +128,7 @@ public class FoodOrderManager : Singleton<FoodOrderManager>
 
             for (int i = 0; i < recipe.requiredEquipment.Count; i++)
             {
-                KitchenManager.Equipment equipment = recipe.requiredEquipment[i];
+                KitchenEquipment equipment = recipe.requiredEquipment[i];
                 KitchenManager.Instance.EquipmentProductionSpeed[equipment].orderAmount--;
             }
         }

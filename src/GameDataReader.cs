@@ -87,7 +87,7 @@ public class GameDataReader
     {
         glasstypes _glass = (glasstypes)ReadInt();
         // Any glass type other than beer loads as a wine glass.
-        GameObject Prefab = _glass == glasstypes.beer ? Singleton<ObjectSpawner>.Instance.beer : Singleton<ObjectSpawner>.Instance.WineGlass;
+        GameObject Prefab = _glass == glasstypes.beerglass ? Singleton<ObjectSpawner>.Instance.beer : Singleton<ObjectSpawner>.Instance.WineGlass;
         Glass beer = GameObject.Instantiate(Prefab).GetComponent<Glass>();
         beer.Load(this);
         // Set after Load so the value read from the stream is kept.

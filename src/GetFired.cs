@@ -6,7 +6,7 @@ public class GetFired : Interaction
     public GetFired(Transform exit)
     {
         // Can only start while empty-handed.
-        preCarrieableItemType.Add(CarrieableItemType.none);
+        preCarrieableItemType.Add(CarrieableItemType.None);
         this.exit = exit;
     }
 

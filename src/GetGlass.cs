@@ -14,7 +14,7 @@ public class GetGlass : Interaction
 
         var gl = glass.GetComponent<Glass>();
 
-        preCarrieableItemType.Add(CarrieableItemType.Nothing);
+        preCarrieableItemType.Add(CarrieableItemType.None);
 
         postCarrieableItemType = gl.type;
     }

@@ -13,7 +13,7 @@ public class GetIngredient : Interaction
     {
         ingredientType = type;
         this.ingredient = ingredient;
-        preCarrieableItemType.Add(CarrieableItemType.Nothing);
+        preCarrieableItemType.Add(CarrieableItemType.None);
         // Ingredient carry types are assumed to start at offset 30 in CarrieableItemType, in the
         // same order as IngredientType.
         postCarrieableItemType = (CarrieableItemType)((int)type + 30);

@@ -11,7 +11,7 @@ public class GetItem : Interaction
     public GetItem(CarrieableItem item, CarrieableItemType type)
     {
         this.item = item;
-        preCarrieableItemType.Add(CarrieableItemType.Nothing);
+        preCarrieableItemType.Add(CarrieableItemType.None);
         postCarrieableItemType = type;
     }
 

@@ -13,10 +13,10 @@ public class Glass : CarrieableItem, ISaveable
     public void Awake()
     {
         // The starting type sets which cabinet count the glass goes back to.
-        if (glasstype == glasstypes.glass)
-            type = CarrieableItemType.GlassObject;
+        if (glasstype == glasstypes.beerglass)
+            type = CarrieableItemType.Glass.Empty;
         else
-            type = CarrieableItemType.GlassObjectForWine;
+            type = CarrieableItemType.WineGlass.Empty;
 
         interactable = GetComponent<Interactable>();
         interactable.SubmitOrder(new GetGlass(this.gameObject));
@@ -33,7 +33,7 @@ public class Glass : CarrieableItem, ISaveable
 
     void GlassFull()
     {
-        type = CarrieableItemType.Glass;
+        type = CarrieableItemType.Glass.Full;
     }
 
     public void GlassCleanable()
@@ -46,7 +46,7 @@ public class Glass : CarrieableItem, ISaveable
     public void SetToDirty()
     {
         interactable.CancelAllOrders();
-        type = CarrieableItemType.DirtyGlass;
+        type = CarrieableItemType.Glass.Dirty;
     }
 
     public override void Save(GameDataWriter writer)
@@ -70,7 +70,7 @@ public class Glass : CarrieableItem, ISaveable
         beerObject = GetComponentInChildren<Beer>();
         base.Load(reader);
 
-        if (glasstype == glasstypes.glass)
+        if (glasstype == glasstypes.beerglass)
             StorageManager.Instance.glasses.Add(gameObject);
         else
             StorageManager.Instance.wineGlasses.Add(gameObject);
@@ -85,11 +85,11 @@ public class Glass : CarrieableItem, ISaveable
         beerObject.timeSinceStart = reader.ReadFloat();
         CarrieableItemType type = (CarrieableItemType)reader.ReadInt();
 
-        if(type == CarrieableItemType.GlassObject)
+        if(type == CarrieableItemType.Glass.Empty)
         {
             beerObject.ResetConsumeable();
         }
-        else if(type == CarrieableItemType.DirtyGlass)
+        else if(type == CarrieableItemType.Glass.Dirty)
         {
             interactable.SubmitOrder(new CleanGlass(gameObject, seat));
         }

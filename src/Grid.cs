@@ -222,7 +222,7 @@ public class Grid : Singleton<Grid>, ISaveable
         return gridLayer[layer].GetCell(x, y);
     }
 
-    public List<GridCell> GetNeighbours(GridCell cell, bool includeDiagonals)
+    public List<GridCell> GetNeighbours(GridCell cell, bool includeDiagonals = false)
     {
         // The layer comes from the cell's height, not from a parameter, so the call works for
         // cells on either floor.

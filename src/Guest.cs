@@ -1,6 +1,5 @@
 using RennoTo;
 using GridPlanning;
-using Restaurant.Objects.ItemData;
 using System;
 using UnityEngine;
 
@@ -285,7 +284,7 @@ public class Guest : AIBase, IContextMenuObject, ISaveable
         }
 
         // Extra offset for male guests on bar stools only.
-        if (gender == Gender.male && seat.seatType == SeatType.BarSeat)
+        if (gender == Gender.Men && seat.seatType == SeatType.BarSeat)
         {
             transform.position += seat.chair.forward * 0.075f;
             transform.position += Vector3.up * -0.05f;

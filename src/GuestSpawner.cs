@@ -86,7 +86,7 @@ public class GuestSpawner : Singleton<GuestSpawner>, ISaveable {
         // destinations keep their old values.
         if (queueTo != null && queueTo.insideRestaurant)
         {
-            queue = Pathfinding.FindPath(transform.position, queueTo.worldPosition, requirePathClearance: false, avoidAgents: false);
+            queue = Pathfinding.FindPath(transform.position, queueTo.worldPosition, staff: false);
         }
         if (queue != null)
         {

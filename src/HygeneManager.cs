@@ -57,7 +57,7 @@ public class HygeneManager : Singleton<HygeneManager>, ISaveable
             if (!dirts.ContainsKey(cell))
             {
                 GameObject dirtObj = Instantiate(dirtType == DirtType.Dirt ? dirtPrefab : poopPrefab, cell.worldPosition + Vector3.up * 0.035f, Quaternion.Euler(90, 0, 0), transform);
-                if (dirtType == DirtType.Shit)
+                if (dirtType == DirtType.Poop)
                 {
                     dirtObj.GetComponent<Dirt>().SubmitBroomingOrder();
                 }
@@ -105,7 +105,7 @@ public class HygeneManager : Singleton<HygeneManager>, ISaveable
         stats.Hygene = amount;
         generalHygene -= amount * 0.033f;
         generalHygene = Mathf.Clamp(generalHygene, 0, 0.1f);
-        Singleton<Grid>.Instance.ChangeCellStats(cell, stats, StatEffectType.Hygene);
+        Singleton<Grid>.Instance.ChangeCellStats(cell, stats, 2);
     }
 
     public Dirt GetDirt(GridCell cell)

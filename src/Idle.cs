@@ -21,7 +21,7 @@ public class Idle : Interaction
 	protected override ExecutionStatus Execution()
     {
         // While carrying something it keeps walking and never pauses.
-        if(staffMember.plateCarrier.type != CarrieableItemType.none)
+        if(staffMember.plateCarrier.type != CarrieableItemType.None)
         {
             if (staffMember.agent.HasReachedDestination)
             {

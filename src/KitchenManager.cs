@@ -8,22 +8,6 @@ public enum KitchenEquipment
     mixers, ovens, stoves, fryers
 }
 
-[System.Serializable]
-public class KitchenEquipmentStats
-{
-    public float processTime;
-    public int equipmentAmount;
-
-    /// <summary>
-    /// Effective time per item when work is spread over all units, e.g. 30 s over 2 ovens gives 15
-    /// s. With zero units the float division gives infinity, which counts as over the limit.
-    /// </summary>
-    public float GetTotalCookingTime()
-    {
-        return (processTime / equipmentAmount);
-    }
-}
-
 /// <summary>
 /// Tracks kitchen equipment, warns when it is too slow, and saves and loads equipment state in a
 /// fixed order.
@@ -64,13 +48,12 @@ public class KitchenManager : Singleton<KitchenManager>, ISaveable
         UpdateEquipmentMessage(KitchenEquipment.fryers, baskets.Count, baskets.Count > 0 ? baskets[0].fryingTime : 10f, typeof(StartFryer));
         UpdateEquipmentMessage(KitchenEquipment.mixers, mixer.Count, mixer.Count > 0 ? mixer[0].mixingTime : 10f, typeof(UseMixer));
         UpdateEquipmentMessage(KitchenEquipment.ovens, furnaces.Count, furnaces.Count > 0 ? furnaces[0].cookTime : 10f, typeof(PutPizzaInOven));
-        // Stoves are counted by available pans with a fixed 6 s time, so the warning only shows
-        // when there are no pans.
+        // Stoves are counted by available pans with a fixed 6 s time.
         UpdateEquipmentMessage(KitchenEquipment.stoves, availablePans, 6f, typeof(StartSoup));
     }
 
     /// <summary>
-    /// Warns when the time per unit is over 10 s and no order of the checking type is open, meaning
+    /// Warns when the queue waits over 10 s and no order of the checking type is open, meaning
     /// the demand is not being met. This runs every frame.
     /// </summary>
     public void UpdateEquipmentMessage(KitchenEquipment equipmentType, int count, float processingTime, Type checkOrder)
@@ -187,7 +170,7 @@ public class KitchenManager : Singleton<KitchenManager>, ISaveable
 
         for (int i = 0; i < counters.Count; i++)
         {
-            if (counters[i].GetPlateState() == Counter.PlateState.Empty)
+            if (counters[i].GetPlateState() == PlateState.Empty)
             {
                 nr++;
             }

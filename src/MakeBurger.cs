@@ -12,8 +12,8 @@ public class MakeBurger : Interaction
     {
         this.pan = pan;
         requireExcplicitRequest = true;
-        preCarrieableItemType.Add(CarrieableItemType.RawBurger);
-        postCarrieableItemType = CarrieableItemType.BurgerBread;
+        preCarrieableItemType.Add(CarrieableItemType.Plate.BurgerBread);
+        postCarrieableItemType = CarrieableItemType.Plate.Food.Burger;
     }
     protected override bool IsValid(AIBase staffMember)
     {

@@ -15,10 +15,10 @@ public class MakePizza : Interaction
         this.counter = counter;
         this.plate = plate;
 
-        preCarrieableItemType.Add(CarrieableItemType.Tomatoe);
+        preCarrieableItemType.Add(CarrieableItemType.Ingredients.CutTomatoe);
         // The staff member keeps holding the board, which is now empty, so the carried type
         // becomes CuttingBoard and not Empty.
-        postCarrieableItemType = CarrieableItemType.CuttingBoard;
+        postCarrieableItemType = CarrieableItemType.Other.CuttingBoard;
     }
     protected override bool IsValid(AIBase staffMember)
     {

@@ -83,9 +83,7 @@ public class MoneyManager : Singleton<MoneyManager>, ISaveable
         totalFoodSold = 0;
         totalFoodIncome = 0;
         MoneyInventory.Clear();
-        // 7 must match the number of MoneyType values; a new enum member would make its indexing
-        // throw.
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < (int)MoneyType.COUNT; i++)
         {
             MoneyInventory.Add((MoneyType)i, 0);
         }
@@ -347,5 +345,8 @@ public enum MoneyType
     StaffWages,
     Furnature,
     Crocery,
-    Gambling
+    Gambling,
+    Ingredients,
+    Expenses,
+    COUNT
 }

@@ -114,7 +114,7 @@ public class Order : IHeapItem<Order>
 
     public int CompareTo(Order nodeToCompare)
     {
-        // Negated so that, on the heap, higher cost ranks first.
+        // Negated so that, on the heap, the lowest cost comes out first.
         return -cost.CompareTo(nodeToCompare.cost);
     }
 }

@@ -43,7 +43,7 @@ public class OrderGlassState : TutorialState
         }
 
         // Once a plate order is pending the highlight is cleared while delivery is awaited.
-        if (Singleton<StorageManager>.Instance.utillityOrder[UtillityType.Plate]>0)
+        if (Singleton<StorageManager>.Instance.utillityOrder[(int)UtillityType.Plate]>0)
         {
             flasher.targetObject = null;
         }

@@ -68,7 +68,7 @@ public class OverLay : MonoBehaviour
         transform.position = Vector3.zero + Vector3.up * (grid.currentHeight + 0.05f);
 
         // Any placement mode forces the overlay off.
-        if(ObjectManager.placementMode != PlaceMode.none)
+        if(ObjectManager.placementMode != PlacementMode.None)
         {
             DisableOverlay();
         }

@@ -101,7 +101,7 @@ public class Pan : CarrieableItem
         }
         else
         {
-            interactable.SubmitOrder(new GetItem(this, CarrieableItemType.Pan));
+            interactable.SubmitOrder(new GetItem(this, CarrieableItemType.Other.Pan));
         }
         smoke.Stop(true, ParticleSystemStopBehavior.StopEmittingAndClear);
     }

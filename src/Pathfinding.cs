@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Restaurant.Objects.ItemData;
 using RennoTo;
 using GridPlanning;
 
@@ -40,7 +39,7 @@ public class Pathfinding : MonoBehaviour
         return instance != null && instance.pathCache != null;
     }
 
-    public static Vector3 GetRandomDestination(bool insideRestaurant)
+    public static Vector3 GetRandomDestination(bool insideRestaurant = true)
     {
         if (insideRestaurant)
         {
@@ -57,7 +56,7 @@ public class Pathfinding : MonoBehaviour
     {
         instance.pathCache.Clear();
     }
-    public static Vector3[] FindPath(Vector3 startPosition, Vector3 targetPosition, bool allowDiagonals, bool staff = true)
+    public static Vector3[] FindPath(Vector3 startPosition, Vector3 targetPosition, bool allowDiagonals = true, bool staff = true)
     {
         // Staff doors are shut for the search and reopened afterwards; an exception in between
         // would leave them shut.

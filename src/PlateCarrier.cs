@@ -21,10 +21,10 @@ public class PlateCarrier : MonoBehaviour
         // says.
         if (platePivot != null && platePivot.childCount == 0)
         {
-            type = CarrieableItemType.none;
+            type = CarrieableItemType.None;
         }
         if(platePivot == null)
-            type = CarrieableItemType.none;
+            type = CarrieableItemType.None;
     }
 
     private void Start()
@@ -52,11 +52,11 @@ public class PlateCarrier : MonoBehaviour
         // tests see an empty-handed carrier.
         if (platePivot != null && platePivot.childCount == 0)
         {
-            if(type != CarrieableItemType.none)
+            if(type != CarrieableItemType.None)
             {
                 Debug.LogError((int)type);
             }
-            type = CarrieableItemType.none;
+            type = CarrieableItemType.None;
         }
     }
 
@@ -73,7 +73,7 @@ public class PlateCarrier : MonoBehaviour
     {
         item.ReparentItem(newParent);
         item = null;
-        type = CarrieableItemType.none;
+        type = CarrieableItemType.None;
         animator.SetBool("HasFood", false);
         // Both flags are cleared because the item put down could be either food or a glass.
         animator.SetBool("HasBeer", false);
@@ -114,7 +114,7 @@ public class PlateCarrier : MonoBehaviour
             type = (CarrieableItemType)((int)((Ingredient)item).ingredientType + 30);
 
         if (item.GetType() == typeof(CleanDishes))
-            type = CarrieableItemType.cleanDishes;
+            type = CarrieableItemType.CleanDishes;
     }
 
     public void DestroyItem()
@@ -124,7 +124,7 @@ public class PlateCarrier : MonoBehaviour
         if (item.GetType() == typeof(Plate))
             ((Plate)item).DestroyPlate();
         Destroy(item.gameObject);
-        type = CarrieableItemType.none;
+        type = CarrieableItemType.None;
         item = null;
         // Only HasFood is cleared here; HasBeer keeps its value.
         animator.SetBool("HasFood", false);

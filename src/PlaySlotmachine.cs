@@ -4,9 +4,9 @@ public class PlaySlotmachine : Interaction
 {
 	public PlaySlotmachine(SlotMachine slotMachine) {
 		this.slotMachine = slotMachine;
-		// The guest must hold food before the interaction and still holds food after it.
-		preCarrieableItemType.Add(CarrieableItemType.Food);
-		postCarrieableItemType = CarrieableItemType.Food;
+		// The guest must hold nothing before the interaction and still holds nothing after it.
+		preCarrieableItemType.Add(CarrieableItemType.None);
+		postCarrieableItemType = CarrieableItemType.None;
 	}
 
 	bool spinned;

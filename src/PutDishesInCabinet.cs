@@ -13,7 +13,7 @@ public class PutDishesInCabinet : Interaction
         this.cabinet = cabinet;
         repeatable = true;
         preCarrieableItemType.Add(CarrieableItemType.CleanDishes);
-        postCarrieableItemType = CarrieableItemType.Nothing;
+        postCarrieableItemType = CarrieableItemType.None;
     }
 
     protected override bool IsValid(AIBase staffMember)
@@ -60,7 +60,7 @@ public class PutDishesInCabinet : Interaction
             // The carried item is destroyed once its counts are in storage, and the hand is reset
             // to empty.
             staffMember.plateCarrier.DestroyItem();
-            staffMember.plateCarrier.type = CarrieableItemType.Nothing;
+            staffMember.plateCarrier.type = CarrieableItemType.None;
             staffMember.anim.SetBool("HasFood", false);
             return ExecutionStatus.Finished;
         }

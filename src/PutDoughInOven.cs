@@ -14,8 +14,8 @@ public class PutDoughInOven : Interaction
         this.furnace = furnace;
         requireExcplicitRequest = true;
 
-        preCarrieableItemType.Add(CarrieableItemType.Dough);
-        postCarrieableItemType = CarrieableItemType.Empty;
+        preCarrieableItemType.Add(CarrieableItemType.Plate.Dough);
+        postCarrieableItemType = CarrieableItemType.None;
     }
     protected override bool IsValid(AIBase staffMember)
     {

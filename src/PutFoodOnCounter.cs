@@ -17,12 +17,12 @@ public class PutFoodOnCounter : Interaction
         // The set is replaced, so only these four finished dishes are accepted.
         preCarrieableItemType = new HashSet<CarrieableItemType>()
         {
-            CarrieableItemType.Burger,
-            CarrieableItemType.Nuggets,
-            CarrieableItemType.Fries,
-            CarrieableItemType.Soup
+            CarrieableItemType.Plate.Food.Burger,
+            CarrieableItemType.Plate.Food.FriedChicken,
+            CarrieableItemType.Plate.Food.Fries,
+            CarrieableItemType.Plate.Food.Soup
         };
-        postCarrieableItemType = CarrieableItemType.Empty;
+        postCarrieableItemType = CarrieableItemType.None;
     }
     protected override bool IsValid(AIBase staffMember)
     {

@@ -9,8 +9,8 @@ public class PutPanOnStove : Interaction
     public Stove stove;
     public PutPanOnStove(Stove stove)
     {
-        preCarrieableItemType.Add(CarrieableItemType.Pan);
-        postCarrieableItemType = CarrieableItemType.Empty;
+        preCarrieableItemType.Add(CarrieableItemType.Other.Pan);
+        postCarrieableItemType = CarrieableItemType.None;
         this.stove = stove;
     }
     protected override bool IsValid(AIBase staffMember)

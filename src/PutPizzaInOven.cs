@@ -16,8 +16,8 @@ public class PutPizzaInOven : Interaction
 
         // Raw pizza goes in through this order, while dough uses PutDoughInOven. The furnace
         // submits both.
-        preCarrieableItemType.Add(CarrieableItemType.RawPizza);
-        postCarrieableItemType = CarrieableItemType.Empty;
+        preCarrieableItemType.Add(CarrieableItemType.Plate.RawPizza);
+        postCarrieableItemType = CarrieableItemType.None;
     }
     protected override bool IsValid(AIBase staffMember)
     {

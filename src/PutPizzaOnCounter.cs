@@ -18,19 +18,19 @@ public class PutPizzaOnCounter : Interaction
         // finished food.
         preCarrieableItemType = new HashSet<CarrieableItemType>()
         {
-            CarrieableItemType.EmptyPlate,
-            CarrieableItemType.DirtyPlate,
-            CarrieableItemType.Dough,
-            CarrieableItemType.RawPizza,
-            CarrieableItemType.RawBurger,
-            CarrieableItemType.Burger,
-            CarrieableItemType.Fries,
-            CarrieableItemType.Nuggets,
-            CarrieableItemType.Soup,
-            CarrieableItemType.BurgerBread,
-            CarrieableItemType.Pizza,
+            CarrieableItemType.Plate.Empty,
+            CarrieableItemType.Plate.Dirty,
+            CarrieableItemType.Plate.Dough,
+            CarrieableItemType.Plate.RawPizza,
+            CarrieableItemType.Plate.BurgerBread,
+            CarrieableItemType.Plate.Food.Burger,
+            CarrieableItemType.Plate.Food.Fries,
+            CarrieableItemType.Plate.Food.FriedChicken,
+            CarrieableItemType.Plate.Food.Soup,
+            CarrieableItemType.Plate.BurgerBread,
+            CarrieableItemType.Plate.Food.Pizza,
         };
-        postCarrieableItemType = CarrieableItemType.Empty;
+        postCarrieableItemType = CarrieableItemType.None;
     }
     protected override bool IsValid(AIBase staffMember)
     {

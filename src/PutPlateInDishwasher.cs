@@ -10,9 +10,9 @@ public class PutPlateInDishwasher : Interaction
     public PutPlateInDishwasher(DishWasher dishWasher)
     {
         this.dishWasher = dishWasher;
-        preCarrieableItemType.Add(CarrieableItemType.DirtyPlate);
-        preCarrieableItemType.Add(CarrieableItemType.DirtyGlass);
-        postCarrieableItemType = CarrieableItemType.Nothing;
+        preCarrieableItemType.Add(CarrieableItemType.Plate.Dirty);
+        preCarrieableItemType.Add(CarrieableItemType.Glass.Dirty);
+        postCarrieableItemType = CarrieableItemType.None;
     }
 
     protected override bool IsValid(AIBase staffMember)

@@ -11,10 +11,10 @@ public class PutPlateOrGlassBackInCabinet : Interaction
     {
         this.cabinet = cabinet;
         repeatable = true;
-        preCarrieableItemType.Add(CarrieableItemType.GlassObject);
-        preCarrieableItemType.Add(CarrieableItemType.GlassObjectForWine);
-        preCarrieableItemType.Add(CarrieableItemType.PancakeEmptyPlate);
-        postCarrieableItemType = CarrieableItemType.Nothing;
+        preCarrieableItemType.Add(CarrieableItemType.Glass.Empty);
+        preCarrieableItemType.Add(CarrieableItemType.WineGlass.Empty);
+        preCarrieableItemType.Add(CarrieableItemType.Plate.Empty);
+        postCarrieableItemType = CarrieableItemType.None;
     }
 
     protected override bool IsValid(AIBase staffMember)
@@ -47,7 +47,7 @@ public class PutPlateOrGlassBackInCabinet : Interaction
             else
                 StorageManager.Instance.AddPlate(true);
             staffMember.plateCarrier.DestroyItem();
-            staffMember.plateCarrier.type = CarrieableItemType.Nothing;
+            staffMember.plateCarrier.type = CarrieableItemType.None;
             staffMember.anim.SetBool("HasFood", false);
             // Both carry animations are cleared, since the held item could have been a plate or a
             // glass.

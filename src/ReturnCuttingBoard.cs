@@ -10,8 +10,8 @@ public class ReturnCuttingBoard : Interaction
     public ReturnCuttingBoard(CuttingBoard board)
     {
         this.board = board;
-        preCarrieableItemType.Add(CarrieableItemType.CuttingBoard);
-        postCarrieableItemType = CarrieableItemType.Empty;
+        preCarrieableItemType.Add(CarrieableItemType.Other.CuttingBoard);
+        postCarrieableItemType = CarrieableItemType.None;
     }
 
     protected override bool IsValid(AIBase staffMember)
@@ -34,7 +34,7 @@ public class ReturnCuttingBoard : Interaction
             // The carrier's item and type are cleared directly here instead of through
             // PutPlateDown. The food animation flag is turned off as well.
             board.ReturnCuttingBoard(staffMember.plateCarrier.item.gameObject);
-            staffMember.plateCarrier.type = CarrieableItemType.Empty;
+            staffMember.plateCarrier.type = CarrieableItemType.None;
             staffMember.plateCarrier.item = null;
             staffMember.anim.SetBool("HasFood", false);
             return ExecutionStatus.Finished;

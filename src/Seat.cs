@@ -1,5 +1,4 @@
 using System;
-using Restaurant.Objects.ItemData;
 using Unity.Jobs.LowLevel.Unsafe;
 using UnityEngine;
 using UnityEngine.UI;

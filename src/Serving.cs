@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class Serving : BehaviourBlock
 {
-    public override Interaction.Order[] ReturnOrder(StaffMember staffMember)
+    public override Order[] ReturnOrder(StaffMember staffMember)
     {
-        Interaction.Order[] order = null;
+        Order[] order = null;
         // Drinks are delivered before food.
         order = Singleton<OrderManager>.Instance.RequestOrder(typeof(DeliverBeer), staffMember);
         if(order == null)

@@ -11,8 +11,8 @@ public class StartChicken : Interaction
     public StartChicken(Basket fryer)
     {
         this.fryer = fryer;
-        preCarrieableItemType.Add(CarrieableItemType.Chicken);
-        postCarrieableItemType = CarrieableItemType.CuttingBoard;
+        preCarrieableItemType.Add(CarrieableItemType.Ingredients.CutChicken);
+        postCarrieableItemType = CarrieableItemType.Other.CuttingBoard;
     }
 
     protected override bool IsValid(AIBase staffMember)
@@ -36,7 +36,7 @@ public class StartChicken : Interaction
             // cleared and the chicken is lost.
             fryer.StartFries(Dish.Nuggets);
             staffMember.plateCarrier.item.GetComponent<Board>().Clear();
-            staffMember.plateCarrier.type = CarrieableItemType.CuttingBoard;
+            staffMember.plateCarrier.type = CarrieableItemType.Other.CuttingBoard;
             return ExecutionStatus.Finished;
         }
         return ExecutionStatus.InProcess;

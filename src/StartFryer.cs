@@ -11,8 +11,8 @@ public class StartFryer : Interaction
     public StartFryer(Basket fryer)
     {
         this.fryer = fryer;
-        preCarrieableItemType.Add(CarrieableItemType.Patatoe);
-        postCarrieableItemType = CarrieableItemType.CuttingBoard;
+        preCarrieableItemType.Add(CarrieableItemType.Ingredients.CutPatatoe);
+        postCarrieableItemType = CarrieableItemType.Other.CuttingBoard;
     }
 
     protected override bool IsValid(AIBase staffMember)
@@ -37,7 +37,7 @@ public class StartFryer : Interaction
             // cleared and the potato is lost.
             fryer.StartFries(Dish.Fries);
             staffMember.plateCarrier.item.GetComponent<Board>().Clear();
-            staffMember.plateCarrier.type = CarrieableItemType.CuttingBoard;
+            staffMember.plateCarrier.type = CarrieableItemType.Other.CuttingBoard;
             return ExecutionStatus.Finished;
         }
         return ExecutionStatus.InProcess;

@@ -10,8 +10,8 @@ public class StartPanChicken : Interaction
     public StartPanChicken(Pan pan)
     {
         this.pan = pan;
-        preCarrieableItemType.Add(CarrieableItemType.ChickenChefContainer);
-        postCarrieableItemType = CarrieableItemType.Empty;
+        preCarrieableItemType.Add(CarrieableItemType.Ingredients.Chicken);
+        postCarrieableItemType = CarrieableItemType.None;
     }
     protected override bool IsValid(AIBase staffMember)
     {

@@ -10,8 +10,8 @@ public class StartSoup : Interaction
     public StartSoup(Pan pan)
     {
         this.pan = pan;
-        preCarrieableItemType.Add(CarrieableItemType.SoupChefContainer);
-        postCarrieableItemType = CarrieableItemType.Empty;
+        preCarrieableItemType.Add(CarrieableItemType.Ingredients.Steak);
+        postCarrieableItemType = CarrieableItemType.None;
     }
     protected override bool IsValid(AIBase staffMember)
     {

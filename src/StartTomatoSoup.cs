@@ -10,8 +10,8 @@ public class StartTomatoSoup : Interaction
     public StartTomatoSoup(Pan pan)
     {
         this.pan = pan;
-        preCarrieableItemType.Add(CarrieableItemType.Tomatoe);
-        postCarrieableItemType = CarrieableItemType.Empty;
+        preCarrieableItemType.Add(CarrieableItemType.Ingredients.CutTomatoe);
+        postCarrieableItemType = CarrieableItemType.Other.CuttingBoard;
     }
 
     protected override bool IsValid(AIBase staffMember)
@@ -32,10 +32,9 @@ public class StartTomatoSoup : Interaction
         if (staffMember.agent.HasReachedDestination)
         {
             pan.StartSoup();
-            // The board is kept but cleared, so the type becomes CuttingBoard even though Empty is
-            // listed as the result.
+            // The board is kept but cleared, so the type becomes CuttingBoard.
             staffMember.plateCarrier.item.GetComponent<Board>().Clear();
-            staffMember.plateCarrier.type = CarrieableItemType.CuttingBoard;
+            staffMember.plateCarrier.type = CarrieableItemType.Other.CuttingBoard;
             return ExecutionStatus.Finished;
         }
         return ExecutionStatus.InProcess;

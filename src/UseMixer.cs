@@ -11,8 +11,8 @@ public class UseMixer : Interaction
     {
         this.mixer = mixer;
         requireExcplicitRequest = true;
-        preCarrieableItemType.Add(CarrieableItemType.Flour);
-        postCarrieableItemType = CarrieableItemType.Empty;
+        preCarrieableItemType.Add(CarrieableItemType.Ingredients.Flour);
+        postCarrieableItemType = CarrieableItemType.None;
     }
     protected override bool IsValid(AIBase staffMember)
     {

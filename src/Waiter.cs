@@ -1,4 +1,3 @@
-using Order = Interaction.Order;
 using UnityEngine;
 using RennoTo;
 
@@ -120,13 +119,13 @@ public class Waiter : StaffMember, IContextMenuObject, ISaveable
                 // Food that cannot be delivered or put on the counter is turned dirty, then falls
                 // through to the Dirty branch below.
                 plate.ChangeState(PlateState.Dirty);
-                plateCarrier.type = CarrieableItemType.Dishes;
+                plateCarrier.type = CarrieableItemType.Plate.Dirty;
             }
 
             if(plate.plateState == PlateState.Dirty)
             {
                 plate.ChangeState(PlateState.Empty);
-                plateCarrier.type = CarrieableItemType.EmptyDishes;
+                plateCarrier.type = CarrieableItemType.Plate.Empty;
             }
         }
 
@@ -142,7 +141,7 @@ public class Waiter : StaffMember, IContextMenuObject, ISaveable
             order = Singleton<OrderManager>.Instance.RequestOrder(typeof(DeliverBeer), this);
             if (order != null) return ReturnOrder(order);
 
-            plateCarrier.type = CarrieableItemType.DirtyGlass;
+            plateCarrier.type = CarrieableItemType.Glass.Dirty;
             glass.SetToDirty();
         }
 

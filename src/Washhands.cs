@@ -12,10 +12,9 @@ public class Washhands : Interaction
     public Washhands(Sink sink)
     {
         this.sink = sink;
-        // Also listed as its own precondition, so it can act as a chain step only when the carried
-        // item is already WashedHands.
-        preCarrieableItemType.Add(CarrieableItemType.WashedHands);
-        postCarrieableItemType = CarrieableItemType.WashedHands;
+        // The guest carries nothing before and after washing.
+        preCarrieableItemType.Add(CarrieableItemType.None);
+        postCarrieableItemType = CarrieableItemType.None;
     }
 
     protected override bool IsValid(AIBase staffMember)

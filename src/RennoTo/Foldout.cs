@@ -33,7 +33,7 @@ namespace RennoTo
                 var interactable = MouseInput.IsInteractable();
                 // A left click outside any UI while not placing objects closes the panel. Clicks
                 // on a mixer, oven, cabinet or waiter leave it open.
-                if (ObjectManager.placementMode == ObjectPlacer.EditMode.None && Input.GetMouseButtonDown(0) &&
+                if (ObjectManager.placementMode == PlacementMode.None && Input.GetMouseButtonDown(0) &&
                     !EventSystem.current.IsPointerOverGameObject() && interactable != InteractableType.Mixer &&
                     interactable != InteractableType.Oven && interactable != InteractableType.Cabinet
                     && interactable != InteractableType.Waiter)

@@ -1,0 +1,6 @@
+public enum ExecutionStatus
+{
+    InProcess,
+    Finished,
+    Canceled
+}

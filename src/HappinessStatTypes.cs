@@ -1,0 +1,10 @@
+public enum HappinessStatTypes
+{
+    MenuVariety,
+    Price,
+    Decor,
+    Sound,
+    Hygene,
+    WaitingTime,
+    Bladder
+}

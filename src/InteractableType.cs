@@ -1,0 +1,10 @@
+public enum InteractableType
+{
+    None,
+    Waiter,
+    Mixer,
+    Oven,
+    Cabinet,
+    Guest,
+    GuestSitting
+}

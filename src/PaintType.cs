@@ -1,0 +1,5 @@
+public enum PaintType
+{
+    Floor,
+    Wall
+}

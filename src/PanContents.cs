@@ -1,0 +1,6 @@
+public enum PanContents
+{
+    Steak,
+    Soup,
+    Chicken
+}

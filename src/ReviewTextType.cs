@@ -1,0 +1,9 @@
+public enum ReviewTextType
+{
+    General,
+    Decor,
+    Hygiene,
+    WaitingTime,
+    Menu,
+    Bladder
+}

@@ -1,0 +1,6 @@
+public enum SeatType
+{
+    RegularSeat,
+    TableSeat,
+    BarSeat
+}

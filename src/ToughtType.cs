@@ -1,0 +1,9 @@
+public enum ToughtType
+{
+    Food,
+    Decor,
+    Time,
+    Hygene,
+    Sound,
+    FoodAterReceive
+}

@@ -1,0 +1,6 @@
+public enum WallTextureType
+{
+    Inside,
+    Outside,
+    Mixed
+}

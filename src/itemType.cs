@@ -1,0 +1,28 @@
+public enum itemType
+{
+    None,
+    Floor,
+    Path,
+    Tree,
+    Table,
+    Chair,
+    BarCounter,
+    BarStool,
+    BeerTap,
+    Cabinet,
+    Chef,
+    DeepFryer,
+    Dishwasher,
+    DoughMixer,
+    Fridge,
+    IgnoreOccupied,
+    Oven,
+    RatTrap,
+    Shelf,
+    Slotmachine,
+    Stair,
+    Toilet,
+    Waiter,
+    WallDecoration,
+    WindowDecoration
+}

@@ -1,0 +1,22 @@
+// Stand-in for UnityEngine.Debug (the Unity engine is not available here): writes to the console
+// (Log to standard output, warnings and errors to standard error).
+using System;
+
+namespace UnityEngine {
+    public static class Debug {
+        public static void Log(object message) { Console.Out.WriteLine(Text(message)); }
+        public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + Text(message)); }
+        public static void LogError(object message) { Console.Error.WriteLine("Error: " + Text(message)); }
+        public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }
+
+        static string Text(object message) { return message == null ? "Null" : message.ToString(); }
+    }
+
+    public class UnityException : Exception {
+        public UnityException(string message) : base(message) { }
+    }
+
+    public class MissingReferenceException : Exception {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+}

@@ -1,0 +1,23 @@
+// Stand-in for UnityEngine.ScriptableObject and UnityEngine.TextAsset (the Unity engine is not available here).
+using System;
+using System.Text;
+
+namespace UnityEngine {
+    public class ScriptableObject : Object {
+        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
+
+        public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)World.CreateInstance(type); }
+    }
+
+    public class TextAsset : Object {
+        readonly byte[] m_Bytes;
+
+        // Not in Unity (its text assets come from files in the project): the start code makes its
+        // text assets with these.
+        public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text); }
+        public TextAsset(byte[] bytes) { m_Bytes = bytes; }
+
+        public string text { get { return Encoding.UTF8.GetString(m_Bytes); } }
+        public byte[] bytes { get { return m_Bytes; } }
+    }
+}
