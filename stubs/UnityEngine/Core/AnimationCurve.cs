@@ -13,8 +13,8 @@ namespace UnityEngine {
             m_Value = value;
         }
 
-        public float time { get { return m_Time; } set { m_Time = value; } }
-        public float value { get { return m_Value; } set { m_Value = value; } }
+        public float time { get { return m_Time; } }
+        public float value { get { return m_Value; } }
     }
 
     [Serializable]
@@ -27,8 +27,6 @@ namespace UnityEngine {
         }
 
         public AnimationCurve() : this(new Keyframe[0]) { }
-
-        public Keyframe[] keys { get { return (Keyframe[])m_Keys.Clone(); } }
 
         public float Evaluate(float time) {
             if (m_Keys.Length == 0) return 0f;

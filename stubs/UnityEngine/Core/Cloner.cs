@@ -6,8 +6,10 @@
 //   UnityEngine.Object references, the engine's structs and classes, [Serializable] classes/structs,
 //   arrays and List<T> of those); other fields keep the new instance's initializer values;
 // - the stand-in's own classes (built-in components such as Renderer, Text, Button): every instance field
-//   (they stand for engine state that Unity copies); delegates are copied with their target re-pointed
-//   when it is an object of the copied tree (like persistent listeners).
+//   (they stand for engine state that Unity copies), except .NET collections other than arrays and
+//   List<T> (the copy keeps its own); delegates (e.g. a Button's onClick listeners) are copied with their
+//   target re-pointed when it is an object of the copied tree (like persistent listeners; a lambda keeps
+//   what it captured).
 // References to objects inside the copied tree point to their copies; others are kept.
 using System;
 using System.Collections;
@@ -198,6 +200,13 @@ namespace UnityEngine {
             }
             if (t.IsValueType && (t.Assembly == s_Engine || !t.IsDefined(typeof(SerializableAttribute), false))) {
                 // The engine's structs (Vector3, Color ...) are plain values.
+                result = value;
+                return true;
+            }
+            if (t.Namespace != null && t.Namespace.StartsWith("System")) {
+                // Other .NET collections (Dictionary, HashSet ...) keep the new instance's own; other .NET
+                // objects (a System.Type ...) are shared by the engine's fields.
+                if (!engine || t.IsGenericType) return false;
                 result = value;
                 return true;
             }

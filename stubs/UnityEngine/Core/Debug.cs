@@ -1,10 +1,10 @@
-// Stand-in for UnityEngine.Debug (the Unity engine is not available here): writes to the console
-// (Log to standard output, warnings and errors to standard error).
+// Stand-in for UnityEngine.Debug (the Unity engine is not available here): writes to standard error,
+// so that standard output carries only what the host prints.
 using System;
 
 namespace UnityEngine {
     public static class Debug {
-        public static void Log(object message) { Console.Out.WriteLine(Text(message)); }
+        public static void Log(object message) { Console.Error.WriteLine(Text(message)); }
         public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + Text(message)); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + Text(message)); }
         public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }

@@ -13,10 +13,11 @@
 //   9. the one-frame input states (key/button Down and Up, mouse movement, scroll) end.
 // Input set between two frames is what the next frame sees.
 //
-// For the scene build code: as in Unity, Awake runs as soon as a component is added to an active
-// GameObject, so fields set after AddComponent are not yet there in Awake. Build such objects inactive
-// (go.SetActive(false), add components, set fields, go.SetActive(true)): Awake/OnEnable wait until
-// the object becomes active. Prefabs (objects that are only copied with Instantiate) are made with
+// For the scene build code: as when Unity loads a scene file, Awake/OnEnable of the objects a scene's
+// registered build code creates run only after that code returns, so they see the fields it set and
+// find every object of the scene. Elsewhere (outside a scene build), Awake runs as soon as a component
+// is added to an active GameObject: build such objects inactive (go.SetActive(false), add components,
+// set fields, go.SetActive(true)). Prefabs (objects that are only copied with Instantiate) are made with
 // CreatePrefab: they are in no scene, never active, never found by FindObjectOfType, and their
 // components get no messages; a prefab's children are made with CreatePrefab too and then
 // SetParent(prefabRoot.transform) (or made with `new GameObject` and parented before components are

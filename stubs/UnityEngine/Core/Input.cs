@@ -114,7 +114,8 @@ namespace UnityEngine {
             if (held) {
                 if (s_Held.Add(key)) {
                     s_Down.Add(key);
-                    s_DownOrder.Add(key);
+                    // Mouse buttons make no key event for OnGUI.
+                    if (key < KeyCode.Mouse0) s_DownOrder.Add(key);
                 }
             } else if (s_Held.Remove(key)) {
                 s_Up.Add(key);

@@ -79,11 +79,6 @@ namespace UnityEngine {
             World.QueueDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj) {
-            if (IsNullOrDestroyed(obj)) return;
-            World.DestroyNow(obj);
-        }
-
         // ---- Find ----
 
         // Components on active GameObjects in the world (every loaded scene and the scene-less objects);

@@ -28,7 +28,7 @@ namespace UnityEngine {
         }
 
         // 0..1, both ends included.
-        public static float value { get { return (Next() & 0x7FFFFFu) / 8388607f; } }
+        internal static float value { get { return (Next() & 0x7FFFFFu) / 8388607f; } }
 
         // Between min and max, both included.
         public static float Range(float minInclusive, float maxInclusive) {

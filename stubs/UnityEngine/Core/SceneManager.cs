@@ -60,11 +60,9 @@ namespace UnityEngine.SceneManagement {
 
         internal SceneData data { get { return SceneManager.Lookup(m_Handle); } }
 
-        public int handle { get { return m_Handle; } }
         public string name { get { SceneData d = data; return d == null ? null : d.name; } }
         public int buildIndex { get { SceneData d = data; return d == null ? -1 : d.buildIndex; } }
         public bool isLoaded { get { SceneData d = data; return d != null && d.isLoaded; } }
-        public bool IsValid() { return data != null; }
 
         // The scene's root objects (destroyed ones left out).
         public GameObject[] GetRootGameObjects() {
@@ -227,13 +225,17 @@ namespace UnityEngine.SceneManagement {
             if (s_Active == null) s_Active = d;
             SceneData previous = World.s_LoadingTarget;
             World.s_LoadingTarget = d;
+            List<MonoBehaviour> wakes = new List<MonoBehaviour>();
+            World.s_DeferredWakes = wakes;
             try {
                 op.registration.build();
             } catch (Exception e) {
                 Debug.LogException(e);
             } finally {
                 World.s_LoadingTarget = previous;
+                World.s_DeferredWakes = null;
             }
+            World.RunDeferredWakes(wakes);
         }
 
         static void Unload(SceneData d) {

@@ -12,8 +12,8 @@ namespace UnityEngine {
     public class TextAsset : Object {
         readonly byte[] m_Bytes;
 
-        // Not in Unity (its text assets come from files in the project): the start code makes its
-        // text assets with these.
+        // Unity's text assets come from files in the project; the start code makes them with these
+        // (the byte[] one is the stand-in's addition, for binary scenario files).
         public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text); }
         public TextAsset(byte[] bytes) { m_Bytes = bytes; }
 

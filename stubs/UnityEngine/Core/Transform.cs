@@ -92,7 +92,7 @@ namespace UnityEngine {
 
         public Vector3 localEulerAngles {
             get { return m_LocalRotation.eulerAngles; }
-            set { m_LocalRotation = Quaternion.Euler(value); }
+            set { m_LocalRotation = Quaternion.Euler(value.x, value.y, value.z); }
         }
 
         // ---- world values ----
@@ -112,7 +112,7 @@ namespace UnityEngine {
 
         public Vector3 eulerAngles {
             get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
+            set { rotation = Quaternion.Euler(value.x, value.y, value.z); }
         }
 
         // The product of the scales up the hierarchy (exact without rotated, non-uniformly scaled parents).
@@ -120,20 +120,9 @@ namespace UnityEngine {
             get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
         }
 
-        public Vector3 forward {
-            get { return rotation * Vector3.forward; }
-            set { rotation = Quaternion.LookRotation(value); }
-        }
-
-        public Vector3 right {
-            get { return rotation * Vector3.right; }
-            set { rotation = Quaternion.FromToRotation(Vector3.right, value); }
-        }
-
-        public Vector3 up {
-            get { return rotation * Vector3.up; }
-            set { rotation = Quaternion.FromToRotation(Vector3.up, value); }
-        }
+        public Vector3 forward { get { return rotation * Vector3.forward; } }
+        public Vector3 right { get { return rotation * Vector3.right; } }
+        public Vector3 up { get { return rotation * Vector3.up; } }
 
         public Matrix4x4 localToWorldMatrix {
             get {
@@ -142,14 +131,12 @@ namespace UnityEngine {
             }
         }
 
-        public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
-
-        public Vector3 TransformPoint(Vector3 p) {
+        internal Vector3 TransformPoint(Vector3 p) {
             Vector3 v = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, p);
             return m_Parent == null ? v : m_Parent.TransformPoint(v);
         }
 
-        public Vector3 InverseTransformPoint(Vector3 p) {
+        internal Vector3 InverseTransformPoint(Vector3 p) {
             Vector3 v = m_Parent == null ? p : m_Parent.InverseTransformPoint(p);
             v = Quaternion.Inverse(m_LocalRotation) * (v - m_LocalPosition);
             return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
@@ -157,9 +144,7 @@ namespace UnityEngine {
 
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
-        public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-
-        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
+        internal Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
 
         public void Translate(Vector3 translation, Space relativeTo) {
             if (relativeTo == Space.World) position += translation;

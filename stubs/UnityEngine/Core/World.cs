@@ -12,6 +12,9 @@ namespace UnityEngine {
         static int s_NextInstanceID;
         internal static bool s_CreatingPrefab;
         internal static SceneData s_LoadingTarget;
+        // While a scene's build code runs, Awake/OnEnable wait until the whole scene exists, as when
+        // Unity loads a scene file; then they run in the order the behaviours were woken.
+        internal static List<MonoBehaviour> s_DeferredWakes;
 
         static readonly List<GameObject> s_GameObjects = new List<GameObject>();
         static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
@@ -80,6 +83,12 @@ namespace UnityEngine {
             }
         }
 
+        internal static void RunDeferredWakes(List<MonoBehaviour> wakes) {
+            foreach (MonoBehaviour mb in wakes) {
+                if (!mb.m_Destroyed && mb.m_GameObject.activeInHierarchy) Wake(mb);
+            }
+        }
+
         // ---- components and activity ----
 
         internal static Component AddComponent(GameObject go, Type type) {
@@ -124,6 +133,10 @@ namespace UnityEngine {
 
         // Awake once, then OnEnable (when enabled); Start waits for the next Start phase.
         static void Wake(MonoBehaviour mb) {
+            if (s_DeferredWakes != null) {
+                if (!s_DeferredWakes.Contains(mb)) s_DeferredWakes.Add(mb);
+                return;
+            }
             if (!mb.m_Awoken) {
                 mb.m_Awoken = true;
                 Send(mb, "Awake");

@@ -16,7 +16,7 @@ namespace UnityEngine {
 
         public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
-        public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
+        internal static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 
         public static Quaternion AngleAxis(float angle, Vector3 axis) {
             Vector3 n = axis.normalized;
@@ -29,8 +29,6 @@ namespace UnityEngine {
         public static Quaternion Euler(float x, float y, float z) {
             return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
         }
-
-        public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
 
         public Vector3 eulerAngles {
             get {
@@ -53,7 +51,6 @@ namespace UnityEngine {
                 }
                 return new Vector3(To360(ex * Mathf.Rad2Deg), To360(ey * Mathf.Rad2Deg), To360(ez * Mathf.Rad2Deg));
             }
-            set { this = Euler(value); }
         }
 
         static float To360(float a) {
@@ -101,7 +98,7 @@ namespace UnityEngine {
             return Normalize(q);
         }
 
-        public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection) {
+        internal static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection) {
             Vector3 a = fromDirection.normalized;
             Vector3 b = toDirection.normalized;
             float d = Vector3.Dot(a, b);
@@ -115,28 +112,24 @@ namespace UnityEngine {
             return Normalize(new Quaternion(c.x, c.y, c.z, 1f + d));
         }
 
-        public static Quaternion Normalize(Quaternion q) {
+        internal static Quaternion Normalize(Quaternion q) {
             float m = (float)Math.Sqrt(Dot(q, q));
             if (m < Mathf.Epsilon) return identity;
             return new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
         }
 
-        public Quaternion normalized { get { return Normalize(this); } }
-
-        public static Quaternion Inverse(Quaternion q) {
+        internal static Quaternion Inverse(Quaternion q) {
             float n = Dot(q, q);
             if (n == 0f) return identity;
             return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
         }
 
-        public static float Angle(Quaternion a, Quaternion b) {
+        internal static float Angle(Quaternion a, Quaternion b) {
             float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
             return dot > 0.999999f ? 0f : (float)Math.Acos(dot) * 2f * Mathf.Rad2Deg;
         }
 
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t) { return SlerpUnclamped(a, b, Mathf.Clamp01(t)); }
-
-        public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t) {
+        internal static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t) {
             float cos = Dot(a, b);
             if (cos < 0f) {
                 b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
@@ -153,12 +146,6 @@ namespace UnityEngine {
                 k1 = (float)Math.Sin(t * theta) / sin;
             }
             return Normalize(new Quaternion(a.x * k0 + b.x * k1, a.y * k0 + b.y * k1, a.z * k0 + b.z * k1, a.w * k0 + b.w * k1));
-        }
-
-        public static Quaternion Lerp(Quaternion a, Quaternion b, float t) {
-            t = Mathf.Clamp01(t);
-            if (Dot(a, b) < 0f) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-            return Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
         }
 
         public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta) {
