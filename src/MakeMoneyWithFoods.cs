@@ -1,11 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// Goal met once the given dishes together have brought in the target amount this month.
+/// Goal met once the given dishes together have brought in the target amount this month. The
+/// other income goals change only which income is counted (GetIncome) and the text.
 /// </summary>
 public class MakeMoneyWithFoods : Challange
 {
-    private float amount;
+    protected float amount;
     private Dish[] dishes;
 
     public MakeMoneyWithFoods(float amount, params Dish[] dishes)
@@ -14,7 +15,7 @@ public class MakeMoneyWithFoods : Challange
         this.dishes = dishes;
     }
 
-    private float GetIncome()
+    protected virtual float GetIncome()
     {
         float income = 0;
         for (int i = 0; i < dishes.Length; i++)

@@ -220,12 +220,24 @@ namespace UnityEngine {
             return true;
         }
 
+        // A new component or ScriptableObject of the project's classes gets what Unity's serializer gives
+        // it: an empty string, array, list or [Serializable] object for each serialized field left null.
+        internal static void FillSerializedDefaults(object target) {
+            for (Type t = target.GetType(); t != null && t.Assembly != s_Engine; t = t.BaseType) {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || !IsSerializedField(f) || f.GetValue(target) != null) continue;
+                    f.SetValue(target, EmptyValue(f.FieldType));
+                }
+            }
+        }
+
         static object EmptyValue(Type declared) {
             if (declared == typeof(string)) return "";
             if (typeof(Object).IsAssignableFrom(declared)) return null;
             if (declared.IsArray) return Array.CreateInstance(declared.GetElementType(), 0);
             if (declared.IsGenericType && declared.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(declared);
-            if (!declared.IsValueType && !declared.IsAbstract && declared.IsDefined(typeof(SerializableAttribute), false)) return World.CreateInstance(declared);
+            if (!declared.IsValueType && !declared.IsAbstract && (declared.IsDefined(typeof(SerializableAttribute), false)
+                || declared.Assembly == s_Engine && declared.GetConstructor(Type.EmptyTypes) != null)) return World.CreateInstance(declared);
             return null;
         }
 

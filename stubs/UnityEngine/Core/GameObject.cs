@@ -134,9 +134,10 @@ namespace UnityEngine {
 
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 
-        // Depth first, this object first; children on inactive objects only with includeInactive.
+        // Depth first, this object first (searched even when inactive); children on inactive objects
+        // only with includeInactive.
         public T GetComponentInChildren<T>(bool includeInactive) {
-            if (!includeInactive && !activeInTree) return default(T);
+            if (!includeInactive && !activeInTree) return GetComponent<T>();
             return FindInChildren<T>(this, includeInactive);
         }
 

@@ -6,7 +6,11 @@ namespace UnityEngine {
     public class ScriptableObject : Object {
         public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
 
-        public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)World.CreateInstance(type); }
+        public static ScriptableObject CreateInstance(Type type) {
+            ScriptableObject so = (ScriptableObject)World.CreateInstance(type);
+            Cloner.FillSerializedDefaults(so);
+            return so;
+        }
     }
 
     public class TextAsset : Object {

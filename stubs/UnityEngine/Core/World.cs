@@ -102,6 +102,7 @@ namespace UnityEngine {
                 if (req.m_Type0 != null && go.GetComponent(req.m_Type0) == null) AddComponent(go, req.m_Type0);
             }
             Component c = (Component)CreateInstance(type);
+            Cloner.FillSerializedDefaults(c);
             c.m_GameObject = go;
             go.m_Components.Add(c);
             MonoBehaviour mb = c as MonoBehaviour;
