@@ -141,7 +141,9 @@ public class OrderManager : Singleton<OrderManager>
                 break;
             }
 
-            if (interaction.Test(staffMember))
+            // After a chain the worker will hold what the order needs, so only its own validity is
+            // tested.
+            if (interaction.Test(staffMember, orderChain.Count > 0))
             {
                 foundOrder = true;
                 orderChain.Add(nextOrder);

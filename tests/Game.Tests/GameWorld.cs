@@ -69,6 +69,32 @@ public class GameWorld : IDisposable
         Frames(1);
     }
 
+    /// <summary> The key pressed for one frame, then released. </summary>
+    public void Key(KeyCode key)
+    {
+        EngineHost.SetKey(key, true);
+        Frames(1);
+        EngineHost.SetKey(key, false);
+        Frames(1);
+    }
+
+    /// <summary> The mouse over the grid cell (x, z) of that floor, through the main camera. </summary>
+    public void MouseOverCell(int x, int z, int floor = 0)
+    {
+        Vector3 screen = Camera.main.WorldToScreenPoint(Grid.Instance.GetCell(x, z, floor).worldPosition);
+        EngineHost.SetMousePosition(new Vector3(screen.x, screen.y, 0f));
+        Frames(1);
+    }
+
+    /// <summary> A click of mouse button 0 (left) or 1 (right) where the mouse is. </summary>
+    public void MouseClick(int button = 0)
+    {
+        EngineHost.SetMouseButton(button, true);
+        Frames(1);
+        EngineHost.SetMouseButton(button, false);
+        Frames(1);
+    }
+
     public string Text(string path)
     {
         return Find(path).GetComponent<UnityEngine.UI.Text>().text;
