@@ -27,6 +27,8 @@ static class Program
         if (at >= 0 && at + 1 < args.Length)
             seed = int.Parse(args[at + 1]);
         UnityEngine.Random.InitState(seed);
+        // The pointer starts mid-screen, not in a corner where edge scrolling would move the camera.
+        EngineHost.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
 
         SceneManager.LoadSceneAsync(0);
         Frames(30);
@@ -154,7 +156,18 @@ static class Program
         List<Transform> level = Scenes().SelectMany(s => s.GetRootGameObjects())
             .Where(g => g.name == parts[0]).Select(g => g.transform).ToList();
         for (int i = 1; i < parts.Length; i++)
-            level = level.SelectMany(t => t.Cast<Transform>()).Where(c => c.gameObject.name == parts[i]).ToList();
+        {
+            // "Name[n]": the n-th (from 0) of the children with that name, e.g. Dishes/Dish(Clone)[2].
+            string name = parts[i];
+            int nth = -1;
+            if (name.EndsWith("]") && name.LastIndexOf('[') > 0)
+            {
+                nth = int.Parse(name.Substring(name.LastIndexOf('[') + 1).TrimEnd(']'));
+                name = name.Substring(0, name.LastIndexOf('['));
+            }
+            level = level.SelectMany(t => t.Cast<Transform>().Where(c => c.gameObject.name == name)
+                .Skip(Math.Max(nth, 0)).Take(nth >= 0 ? 1 : int.MaxValue)).ToList();
+        }
         GameObject found = level.Select(t => t.gameObject).FirstOrDefault(g => g.activeInHierarchy);
         if (found == null)
             Console.WriteLine((level.Count == 0 ? "not found: " : "inactive: ") + path);

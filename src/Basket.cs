@@ -61,7 +61,7 @@ public class Basket : MonoBehaviour, ISaveable
         transform.GetChild(0).gameObject.SetActive(false);
         empty = true;
         interactable.SubmitOrder(new StartFryer(this));
-        interactable.SubmitOrder(new StartChicken(this));
+        interactable.SubmitOrder(new StartChicken(this), false);
     }
     void OrderInitialized()
     {

@@ -38,8 +38,8 @@ public class CleanSeat : Interaction
 
     protected override ExecutionStatus Execution()
     {
-        // Waits both for arrival and for the carrier to hold an empty plate state before clearing.
-        if (staffMember.agent.HasReachedDestination && staffMember.plateCarrier.GetPlateState() == PlateState.Empty)
+        // Waits both for arrival and for the carrier to hold no plate before clearing.
+        if (staffMember.agent.HasReachedDestination && staffMember.plateCarrier.GetPlateState() == PlateState.None)
         {
             CleanTable();
             return ExecutionStatus.Finished;

@@ -101,7 +101,7 @@ public class ContextMenuManager : Singleton<ContextMenuManager>
                         {
                             if (gameObject.TryGetComponent(out IContextMenuObject iContextMenuObject))
                             {
-                                iContextMenuObject.GetContextMenuData();
+                                OpenContextMenu(iContextMenuObject.GetContextMenuData(), Input.mousePosition);
                             }
                         }
                     }

@@ -37,7 +37,8 @@ public class Cooking : BehaviourBlock
         if(order != null)
             return order;
 
-        if(staffMember.plateCarrier.GetPlateState() != PlateState.Empty)
+        // Only a plate in hand is parked (None: no plate), else empty plates are shuffled between counters.
+        if(staffMember.plateCarrier.GetPlateState() != PlateState.Empty && staffMember.plateCarrier.GetPlateState() != PlateState.None)
         {
             order = Singleton<OrderManager>.Instance.RequestOrder(typeof(PutPizzaOnCounter), staffMember);
             if(order != null)

@@ -25,8 +25,9 @@ public class Dirt : MonoBehaviour
     {
         level = Mathf.Clamp01(level);
 
-        // Maps level to a mesh slot. Example: 4 meshes at level 0.5 gives index 1.
-        int index = (int)(level * dirts.Length) - 1;
+        // Maps level to a mesh slot. Example: 4 meshes at level 0.5 gives index 1; a level below the
+        // first slot shows the first mesh.
+        int index = Mathf.Max((int)(level * dirts.Length) - 1, 0);
         if (index > dirts.Length - 1 || index < 0)
         {
             Debug.Log(index);

@@ -32,7 +32,7 @@ public class Furnace : PlateHolder, IContextMenuObject, ISaveable
         if (!foodInOven)
         {
             interactable.SubmitOrder(new PutDoughInOven(this));
-            interactable.SubmitOrder(new PutPizzaInOven(this));
+            interactable.SubmitOrder(new PutPizzaInOven(this), false);
         }
         else if (plateState == PlateState.None)
         {
@@ -107,7 +107,7 @@ public class Furnace : PlateHolder, IContextMenuObject, ISaveable
         t = 0;
         // After pickup the oven is reset and offers new loading orders.
         interactable.SubmitOrder(new PutDoughInOven(this));
-        interactable.SubmitOrder(new PutPizzaInOven(this));
+        interactable.SubmitOrder(new PutPizzaInOven(this), false);
         foodIsReady = false;
         return true;
     }

@@ -136,6 +136,7 @@ public class GameManager : Singleton<GameManager>
             else
             {
                 Singleton<Tutorial>.Instance.tutorailEnabled = tutorail;
+                Singleton<MoneyManager>.Instance.SandboxMode = creativeMode;
                 if(scenario != null && scenario.textAsset != null)
                 {
                     Singleton<PersistentStorage>.Instance.LoadScenario(scenario.textAsset);

@@ -363,6 +363,11 @@ public class Guest : AIBase, IContextMenuObject, ISaveable
 
     public ContextMenuData GetContextMenuData()
     {
+        toughts.GetTought(ToughtType.Food, stats.FoodQuallity.Value);
+        toughts.GetTought(ToughtType.Decor, stats.Decor.Value);
+        toughts.GetTought(ToughtType.Time, stats.WaitingHappyness.Value);
+        toughts.GetTought(ToughtType.Hygene, stats.Hygene.Value);
+        toughts.GetTought(ToughtType.Sound, stats.Sound.Value);
         data.toughts = toughts.GetToughts();
         return data;
     }

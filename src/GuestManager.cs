@@ -133,6 +133,7 @@ public class GuestManager : Singleton<GuestManager>, ISaveable {
         OutlineManager.instance.AddOutlineObject(guest.gameObject);
         windowScript.transform.position = new Vector3(Random.Range(0, Screen.width), Random.Range(0, Screen.height), 0);
         windowScript.content.GetComponent<GuestWindow>().guest = guest;
+        windowScript.content.GetComponent<GuestContext>().OpenContextMenu(guest.GetContextMenuData(), Input.mousePosition);
         openGuestWindow = windowScript;
     }
 
@@ -176,14 +177,13 @@ public class GuestManager : Singleton<GuestManager>, ISaveable {
         if (MouseInput.IsInteractable() == InteractableType.GuestSitting || MouseInput.IsInteractable() == InteractableType.Guest) {
             if (MouseInput.GetObject() != null) {
                 ShowSmily(MouseInput.GetObject().GetComponent<Guest>());
-                if (Input.GetMouseButtonDown(0)) {
-                    EventSystem.current.IsPointerOverGameObject();
+                if (Input.GetMouseButtonDown(0) && !EventSystem.current.IsPointerOverGameObject()) {
+                    OpenGuestWindow(MouseInput.GetObject().GetComponent<Guest>());
                 }
             }
         }
 
-        // The backing field is written directly, skipping UpdateMaxGuests, so maxGuests only
-        // changes through the property setter.
+        // The backing field is counted up directly, then maxGuests follows it.
         amntOfGuestsValue = 0;
         for (int i = 0; i < guests.Count; i++) {
             if (Grid.Instance.CellFromWorldPoint(guests[i].transform.position).insideRestaurant) {
@@ -193,6 +193,7 @@ public class GuestManager : Singleton<GuestManager>, ISaveable {
                 }
             }
         }
+        UpdateMaxGuests();
         UpdateHappinessStats();
         CalculateGeneralHappiness();
     }

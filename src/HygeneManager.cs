@@ -57,7 +57,7 @@ public class HygeneManager : Singleton<HygeneManager>, ISaveable
             if (!dirts.ContainsKey(cell))
             {
                 GameObject dirtObj = Instantiate(dirtType == DirtType.Dirt ? dirtPrefab : poopPrefab, cell.worldPosition + Vector3.up * 0.035f, Quaternion.Euler(90, 0, 0), transform);
-                if (dirtType == DirtType.Poop)
+                if (dirtType == DirtType.Poop || value >= dirtScoreRequired)
                 {
                     dirtObj.GetComponent<Dirt>().SubmitBroomingOrder();
                 }
@@ -79,6 +79,7 @@ public class HygeneManager : Singleton<HygeneManager>, ISaveable
             dirts[cell].dirtLevel = level2;
             if (level2 > 0)
             {
+                dirts[cell].obj.GetComponent<Dirt>().SubmitBroomingOrder();
                 dirts[cell].obj.GetComponent<Dirt>().level = value / (3 * dirtScoreRequired);
             }
         }

@@ -19,6 +19,9 @@ public class Ingredient : CarrieableItem
         interactable = GetComponent<Interactable>();
         if(!loadedBySerializer)
         interactable.SubmitOrder(new GetIngredient(this, space, ingredientType));
+        // A wine bottle on the shelf also fills a wine glass.
+        if(!loadedBySerializer && ingredientType == IngredientType.Wine)
+        interactable.SubmitOrder(new FillWineGlass(transform), false);
     }
     
 }

@@ -209,7 +209,7 @@ public class ObjectManager : Singleton<ObjectManager>, ISaveable
     /// </summary>
     public void AddChair(int instanceID, ObjectInfo info)
     {
-        SeatType seatType = SeatType.TableSeat;
+        SeatType seatType = SeatType.RegularSeat;
         List<GridCell> cells = grid.GetNeighbours(info.cells[0], false);
         bool foundSeat = false;
         int objectID = 0;
@@ -240,7 +240,7 @@ public class ObjectManager : Singleton<ObjectManager>, ISaveable
                 {
                     foundSeat = true;
                     objectID = cells[i].objectID;
-                    seatType = SeatType.TableSeat;
+                    seatType = SeatType.RegularSeat;
                     break;
                 }
             }
@@ -294,7 +294,7 @@ public class ObjectManager : Singleton<ObjectManager>, ISaveable
                     if (Singleton<SeatManager>.Instance.GetSeat(grid.CellFromWorldPoint(obj.transform.position).worldPosition) != null && obj.transform.rotation != Quaternion.LookRotation(info.cells[i].worldPosition - cells[j].worldPosition))
                         continue;
                     obj.transform.rotation = Quaternion.LookRotation(info.cells[i].worldPosition - cells[j].worldPosition);
-                    CreateNewSeat(obj.transform, table, cells[j].objectID, SeatType.TableSeat);
+                    CreateNewSeat(obj.transform, table, cells[j].objectID, SeatType.RegularSeat);
                 }
 
                 if (cells[j].type == itemType.BarStool && cells[j].occupied && info.objectItem.type == itemType.BarCounter)

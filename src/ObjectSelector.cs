@@ -37,7 +37,7 @@ public class ObjectSelector : MonoBehaviour
             currentObjectWindow.transform.position = Singleton<CameraControlls>.Instance.cam.WorldToScreenPoint(currentlyMovingObject.transform.position + Vector3.up * 2);
             OutlineManager.instance.AddOutlineObject(currentlyMovingObject);
         }
-        if (ObjectManager.placementMode != PlacementMode.Item)
+        if (ObjectManager.placementMode != PlacementMode.None)
         {
             currentlyMovingObject = null;
             defaultObjectWindow.gameObject.SetActive(false);
@@ -129,7 +129,7 @@ public class ObjectSelector : MonoBehaviour
         }
 
         // A click on anything not managed by ObjectManager clears the selection.
-        if (Input.GetMouseButtonDown(0) && !Singleton<ObjectManager>.Instance.Contains(objectUnderMouse) || ObjectManager.placementMode != PlacementMode.Item)
+        if (Input.GetMouseButtonDown(0) && !Singleton<ObjectManager>.Instance.Contains(objectUnderMouse) || ObjectManager.placementMode != PlacementMode.None)
         {
             currentlyMovingObject = null;
 

@@ -198,12 +198,13 @@ public class OrderManager : Singleton<OrderManager>
                 if (!bruteForce)
                 {
                     // success is true when some path step fails its test; the search is then
-                    // redone testing each neighbour as it is expanded.
+                    // redone testing each neighbour as it is expanded. Only the first step starts
+                    // from what the worker holds now; each later one from the step before.
                     bool success = false;
 
                     for (int i = 0; i < path.Length; i++)
                     {
-                        if (!path[i].testActivity.Test(staffMember))
+                        if (!path[i].testActivity.Test(staffMember, i > 0))
                         {
                             success = true;
                             break;
@@ -236,7 +237,7 @@ public class OrderManager : Singleton<OrderManager>
                     !neighbourActivity.requireExcplicitRequest &&
                     !ordersInProcess.Contains(carrieableItemChangingOrders[j]))
                 {
-                    if (!bruteForce || neighbourActivity.Test(staffMember))
+                    if (!bruteForce || neighbourActivity.Test(staffMember, true))
                     {
                         ordersToSearch.Add(carrieableItemChangingOrders[j]);
                         usedInteractionTypes.Add(neighbourActivity.GetType());

@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Writes the level to a save file under Application.persistentDataPath and reads it back. A file
-/// starts with the save version, followed by every saved part in the order of GetSaveables.
+/// starts with the save version, followed by every saved part in the order of GetSaveables, then
+/// the date (day, month, time into the day).
 /// </summary>
 public class PersistentStorage : Singleton<PersistentStorage>
 {
@@ -21,6 +22,9 @@ public class PersistentStorage : Singleton<PersistentStorage>
     // Empty until the game is loaded from a file or named in the save dialog.
     string fileName = "";
     float timeSinceAutoSave;
+    // Set by Load when the file is missing; reported on the first Update, once the message box
+    // has started.
+    string missingFile;
 
     /// <summary>
     /// Returns false, without writing, when the game has no file name yet.
@@ -40,6 +44,12 @@ public class PersistentStorage : Singleton<PersistentStorage>
             {
                 saveables[i].Save(dataWriter);
             }
+
+            // The date has no saveable part of its own, so it follows the parts.
+            Clock clock = Singleton<Clock>.Instance;
+            dataWriter.Write(clock.day);
+            dataWriter.Write(clock.month);
+            dataWriter.Write(clock.totalTime);
         }
 
         timeSinceAutoSave = 0;
@@ -56,11 +66,17 @@ public class PersistentStorage : Singleton<PersistentStorage>
     }
 
     /// <summary>
-    /// Later saves go to the same file.
+    /// Later saves go to the same file. A missing file is reported in the message box and the
+    /// level starts as a new game.
     /// </summary>
     public void Load(string fileName)
     {
         this.fileName = fileName;
+        if (!File.Exists(GetPath(fileName)))
+        {
+            missingFile = fileName;
+            return;
+        }
 
         using (BinaryReader reader = new BinaryReader(File.Open(GetPath(fileName), FileMode.Open)))
         {
@@ -90,6 +106,14 @@ public class PersistentStorage : Singleton<PersistentStorage>
         for (int i = 0; i < count; i++)
         {
             saveables[i].Load(reader);
+        }
+
+        if (!skipScenario)
+        {
+            Clock clock = Singleton<Clock>.Instance;
+            clock.day = reader.ReadInt();
+            clock.month = reader.ReadInt();
+            clock.totalTime = reader.ReadFloat();
         }
     }
 
@@ -133,10 +157,17 @@ public class PersistentStorage : Singleton<PersistentStorage>
 
     /// <summary>
     /// Autosaves every SaveFrequency minutes of real time while AutoSave is on (both as
-    /// OptionsMenu stores them). A game without a file name is not autosaved.
+    /// OptionsMenu stores them). A game without a file name is not autosaved. Also reports a
+    /// missing file that Load met.
     /// </summary>
     void Update()
     {
+        if (missingFile != null)
+        {
+            Singleton<RennoTo.MessageBox>.Instance.ShowMessage("Save file not found: " + missingFile, MessageType.Warning);
+            missingFile = null;
+        }
+
         if (PlayerPrefs.GetInt("AutoSave", 1) != 1)
         {
             timeSinceAutoSave = 0;

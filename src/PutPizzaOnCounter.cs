@@ -29,6 +29,9 @@ public class PutPizzaOnCounter : Interaction
             CarrieableItemType.Plate.Food.Soup,
             CarrieableItemType.Plate.BurgerBread,
             CarrieableItemType.Plate.Food.Pizza,
+            CarrieableItemType.Plate.Food.Steak,
+            CarrieableItemType.Plate.Food.Bread,
+            CarrieableItemType.Plate.Food.Chicken,
         };
         postCarrieableItemType = CarrieableItemType.None;
     }

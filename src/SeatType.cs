@@ -1,6 +1,5 @@
 public enum SeatType
 {
     RegularSeat,
-    TableSeat,
     BarSeat
 }

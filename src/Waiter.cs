@@ -12,6 +12,7 @@ public class Waiter : StaffMember, IContextMenuObject, ISaveable
     protected override void Awake()
     {
         base.Awake();
+        contextData.waiter = this;
         for(int i = 0; i < priorities.Length; i++)
         {
             priorities[i] = Priotity.Normal;
@@ -24,7 +25,7 @@ public class Waiter : StaffMember, IContextMenuObject, ISaveable
     [Range(0,1)]
     public float speedCompenstationAmount;
     bool isLoaded = false;
-    public Priotity[] priorities = new Priotity[4];
+    public Priotity[] priorities = new Priotity[5];
     public float targetSpeed;
     public float lastRestTime;
     public float totalRestTime;
@@ -59,12 +60,13 @@ public class Waiter : StaffMember, IContextMenuObject, ISaveable
                                                         //  or creation, then initialzie contextdata.
         {
             // Block order must match the priorities array index: 0 Serving, 1 Cooking, 2
-            // DishWashing, 3 Cleaning.
-            contextData.blocks = new BehaviourBlock[4];
+            // DishWashing, 3 Cleaning, 4 Reseaching.
+            contextData.blocks = new BehaviourBlock[5];
             contextData.blocks[0] = new Serving();
             contextData.blocks[1] = new Cooking();
             contextData.blocks[2] = new DishWashing();
             contextData.blocks[3] = new Cleaning();
+            contextData.blocks[4] = new ReseachingBehaviourBlock();
             lastRestTime = Time.time;
         }
         broom.SetActive(false);
@@ -127,6 +129,9 @@ public class Waiter : StaffMember, IContextMenuObject, ISaveable
                 plate.ChangeState(PlateState.Empty);
                 plateCarrier.type = CarrieableItemType.Plate.Empty;
             }
+
+            order = Singleton<OrderManager>.Instance.RequestOrder(typeof(PutPlateOrGlassBackInCabinet), this);
+            if (order != null) return ReturnOrder(order);
         }
 
         if(plateCarrier.platePivot.GetComponentInChildren<Ingredient>() != null)

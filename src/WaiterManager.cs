@@ -42,7 +42,7 @@ public class WaiterManager : Singleton<WaiterManager>, ISaveable
 
     public void BuyWaiter()
     {
-        Instantiate(buyWaiterPrefab);
+        waiters.Add(Instantiate(buyWaiterPrefab).GetComponent<StaffMember>());
         WindowManagerNew.Instance.CloseWindow(staffWindow);
     }
 

@@ -385,7 +385,7 @@ public class WallPainter : Singleton<WallPainter>, ISaveable {
             Quaternion rotation = reader.ReadQuaternion();
             // Walls are stored under their saved positions; a position that is already present
             // makes Add throw.
-            paitedWalls.Add(key, new Wall(outside, inside, outColor, inColor, rotation));
+            paitedWalls.Add(key, new Wall(inside, outside, outColor, inColor, rotation));
         }
     }
 }

@@ -69,8 +69,8 @@ public class WindowManagerNew : Singleton<WindowManagerNew>
             }
         }
 
-        // Escape closes only the newest window in openWindows, and only in normal placement mode.
-        if (Input.GetKeyDown(KeyCode.Escape) && openWindows.Count > 0 && ObjectManager.placementMode == PlacementMode.Normal)
+        // Escape closes only the newest window in openWindows, and only while nothing is being placed.
+        if (Input.GetKeyDown(KeyCode.Escape) && openWindows.Count > 0 && ObjectManager.placementMode == PlacementMode.None)
         {
             openWindows[openWindows.Count - 1].Close();
             return;

@@ -5,7 +5,7 @@ public class WineRecipe : RecipeBase
     public WineRecipe()
     {
         finalOrderType = typeof(FillWineGlass);
-        dish = Dish.Nuggets;
+        dish = Dish.Wine;
     }
 
     /// <summary>

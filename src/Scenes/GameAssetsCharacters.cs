@@ -71,8 +71,9 @@ public partial class GameAssets
         Body(waiterPrefab, true);
         buyWaiterPrefab = waiterPrefab;
 
-        // The mafia guy: his itemArray is filled in by BuildItems.
-        mafiaGuyPrefab = Prefab("MafiaGuy", typeof(MafiaGuy), typeof(Agent), typeof(Animator));
+        // The mafia guy: his itemArray is filled in by BuildItems. Agent comes first, so its Start
+        // and Update run before MafiaGuy.Update reads HasReachedDestination on his first frame.
+        mafiaGuyPrefab = Prefab("MafiaGuy", typeof(Agent), typeof(MafiaGuy), typeof(Animator));
         Walker(mafiaGuyPrefab, 2f, false);
         Body(mafiaGuyPrefab, false);
         mafiaGuyPrefab.GetComponent<MafiaGuy>().itemParent = Child(mafiaGuyPrefab, "ItemParent", new Vector3(0, 1, 0.4f)).transform;
@@ -94,10 +95,10 @@ public partial class GameAssets
     }
 
     /// <summary>
-    /// Dirt an agent leaves per cell it steps on: above half the level's dirtScoreRequired (10), so
-    /// the first step on a cell already makes a dirt object Dirt.Update can show (see DirtPrefab).
+    /// Dirt an agent leaves per cell it steps on: a tenth of the level's dirtScoreRequired (10), so a
+    /// cell shows a dirt level after about ten steps.
     /// </summary>
-    const float Dirtyness = 6;
+    const float Dirtyness = 1;
 
     static void Walker(GameObject go, float speed, bool staff)
     {

@@ -52,6 +52,7 @@ public partial class GameAssets
 
         table = Plain("Table", itemType.Table, 30);
         chair = Plain("Chair", itemType.Chair, 15);
+        armchair = Plain("Armchair", itemType.Chair, 25);
         barCounter = Plain("BarCounter", itemType.BarCounter, 40, 1.2f, typeof(BarCounter), typeof(MeshFilter));
         BarCounter bar = barCounter.prefab.GetComponent<BarCounter>();
         bar.Default = new Mesh();
@@ -153,6 +154,8 @@ public partial class GameAssets
 
         plant = Plain("Plant", itemType.None, 25);
         plant.stats.Decor = 50;
+        bench = Plain("Bench", itemType.None, 20);
+        bench.outsideItem = true;
         wallDecoration = Plain("Painting", itemType.WallDecoration, 30, 0);
         wallDecoration.stats.Decor = 30;
         windowDecoration = Plain("Curtain", itemType.WindowDecoration, 20, 0);
@@ -177,5 +180,15 @@ public partial class GameAssets
         };
         for (int i = 0; i < dishItems.Length; i++)
             dishItems[i].equipment = equipment[i];
+
+        // Progression's levels: every dish opens from the start, the desk at a monthly profit of 50.
+        Level start = Asset<Level>("Start");
+        start.unlockableItems = new Item[0];
+        start.unlockableDishes = dishItems;
+        Level research = Asset<Level>("Research");
+        research.requiredProfit = 50;
+        research.unlockableItems = new[] { desk };
+        research.unlockableDishes = new DishItem[0];
+        levels = new[] { start, research };
     }
 }

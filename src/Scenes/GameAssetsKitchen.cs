@@ -123,9 +123,7 @@ public partial class GameAssets
     }
 
     /// <summary>
-    /// Dirt.Update shows dirts[(int)(level * dirts.Length) - 1] with level = dirt / (3 *
-    /// dirtScoreRequired), so with 6 meshes a dirt object needs half a dirtScoreRequired (a guest's
-    /// first poop piece brings that; walking agents bring Dirtyness per step).
+    /// Dirt.Update shows one of the meshes by level = dirt / (3 * dirtScoreRequired).
     /// </summary>
     static GameObject DirtPrefab(string name, DirtType type)
     {

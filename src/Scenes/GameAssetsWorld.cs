@@ -29,6 +29,8 @@ public partial class GameAssets
         wallPaints = new FloorPaint[] {
             Paint("Plaster", 5, 5, Tex("Plaster")),
             Paint("Wallpaper", 10, 20, Tex("Wallpaper")),
+            // The bricks a wall starts with: WallPainter finds a face's old paint by texture.
+            Paint("Brick", 0, 0, (Texture2D)brickOutside, (Texture2D)brickInside, (Texture2D)brickMixed),
         };
         wallNormal = wallPaints[0].textures[0];
         wallPaper = wallPaints[1].textures[0];
@@ -92,18 +94,18 @@ public partial class GameAssets
         alert = Sound("Alert");
         Warningalert = Sound("WarningAlert");
 
-        // Each list runs from the best rating to the worst.
+        // Each list runs from the best rating to the worst; no closing stop, ReviewPanel joins the
+        // parts with its own punctuation.
         ReviewTextContainer texts = Asset<ReviewTextContainer>("ReviewTexts");
-        texts.generalTexts = new[] { "Great place!", "It was fine.", "Never again." };
-        texts.decorTexts = new[] { "Lovely interior.", "Plain interior.", "Ugly interior." };
-        texts.hygieneTexts = new[] { "Very clean.", "Clean enough.", "Dirty." };
-        texts.waitingTimeTexts = new[] { "Fast service.", "Some waiting.", "Waited forever." };
-        texts.menuTexts = new[] { "Great menu.", "Small menu.", "Nothing to choose." };
-        texts.bladderTexts = new[] { "Good toilets.", "Toilets were busy.", "No toilet!" };
+        texts.generalTexts = new[] { "Great place", "It was fine", "Never again" };
+        texts.decorTexts = new[] { "Lovely interior", "Plain interior", "Ugly interior" };
+        texts.hygieneTexts = new[] { "Very clean", "Clean enough", "Dirty" };
+        texts.waitingTimeTexts = new[] { "Fast service", "Some waiting", "Waited forever" };
+        texts.menuTexts = new[] { "Great menu", "Small menu", "Nothing to choose" };
+        texts.bladderTexts = new[] { "Good toilets", "Toilets were busy", "No toilet" };
         reviewTexts = new ReviewTextContainer[] { texts };
 
         startingSeagul = Prefab("StartingSeagul", typeof(StartingSeagul));
-        progression = Asset<Progression>("Progression");
     }
 
     // ---- scenarios ----

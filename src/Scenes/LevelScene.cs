@@ -52,6 +52,7 @@ public static partial class LevelScene
         BuildGrid();
         BuildUI();
         BuildTutorial();
+        BuildAmbient();
 
         foreach (GameObject root in roots)
             root.SetActive(true);
@@ -181,7 +182,13 @@ public static partial class LevelScene
         Root("CarrieableItemSerializer").AddComponent<CarrieableItemSerializer>().carriebleItems = assets.carriebleItems;
         contextMenus = Root("ContextMenuManager").AddComponent<ContextMenuManager>();
         contextMenus.cam = cameraControlls.cam;
-        Root("ToughtManager").AddComponent<ToughtManager>();
+        // Thoughts from best to worst.
+        ToughtManager toughts = Root("ToughtManager").AddComponent<ToughtManager>();
+        toughts.foodToughts = new[] { "The food is delicious!", "The food is fine.", "The food is awful." };
+        toughts.decorToughts = new[] { "What a beautiful place!", "Nice place.", "This place is ugly." };
+        toughts.timeToughts = new[] { "That was quick!", "I am waiting a while.", "I have been waiting forever!" };
+        toughts.hygeneToughts = new[] { "It is very clean here.", "It is clean enough.", "It is filthy in here!" };
+        toughts.soundToughts = new[] { "Lovely music.", "It is a bit noisy.", "It is far too loud here!" };
 
         CursorController cursor = Root("CursorController").AddComponent<CursorController>();
         cursor.cursor = new Texture2D(1, 1);
@@ -191,7 +198,8 @@ public static partial class LevelScene
         // its panel is a window of the UI.
         recordOptions = Root("RecordOptions").AddComponent<RecordOptions>();
         recordOptions.startingSeagul = assets.startingSeagul;
-        recordOptions.progression = assets.progression;
+        recordOptions.progression = Root("Progression").AddComponent<Progression>();
+        recordOptions.progression.levels = assets.levels;
 
         GameObject painters = Root("Painters");
         floorPainter = painters.AddComponent<FloorPainter>();

@@ -117,6 +117,7 @@ public static partial class LevelScene
         Transform overlays = UI(hud, "Overlays").transform;
         Button decor = Btn(overlays, "Decor", () => overLay.OpenOverlay((int)Overlays.Decor));
         Button hygene = Btn(overlays, "Hygene", () => overLay.OpenOverlay((int)Overlays.Hygene));
+        Btn(overlays, "Sound", () => overLay.OpenOverlay((int)Overlays.Sound));
         overLay.decorOverlay = decor.GetComponent<Image>();
         overLay.HygeneOverlay = hygene.GetComponent<Image>();
         hudDecorOverlay = decor.gameObject;
@@ -231,12 +232,42 @@ public static partial class LevelScene
         Btn(objectMenu.transform, "Remove", defaultMenu.Remove);
         selector.defaultObjectWindow = objectMenu;
 
-        GameObject guestContext = UI(UI(c, "ContextMenus").transform, "GuestContext");
+        // The guest window that GuestManager opens on a click on a guest (each guest gets a copy):
+        // the guest's name and thoughts (GuestContext), the guest outlined (GuestWindow). It is not
+        // one of ContextMenuManager's menus too, or a click on a guest would open two windows.
+        GameObject guestContext = UI(UI(c, "ContextMenus").transform, "GuestContext", false);
         guestContext.AddComponent<WindowName>();
         GuestContext context = guestContext.AddComponent<GuestContext>();
         context.title = Label(guestContext.transform, "Title", "");
         context.toughtBox = Label(guestContext.transform, "Toughts", "");
-        contextMenus.contextMenus = new RennoTo.ContextMenu[] { context };
+        guestContext.AddComponent<GuestWindow>();
+        guestManager.guestWindow = guestContext;
+        // A waiter's menu: a PriorityButton per duty block (child 0 its RawImage, then a label per
+        // Priotity value, the current one shown) and the fire button.
+        GameObject staffContext = UI(guestContext.transform.parent, "StaffContext");
+        staffContext.AddComponent<WindowName>();
+        StaffContext staff = staffContext.AddComponent<StaffContext>();
+        string[] duties = { "Serving", "Cooking", "DishWashing", "Cleaning", "Reseaching" };
+        staff.priorityButtons = new PriorityButton[duties.Length];
+        for (int i = 0; i < duties.Length; i++)
+        {
+            GameObject duty = UI(staffContext.transform, duties[i]);
+            Raw(duty.transform, "Image");
+            PriorityButton priority = duty.AddComponent<PriorityButton>();
+            priority.priorityImages = new GameObject[5];
+            for (int p = 0; p < 5; p++)
+                priority.priorityImages[p] = Label(duty.transform, ((Priotity)p).ToString(), duties[i] + ": " + (Priotity)p).gameObject;
+            staff.priorityButtons[i] = priority;
+        }
+        Btn(staffContext.transform, "Fire", staff.Fire);
+        // An oven's or mixer's menu (SliderPanelData): the setting's name and time, and the slider.
+        GameObject sliderContext = UI(guestContext.transform.parent, "SliderContext");
+        sliderContext.AddComponent<WindowName>();
+        SliderContext sliderMenu = sliderContext.AddComponent<SliderContext>();
+        sliderMenu.propertieName = Label(sliderContext.transform, "Property", "");
+        sliderMenu.textValue = Label(sliderContext.transform, "Value", "");
+        sliderMenu.slider = UIWith<Slider>(sliderContext.transform, "Slider");
+        contextMenus.contextMenus = new RennoTo.ContextMenu[] { staff, sliderMenu };
     }
 
     /// <summary>
@@ -293,7 +324,8 @@ public static partial class LevelScene
         dish.dishName = Label(dishButtonPrefab.transform, "Name", "");
         dish.hider = UI(dishButtonPrefab.transform, "Hider");
         dish.edge = UI(dishButtonPrefab.transform, "Edge");
-        dish.lockObject = UI(dishButtonPrefab.transform, "Lock", false);
+        // Dishes start locked; Progression opens them.
+        dish.lockObject = UI(dishButtonPrefab.transform, "Lock");
         dishButtonPrefab.GetComponent<Button>().onClick.AddListener(dish.Select);
 
         messagePrefab = EngineHost.CreatePrefab("Message", typeof(RectTransform), typeof(Image));

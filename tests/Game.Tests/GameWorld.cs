@@ -24,6 +24,7 @@ public class GameWorld : IDisposable
         Console.SetError(errors);
         GameScenes.Register();
         EngineHost.Reset();
+        EngineHost.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
         SceneManager.LoadSceneAsync(0);
         Frames(30);
     }

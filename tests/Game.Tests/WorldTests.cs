@@ -1,0 +1,513 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The world around the restaurant (issue 13): hygiene, happiness and reviews, the calendar, the
+/// mafia guy, scenario goals, guest-count goals, the tutorial, messages and ambient life.
+/// </summary>
+public class WorldTests
+{
+    /// <summary>
+    /// A room of cells x 10..15, z 10..15, walled through WallPlacer.AddWall (what the wall drag
+    /// places), with a door on the street side (WallPlacer.AddDoor), so its cells are inside the
+    /// restaurant.
+    /// </summary>
+    static void BuildRoom()
+    {
+        WallPlacer walls = Object.FindObjectOfType<WallPlacer>();
+        for (int i = 0; i < 6; i++)
+        {
+            walls.AddWall(new Vector3(-4.5f + i, 0, -5), false);
+            walls.AddWall(new Vector3(-4.5f + i, 0, 1), false);
+            walls.AddWall(new Vector3(-5, 0, -4.5f + i), false);
+            walls.AddWall(new Vector3(1, 0, -4.5f + i), i == 5);
+        }
+        walls.AddDoor(new Vector3(-1.5f, 0, -5));
+    }
+
+    static GameObject Place(Item item, int x, int z)
+    {
+        return Object.FindObjectOfType<ObjectPlacer>().PlaceItem(item, new Vector2Int(x, z), Quaternion.identity, 0);
+    }
+
+    /// <summary> A left click on the button of that object (as GameWorld.Click does by path). </summary>
+    static void ClickObject(GameWorld world, GameObject target)
+    {
+        var data = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current);
+        data.button = UnityEngine.EventSystems.PointerEventData.InputButton.Left;
+        foreach (UnityEngine.EventSystems.IPointerClickHandler handler in target.GetComponentsInChildren<UnityEngine.EventSystems.IPointerClickHandler>())
+        {
+            if (((Component)handler).gameObject == target)
+                handler.OnPointerClick(data);
+        }
+        world.Frames(1);
+    }
+
+    static void Hold(GameWorld world, KeyCode key, float seconds)
+    {
+        EngineHost.SetKey(key, true);
+        world.Seconds(seconds);
+        EngineHost.SetKey(key, false);
+        world.Frames(1);
+    }
+
+    /// <summary> Ten guests who came in, standing in the room (no seat sought: Guest.Init not run). </summary>
+    static void TenGuestsInside()
+    {
+        GuestSpawner spawner = Object.FindObjectOfType<GuestSpawner>();
+        for (int i = 0; i < 10; i++)
+        {
+            Guest guest = spawner.InstantiateGuest();
+            guest.transform.position = Grid.Instance.GetCell(10 + i % 5, 11 + i / 5).worldPosition;
+            guest.EnteredRestaurant = true;
+        }
+    }
+
+    [Fact]
+    public void DirtAddedToAnInsideCellShowsADirtObjectAndLowersTheCellsHygiene()
+    {
+        using (var world = new GameWorld())
+        {
+            world.StartNewGame();
+            BuildRoom();
+            world.Frames(2);
+            GridCell cell = Grid.Instance.GetCell(12, 12);
+            GridCell outside = Grid.Instance.GetCell(3, 3);
+            Assert.True(cell.insideRestaurant);
+
+            // As Agent.FollowPath calls it for each step; 10 is one dirt level (dirtScoreRequired).
+            cell.AddDirt(10, DirtType.Dirt);
+            outside.AddDirt(10, DirtType.Dirt);
+            world.Frames(2);
+
+            Dirt dirt = HygeneManager.Instance.GetDirt(cell);
+            Assert.NotNull(dirt);
+            Assert.Single(Object.FindObjectsOfType<Dirt>());
+            Assert.Equal(10f, cell.stats.Dirt);
+            Assert.True(cell.stats.Hygene < 0);
+            Assert.Null(HygeneManager.Instance.GetDirt(outside));
+            Assert.Equal(0f, outside.stats.Dirt);
+            Assert.Equal("", world.Errors);
+        }
+    }
+
+    [Fact]
+    public void DirtGrowsByLevelAndSweepingGivesTheHygieneBack()
+    {
+        using (var world = new GameWorld())
+        {
+            world.StartNewGame();
+            BuildRoom();
+            world.Frames(2);
+            GridCell cell = Grid.Instance.GetCell(12, 12);
+            GridCell near = Grid.Instance.GetCell(13, 12);
+
+            cell.AddDirt(10, DirtType.Dirt);
+            float hygene1 = cell.stats.Hygene;
+            float general1 = HygeneManager.Instance.generalHygene;
+            // 25 of 30: level 2, the object shows 25/30 of its meshes.
+            cell.AddDirt(15, DirtType.Dirt);
+            world.Frames(2);
+            Assert.Equal(25f, cell.stats.Dirt);
+            Assert.True(cell.stats.Hygene < hygene1);
+            Assert.True(near.stats.Hygene < 0 && near.stats.Hygene > cell.stats.Hygene);
+            Assert.True(HygeneManager.Instance.generalHygene > general1);
+            Assert.Equal(25f / 30f, HygeneManager.Instance.GetDirt(cell).level, 3);
+            // Clamped at three levels.
+            cell.AddDirt(100, DirtType.Dirt);
+            Assert.Equal(30f, cell.stats.Dirt);
+
+            // A sweep takes one level off; below the first level the object goes and the cell is
+            // as clean as before.
+            HygeneManager.Instance.RemoveDirt(cell);
+            Assert.Equal(20f, cell.stats.Dirt);
+            Assert.NotNull(HygeneManager.Instance.GetDirt(cell));
+            HygeneManager.Instance.RemoveDirt(cell);
+            HygeneManager.Instance.RemoveDirt(cell);
+            world.Frames(2);
+            Assert.Null(HygeneManager.Instance.GetDirt(cell));
+            Assert.Empty(Object.FindObjectsOfType<Dirt>());
+            Assert.Equal(0f, cell.stats.Hygene, 4);
+            Assert.Equal(0f, near.stats.Hygene, 4);
+            Assert.Equal("", world.Errors);
+        }
+    }
+
+    [Fact]
+    public void TenGuestsInsideReachTheFirstLevelAndUnlockLandBuying()
+    {
+        using (var world = new GameWorld())
+        {
+            world.StartNewGame();
+            BuildRoom();
+            world.Frames(5);
+            Assert.False(world.Find("Canvas/HUD/Build/BuyLand").GetComponent<UnityEngine.UI.Button>().enabled);
+
+            TenGuestsInside();
+            world.Frames(1);
+            Assert.Equal(10, GuestManager.Instance.amountOfGuest);
+            Assert.Equal(10, GuestManager.Instance.maxGuests);
+
+            // The levels window opens itself with the congratulations.
+            world.Frames(5);
+            Assert.NotNull(world.Find("Canvas/Windows/Window(Clone)/Levels/Panel/Congratulations"));
+            Assert.Equal("10 / 10", world.Text("Canvas/Windows/Window(Clone)/Levels/Panel/Guests"));
+            GoalPanel goals = world.Find("Canvas/Windows/Window(Clone)/Levels").GetComponent<GoalPanel>();
+            world.Click("Canvas/Windows/Window(Clone)/DragBar/Close");
+            world.Frames(5);
+            Assert.Equal(1, goals.currentlevel);
+            Assert.True(world.Find("Canvas/HUD/Build/BuyLand").GetComponent<UnityEngine.UI.Button>().enabled);
+            Assert.Equal("", world.Errors);
+        }
+    }
+
+    [Fact]
+    public void AtTheMonthsEndTheReportShowsItsFiguresAndTheMonthlyTablesReset()
+    {
+        using (var world = new GameWorld())
+        {
+            world.StartNewGame();
+            world.Click("Canvas/HUD/Management/Staff");
+            world.Click("Canvas/Windows/Window(Clone)/Staff/Hire");
+            world.Click("Canvas/HUD/Speed/Speed3");
+            float money = MoneyManager.Instance.money;
+            GuestManager.Instance.amountOfGuestInMonth = 3;
+
+            // The last day of January: ten seconds of game time later it is the 1st of February.
+            Clock.Instance.day = 31;
+            world.Seconds(4);
+            Assert.Equal("1", world.Text("Canvas/HUD/Date/Day"));
+            Assert.Equal("二月", world.Text("Canvas/HUD/Date/Month"));
+            // The report is of January; the wage is paid after it, into February's table.
+            Assert.Equal("0", world.Text("Canvas/EndOfMonth/Expenses"));
+            Assert.Equal(1f, world.Find("Canvas/EndOfMonth").GetComponent<CanvasGroup>().alpha, 2);
+            Assert.Equal(money - 100, MoneyManager.Instance.money);
+            Assert.Equal(0, GuestManager.Instance.amountOfGuestInMonth);
+            Assert.Equal(-100, MoneyManager.Instance.Expenses);
+
+            Clock.Instance.day = 28;
+            world.Seconds(4);
+            Assert.Equal("三月", world.Text("Canvas/HUD/Date/Month"));
+            Assert.Equal("-100", world.Text("Canvas/EndOfMonth/Expenses"));
+            Assert.Equal("0", world.Text("Canvas/EndOfMonth/Income"));
+            Assert.Equal("-100", world.Text("Canvas/EndOfMonth/Profit"));
+            Assert.Equal(-100, MoneyManager.Instance.GetMoneyTypeAmount(MoneyType.StaffWages));
+            Assert.Equal(money - 200, MoneyManager.Instance.money);
+
+            // The report fades ten seconds after showing.
+            world.Seconds(11);
+            Assert.True(world.Find("Canvas/EndOfMonth").GetComponent<CanvasGroup>().alpha < 0.05f);
+            Assert.Equal("", world.Errors);
+        }
+    }
+
+    [Fact]
+    public void MidMonthTheMafiaGuyComesInAsksAndTakesTen()
+    {
+        using (var world = new GameWorld())
+        {
+            world.StartNewGame();
+            BuildRoom();
+            world.Click("Canvas/HUD/Speed/Speed3");
+            float money = MoneyManager.Instance.money;
+
+            Clock.Instance.day = 14;
+            world.Seconds(4);
+            Assert.Equal("15", world.Text("Canvas/HUD/Date/Day"));
+            MafiaGuy mafia = Object.FindObjectOfType<MafiaGuy>();
+            Assert.NotNull(mafia);
+            for (int i = 0; i < 30 && !Object.FindObjectOfType<MafiaGuyWindow>(); i++)
+                world.Seconds(1);
+            Assert.True(Grid.Instance.CellFromWorldPoint(mafia.transform.position).insideRestaurant);
+            Assert.NotNull(world.Find("Canvas/Windows/Window(Clone)/MafiaGuy"));
+            Assert.Equal(money, MoneyManager.Instance.money);
+            for (int i = 0; i < 30 && mafia != null; i++)
+                world.Seconds(1);
+            Assert.True(mafia == null);
+            Assert.Equal(money - 10, MoneyManager.Instance.money);
+            Assert.Equal("", world.Errors);
+        }
+    }
+
+    [Fact]
+    public void TheMafiaGuyTakesAnObjectWhenTheMoneyIsShort()
+    {
+        using (var world = new GameWorld())
+        {
+            world.StartNewGame();
+            BuildRoom();
+            GameObject chair = Object.FindObjectOfType<ObjectPlacer>().PlaceItem(GameAssets.Get().chair, new Vector2Int(12, 14), Quaternion.identity, 0);
+            world.Frames(2);
+            MoneyManager.Instance.money = 5;
+
+            Object.FindObjectOfType<GuestSpawner>().InstantiateMafia();
+            MafiaGuy mafia = Object.FindObjectOfType<MafiaGuy>();
+            for (int i = 0; i < 90 && mafia != null; i++)
+                world.Seconds(1);
+            Assert.True(mafia == null);
+            Assert.True(chair == null);
+            Assert.Equal(5f, MoneyManager.Instance.money);
+            Assert.Equal("", world.Errors);
+        }
+    }
+
+    [Fact]
+    public void ScenarioGoalsShowProgressAndAReachedGoalIsStoredAndAnnounced()
+    {
+        using (var world = new GameWorld())
+        {
+            world.Click("Canvas/MainMenu/GameModes");
+            world.Click("Canvas/NewGameMenu/Scenarios");
+            world.Click("Canvas/Scenarios/LasVegas");
+            world.Seconds(5);
+            const string goals = "Canvas/ScenarioWindow/Scenario/";
+            Assert.Equal("营收 500 块钱利润在一个月内", world.Text(goals + "Challenge2/Text"));
+            Assert.Equal("500 剩余", world.Text(goals + "Challenge2/Progress"));
+            // Out of debt already: 1000 in hand.
+            Assert.NotNull(world.Find(goals + "Challenge1/Completed"));
+            Assert.Equal(1, PlayerPrefs.GetInt("LasVegas0", 0));
+            Assert.Equal(0, PlayerPrefs.GetInt("LasVegas1", 0));
+
+            world.Click(goals + "Continue");
+            world.Seconds(1);
+            Assert.True(ScenarioManager.Instance.ScenarioWindowBase.closing);
+
+            // Food sold for 300, as Eating books it: progress, no goal yet.
+            MoneyManager.Instance.ReceiveMoney(Vector3.zero, 300, MoneyType.Food);
+            world.Click("Canvas/HUD/Management/Goal");
+            world.Frames(2);
+            Assert.Equal("200 剩余", world.Text(goals + "Challenge2/Progress"));
+            Assert.Equal(0.6f, world.Find(goals + "Challenge2/Bar").GetComponent<UnityEngine.UI.Image>().fillAmount, 3);
+            Assert.Equal(ChallangeState.InProgress, ScenarioManager.Instance.currentScenario.challanges[1].state);
+            world.Click(goals + "Continue");
+            world.Seconds(1);
+
+            // 550 in the month: the 500 goal is reached, stored, and the window opens again.
+            MoneyManager.Instance.ReceiveMoney(Vector3.zero, 250, MoneyType.Food);
+            world.Seconds(1);
+            Assert.Equal(ChallangeState.Completed, ScenarioManager.Instance.currentScenario.challanges[1].state);
+            Assert.Equal(1, PlayerPrefs.GetInt("LasVegas1", 0));
+            Assert.False(ScenarioManager.Instance.ScenarioWindowBase.closing);
+            Assert.NotNull(world.Find(goals + "Challenge2/Completed"));
+            Assert.Equal("250 剩余", world.Text(goals + "Challenge3/Progress"));
+
+            // Restart: the scenario again from its start.
+            world.Click(goals + "Restart");
+            world.Seconds(5);
+            Assert.Equal("1000 $", world.Text("Canvas/HUD/Money"));
+            Assert.Equal("500 剩余", world.Text(goals + "Challenge2/Progress"));
+            Assert.Equal(ChallangeState.InProgress, ScenarioManager.Instance.currentScenario.challanges[1].state);
+            Assert.Equal("", world.Errors);
+        }
+    }
+
+    [Fact]
+    public void AGuestsHappinessFollowsItsCellsAndALeavingGuestPostsAReview()
+    {
+        using (var world = new GameWorld())
+        {
+            world.StartNewGame();
+            BuildRoom();
+            Guest guest = Object.FindObjectOfType<GuestSpawner>().InstantiateGuest();
+            guest.Init();
+            world.Frames(2);
+            GridCell cell = Grid.Instance.GetCell(12, 12);
+            // As Guest.Update samples the cell it stands on inside the restaurant.
+            guest.stats.UpdateStats(guest.state, cell, cell.worldPosition);
+            float decor = guest.stats.Decor.Value;
+            float happiness = guest.stats.GeneralHappiness.Value;
+
+            // A plant beside the cell: more decor.
+            Object.FindObjectOfType<ObjectPlacer>().PlaceItem(GameAssets.Get().plant, new Vector2Int(13, 12), Quaternion.identity, 0);
+            guest.stats.UpdateStats(guest.state, cell, cell.worldPosition);
+            Assert.True(guest.stats.Decor.Value > decor);
+            Assert.NotEqual(happiness, guest.stats.GeneralHappiness.Value);
+            // A full bladder makes an unhappier guest.
+            happiness = guest.stats.GeneralHappiness.Value;
+            guest.state.Bladder = guest.state.BladderSize;
+            guest.stats.UpdateStats(guest.state, cell, cell.worldPosition);
+            Assert.Equal(0f, guest.stats.Bladder.Value);
+            Assert.True(guest.stats.GeneralHappiness.Value < happiness);
+            guest.state.Bladder = 0;
+            guest.stats.UpdateStats(guest.state, cell, cell.worldPosition);
+
+            // Leaving, as LeaveRestaurant.StartLeave does: a sample for the general happiness and
+            // a review.
+            world.Click("Canvas/HUD/Management/Reviews");
+            const string reviews = "Canvas/Windows/Window(Clone)/Reviews/";
+            float general = HappinessManager.Instance.generalHappiness;
+            GuestManager.Instance.SubmitHappiness(guest.stats);
+            HappinessManager.Instance.UploadReview(guest.stats);
+            world.Frames(2);
+            Assert.Equal("Lavenia", world.Text(reviews + "Review/Name"));
+            Assert.StartsWith("Great place. ", world.Text(reviews + "Review/Text"));
+            Assert.Equal(1f, world.Find("Canvas/HUD/NewReview").GetComponent<HintBox>().targetAlpha);
+            world.Seconds(2);
+            Assert.NotEqual(general, HappinessManager.Instance.generalHappiness);
+
+            // Within 120 s a review with about the same happiness is not posted; a much unhappier
+            // one is.
+            HappinessManager.Instance.UploadReview(guest.stats);
+            world.Frames(1);
+            Assert.Single(Object.FindObjectsOfType<Review>());
+            GuestHappiness unhappy = guest.stats;
+            unhappy.GeneralHappiness.Value = 0.1f;
+            HappinessManager.Instance.UploadReview(unhappy);
+            world.Frames(1);
+            Assert.Equal(2, Object.FindObjectsOfType<Review>().Length);
+            Assert.Equal("Laticia", world.Text(reviews + "Review/Name"));
+            Assert.StartsWith("Never again. ", world.Text(reviews + "Review/Text"));
+            world.Seconds(6);
+            Assert.Equal(0f, world.Find("Canvas/HUD/NewReview").GetComponent<HintBox>().targetAlpha);
+            Assert.Equal("", world.Errors);
+        }
+    }
+
+    [Fact]
+    public void TheTutorialRunsEachStepInOrderToTheEnd()
+    {
+        using (var world = new GameWorld())
+        {
+            world.Click("Canvas/MainMenu/GameModes");
+            world.Click("Canvas/NewGameMenu/Tutorial");
+            world.Seconds(5);
+            const string text = "Canvas/TutorialWindow/Tutorial/Text";
+            GameAssets assets = GameAssets.Get();
+            Assert.Equal("1200 $", world.Text("Canvas/HUD/Money"));
+            Assert.Equal(12f, StorageManager.Instance.DeliveryTimeSeconds, 3);
+
+            Assert.StartsWith("按WASD键", world.Text(text));
+            Hold(world, KeyCode.W, 2);
+            Assert.StartsWith("按Q和E键", world.Text(text));
+            Hold(world, KeyCode.Q, 2);
+            Assert.StartsWith("屏幕右下角", world.Text(text));
+            world.Click("Canvas/HUD/Speed/Speed2");
+            // Two changes are not enough.
+            world.Click("Canvas/HUD/Speed/Speed3");
+            Assert.StartsWith("屏幕右下角", world.Text(text));
+            world.Click("Canvas/HUD/Speed/Speed1");
+            world.Frames(1);
+            Assert.StartsWith("首先需要进行餐厅的室外布置", world.Text(text));
+            Assert.Same(world.Find("Canvas/HUD/Build/Walls"), Tutorial.Instance.GetComponent<ButtonFlasher>().targetObject);
+
+            BuildRoom();
+            world.Frames(2);
+            Assert.StartsWith("餐厅里需要放些设备", world.Text(text));
+            world.Click("Canvas/HUD/Build/Items");
+            ItemTile bar = Object.FindObjectsOfType<ItemTile>().First(t => t.item == assets.barCounter);
+            Assert.Same(bar.gameObject, Tutorial.Instance.GetComponent<ButtonFlasher>().targetObject);
+            ClickObject(world, bar.gameObject);
+            world.Frames(1);
+            Assert.StartsWith("按R键旋转物品", world.Text(text));
+            world.Key(KeyCode.R);
+            world.Key(KeyCode.R);
+            Assert.StartsWith("现在要造一个吧台", world.Text(text));
+            for (int i = 0; i < 4; i++)
+                Place(assets.barCounter, 10 + i, 15);
+            world.Frames(1);
+            Assert.StartsWith("客人需要入座", world.Text(text));
+            for (int i = 0; i < 4; i++)
+                Place(assets.barStool, 10 + i, 14);
+            world.Frames(1);
+            Assert.Equal("放置一个橱柜来存放盘子", world.Text(text));
+            Place(assets.cabinet, 15, 15);
+            world.Frames(1);
+            Assert.Equal("放置一个炸锅来炸薯条", world.Text(text));
+            Place(assets.deepFryer, 15, 14);
+            world.Frames(1);
+            Assert.Equal("建一个储物架来存放食材", world.Text(text));
+            Place(assets.shelf, 15, 13);
+            world.Frames(1);
+            Assert.Equal("放个洗碗机来洗盘子", world.Text(text));
+            Place(assets.dishwasher, 15, 12);
+            world.Frames(1);
+            Assert.Equal("需要一名员工来炸薯条。", world.Text(text));
+            world.Click("Canvas/HUD/Management/Staff");
+            world.Click("Canvas/Windows/Window(Clone)/Staff/Hire");
+            world.Frames(1);
+            Assert.StartsWith("打开配料界面，购买土豆。", world.Text(text));
+            world.Click("Canvas/HUD/Management/Ingredients");
+            for (int i = 0; i < 4; i++)
+                world.Click("Canvas/Windows/Window(Clone)/Ingredients/Shop/Patatoes/Front/Add");
+            world.Frames(1);
+            Assert.StartsWith("现在有地方放盘子了", world.Text(text));
+            world.Click("Canvas/HUD/Management/Crockery");
+            for (int i = 0; i < 6; i++)
+                world.Click("Canvas/Windows/Window(Clone)/Crockery/Plate/Add");
+            for (int i = 0; i < 60 && !world.Text(text).StartsWith("土豆到货了以后"); i++)
+                world.Seconds(1);
+            Assert.StartsWith("土豆到货了以后", world.Text(text));
+            Menu.Instance.AddDishToMenu(Menu.Instance.GetMenuDish(Dish.Fries));
+            world.Frames(1);
+            Assert.StartsWith("你的餐厅现在可以开门营业了", world.Text(text));
+            // Serving is the guests' and staff's job (issues 10, 11): four served guests counted.
+            GuestManager.Instance.totalGuestsServer = 4;
+            world.Frames(1);
+            Assert.StartsWith("手动买配料有点麻烦", world.Text(text));
+            world.Click("Canvas/HUD/Management/Ingredients");
+            world.Click("Canvas/Windows/Window(Clone)/Ingredients/Repeat");
+            world.Frames(1);
+            Assert.Equal("放置一些装饰让客人高兴", world.Text(text));
+            Assert.Same(world.Find("Canvas/HUD/Overlays/Decor"), Tutorial.Instance.GetComponent<ButtonFlasher>().targetObject);
+            world.Click("Canvas/HUD/Overlays/Decor");
+            world.Frames(1);
+            Assert.Equal("放置一些装饰让客人高兴", world.Text(text));
+            Assert.NotSame(world.Find("Canvas/HUD/Overlays/Decor"), Tutorial.Instance.GetComponent<ButtonFlasher>().targetObject);
+            Place(assets.plant, 11, 12);
+            world.Frames(1);
+            Assert.StartsWith("增加满意度", world.Text(text));
+            TenGuestsInside();
+            world.Frames(2);
+            Assert.Equal("恭喜！", world.Text("Canvas/TutorialWindow/Tutorial/Title"));
+            Assert.NotNull(world.Find("Canvas/TutorialWindow/Tutorial/BackToMenu"));
+
+            world.Click("Canvas/TutorialWindow/Tutorial/ContinuePlaying");
+            Assert.False(Tutorial.Instance.tutorailEnabled);
+            Assert.Equal(30f, StorageManager.Instance.DeliveryTimeSeconds, 3);
+            Assert.Equal("", world.Errors);
+        }
+    }
+
+    [Fact]
+    public void AWarningShowsOneMessageAtATimeKeepsAHistoryAndPlacementHintsFollowTheMouse()
+    {
+        using (var world = new GameWorld())
+        {
+            world.StartNewGame();
+            // Fries on the menu and no plates: StorageManager warns every frame.
+            Menu.Instance.AddDishToMenu(Menu.Instance.GetMenuDish(Dish.Fries));
+            world.Frames(2);
+            Assert.Equal("盘子不足", world.Text("Canvas/MessageBox/Message(Clone)/Text"));
+            Assert.Equal("盘子不足", world.Text("Canvas/MessageHistory/Content/HistoryMessage(Clone)/Text"));
+            // A second warning while one shows is dropped.
+            RennoTo.MessageBox.Instance.ShowMessage("水槽数量不足", MessageType.Warning);
+            world.Frames(1);
+            Assert.Single(Object.FindObjectsOfType<Message>());
+            Assert.Single(Object.FindObjectsOfType<MessageHistory>()[0].p.Cast<Transform>());
+
+            // Gone after its two seconds; the next warning (no potatoes for the fries) takes its
+            // place, and each text stays quiet for 30 s, then shows again.
+            world.Seconds(4);
+            Assert.Equal("配料不足", world.Text("Canvas/MessageBox/Message(Clone)/Text"));
+            Transform history = Object.FindObjectOfType<MessageHistory>().p;
+            Assert.Equal(2, history.childCount);
+            world.Seconds(6);
+            Assert.Empty(Object.FindObjectsOfType<Message>());
+            world.Seconds(22);
+            Assert.Equal("盘子不足", world.Text("Canvas/MessageBox/Message(Clone)/Text"));
+            Assert.Equal(3, history.childCount);
+
+            // A table outside the restaurant: the hint at the mouse says it must go inside.
+            world.Click("Canvas/HUD/Build/Items");
+            world.Click("Canvas/Windows/Window(Clone)/Items/Restaurant/Table");
+            world.MouseOverCell(5, 5);
+            world.MouseClick();
+            Assert.Equal("必须放在室内", world.Text("Canvas/PlacementHints/Text"));
+            Assert.True(world.Find("Canvas/PlacementHints").GetComponent<CanvasGroup>().alpha > 0.5f);
+            world.Seconds(3);
+            Assert.True(world.Find("Canvas/PlacementHints").GetComponent<CanvasGroup>().alpha < 0.1f);
+            Assert.Equal("", world.Errors);
+        }
+    }
+}
