@@ -19,7 +19,7 @@ public class AmountOfGuestsInRestaurant : Challange
     public override float GetProgress()
     {
         // Progress is guests present over the target: 5 of 10 gives 0.5.
-        return Singleton<GuestManager>.Instance.amountOfGuest / amount;
+        return (float)Singleton<GuestManager>.Instance.amountOfGuest / amount;
     }
 
     public override string GetProgressText()

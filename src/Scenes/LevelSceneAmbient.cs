@@ -52,7 +52,7 @@ public static partial class LevelScene
         randomizer.hair = new[] { Child(farmer.transform, "Hair1"), Child(farmer.transform, "Hair2") };
         randomizer.hair[0].SetActive(false);
         randomizer.hair[1].SetActive(false);
-        randomizer.colors = new[] { Color.red, Color.blue };
+        randomizer.colors = new[] { Color.red, Color.white };
         randomizer.shirt = Child(farmer.transform, "Shirt").AddComponent<MeshRenderer>();
         randomizer.shirt.sharedMaterials = new[] { NewMaterial(), NewMaterial(), NewMaterial() };
         farmer.SetActive(true);

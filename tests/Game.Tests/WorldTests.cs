@@ -113,7 +113,10 @@ public class WorldTests
             Assert.True(cell.stats.Hygene < hygene1);
             Assert.True(near.stats.Hygene < 0 && near.stats.Hygene > cell.stats.Hygene);
             Assert.True(HygeneManager.Instance.generalHygene > general1);
-            Assert.Equal(25f / 30f, HygeneManager.Instance.GetDirt(cell).level, 3);
+            Dirt dirt = HygeneManager.Instance.GetDirt(cell);
+            Assert.Equal(25f / 30f, dirt.level, 3);
+            // Six meshes: 25/30 shows the fifth.
+            Assert.Same(dirt.dirts[4], dirt.GetComponent<MeshFilter>().sharedMesh);
             // Clamped at three levels.
             cell.AddDirt(100, DirtType.Dirt);
             Assert.Equal(30f, cell.stats.Dirt);
@@ -507,6 +510,99 @@ public class WorldTests
             Assert.True(world.Find("Canvas/PlacementHints").GetComponent<CanvasGroup>().alpha > 0.5f);
             world.Seconds(3);
             Assert.True(world.Find("Canvas/PlacementHints").GetComponent<CanvasGroup>().alpha < 0.1f);
+            Assert.Equal("", world.Errors);
+        }
+    }
+
+    [Fact]
+    public void AmbientLifeMovesAroundTheRestaurant()
+    {
+        using (var world = new GameWorld())
+        {
+            // The community link on the main menu prints its address (the stand-in's OpenURL).
+            var output = new System.IO.StringWriter();
+            System.IO.TextWriter previous = System.Console.Out;
+            System.Console.SetOut(output);
+            world.Click("Canvas/MainMenu/Discord");
+            System.Console.SetOut(previous);
+            Assert.Contains("OpenURL: https://", output.ToString());
+
+            world.StartNewGame();
+            Assert.Equal(120, Application.targetFrameRate);
+            Assert.Equal(1f, world.Find("Canvas/HUD").GetComponent<CanvasGroup>().alpha);
+            Cow[] cows = Object.FindObjectsOfType<Cow>();
+            Assert.Equal(2, cows.Length);
+            Vector3[] cowsAt = cows.Select(c => c.transform.position).ToArray();
+            Transform fish = Object.FindObjectOfType<Fish>().transform;
+            Vector3 fishAt = fish.localPosition;
+            Transform mill = Object.FindObjectOfType<Mill>().transform;
+            Quaternion millAt = mill.rotation;
+            Transform plate = Object.FindObjectOfType<Grahmophone>().plate;
+            Quaternion plateAt = plate.localRotation;
+            Object.FindObjectOfType<RecordOptions>().SpawnStartingSeagul();
+            world.Frames(1);
+            Assert.True(Vector3.Distance(new Vector3(15, 0, 15), Object.FindObjectOfType<StartingSeagul>().transform.position) < 0.2f);
+
+            world.Seconds(20);
+            Assert.True(cows.Select(c => c.transform.position).Where((p, i) => p != cowsAt[i]).Any());
+            Assert.True(cows.All(c => Vector3.Distance(c.transform.position, new Vector3(11, 0, 11)) < 5));
+            Assert.NotEqual(fishAt, fish.localPosition);
+            Assert.NotEqual(millAt, mill.rotation);
+            Assert.NotEqual(plateAt, plate.localRotation);
+            // The seagull is gone 50 units on; cars pass on the road.
+            Assert.Null(Object.FindObjectOfType<StartingSeagul>());
+            Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name == "Car(Clone)");
+
+            // The controls panel closes itself.
+            world.Click("Canvas/Controls/Close");
+            world.Frames(1);
+            Assert.Empty(Object.FindObjectsOfType<ControllTutorail>());
+            Assert.Equal("", world.Errors);
+        }
+    }
+
+    [Fact]
+    public void ChallengeKindsCountTheirOwnIncomeAndGuests()
+    {
+        using (var world = new GameWorld())
+        {
+            world.StartNewGame();
+            BuildRoom();
+            var steak = new MakeMoneyWithFood(1000, Dish.Steak);
+            var steakAndBurger = new MakeMoneyWithFoods(1600, Dish.Steak, Dish.Burger);
+            var food = new MakeMoneyWithType(2350, MoneyType.Food);
+            var guests = new AmountOfGuestsInRestaurant(10);
+
+            // A steak and a burger eaten, as Eating books them.
+            MoneyManager.Instance.AddFoodMoney(800, Dish.Steak);
+            MoneyManager.Instance.ReceiveMoney(Vector3.zero, 800, MoneyType.Food);
+            MoneyManager.Instance.AddFoodMoney(900, Dish.Burger);
+            MoneyManager.Instance.ReceiveMoney(Vector3.zero, 900, MoneyType.Food);
+            Assert.Equal("800 / 1000", steak.GetProgressText());
+            Assert.Equal(0.8f, steak.GetProgress(), 3);
+            Assert.Equal(ChallangeState.InProgress, steak.GetState());
+            Assert.Equal(ChallangeState.Completed, steakAndBurger.GetState());
+            Assert.Equal(ChallangeState.InProgress, food.GetState());
+            Assert.Equal("1700 / 2350", food.GetProgressText());
+
+            // Five guests inside of ten: half way.
+            GuestSpawner spawner = Object.FindObjectOfType<GuestSpawner>();
+            for (int i = 0; i < 5; i++)
+            {
+                Guest guest = spawner.InstantiateGuest();
+                guest.transform.position = Grid.Instance.GetCell(10 + i, 12).worldPosition;
+                guest.EnteredRestaurant = true;
+            }
+            world.Frames(1);
+            Assert.Equal(0.5f, guests.GetProgress(), 3);
+            Assert.Equal("5 / 10", guests.GetProgressText());
+            Assert.Equal(ChallangeState.InProgress, guests.GetState());
+
+            // The month's end clears the month's food income.
+            Clock.Instance.day = 31;
+            world.Click("Canvas/HUD/Speed/Speed3");
+            world.Seconds(4);
+            Assert.Equal("0 / 1000", steak.GetProgressText());
             Assert.Equal("", world.Errors);
         }
     }
