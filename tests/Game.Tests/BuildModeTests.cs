@@ -14,48 +14,11 @@ public class BuildModeTests
 
     // ---- the player ----
 
-    /// <summary>
-    /// A new game with the mouse resting mid-screen (in the corner where the host starts it, edge
-    /// scrolling would carry the camera away).
-    /// </summary>
-    static GameWorld NewGame()
-    {
-        GameWorld world = new GameWorld();
-        EngineHost.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
-        world.StartNewGame();
-        return world;
-    }
-
-    /// <summary> The mouse over a world point, then one frame. </summary>
-    static void MouseAt(GameWorld world, Vector3 point)
-    {
-        Vector3 screen = Camera.main.WorldToScreenPoint(point);
-        EngineHost.SetMousePosition(new Vector3(screen.x, screen.y, 0));
-        world.Frames(1);
-    }
-
     /// <summary> A wall drag in wall mode from grid corner (x0, z0) to (x1, z1) on a floor. </summary>
     static void Drag(GameWorld world, float x0, float z0, float x1, float z1, int floor = 0)
     {
         float y = floor * Grid.Instance.heightInterval;
-        MouseAt(world, new Vector3(x0, y, z0));
-        EngineHost.SetMouseButton(0, true);
-        world.Frames(2);
-        MouseAt(world, new Vector3(x1, y, z1));
-        EngineHost.SetMouseButton(0, false);
-        world.Frames(2);
-    }
-
-    /// <summary>
-    /// Walls dragged round cells 10..15 x 10..15 (corners -5 and 1) on a floor: 24 walls.
-    /// </summary>
-    static void Room(GameWorld world, int floor = 0)
-    {
-        world.Click("Canvas/HUD/Build/Walls");
-        Drag(world, -5, -5, 1, -5, floor);
-        Drag(world, 1, -5, 1, 1, floor);
-        Drag(world, 1, 1, -5, 1, floor);
-        Drag(world, -5, 1, -5, -5, floor);
+        world.Drag(new Vector3(x0, y, z0), new Vector3(x1, y, z1));
     }
 
     /// <summary> The shop tile at page/name clicked, then a click on cell (x, z). </summary>
@@ -65,8 +28,7 @@ public class BuildModeTests
             world.Click("Canvas/HUD/Build/Items");
         OpenTab(world, "Items", tile.Split('/')[0]);
         world.Click(Shop + tile);
-        world.MouseOverCell(x, z, floor);
-        world.MouseClick();
+        world.ClickCell(x, z, floor);
     }
 
     /// <summary> A click on the tab of that page in the frame of a tabbed window. </summary>
@@ -126,9 +88,9 @@ public class BuildModeTests
     [Fact]
     public void ShopItemFollowsTheMouseRotatesAndIsPlacedCharged()
     {
-        using (GameWorld world = NewGame())
+        using (GameWorld world = GameWorld.NewGame())
         {
-            Room(world);
+            world.DragRoomWalls();
             world.Click("Canvas/HUD/Build/Items");
             float before = Money;
             world.Click(Shop + "Restaurant/Table");
@@ -161,9 +123,9 @@ public class BuildModeTests
     [Fact]
     public void PlacementIsRefusedOutsideOnOccupiedCellsOnTheWrongFloorAndWithoutMoney()
     {
-        using (GameWorld world = NewGame())
+        using (GameWorld world = GameWorld.NewGame())
         {
-            Room(world);
+            world.DragRoomWalls();
             float before = Money;
 
             // Outside the room.
@@ -203,9 +165,9 @@ public class BuildModeTests
     [Fact]
     public void ChairOnChairReplacesItForTheDifference()
     {
-        using (GameWorld world = NewGame())
+        using (GameWorld world = GameWorld.NewGame())
         {
-            Room(world);
+            world.DragRoomWalls();
             Buy(world, "Restaurant/Table", 12, 12);
             Buy(world, "Restaurant/Chair", 12, 13);
             float before = Money;
@@ -230,9 +192,9 @@ public class BuildModeTests
     [Fact]
     public void DeleteModeSellsForEightyPercentAndRefusesObjectsInUse()
     {
-        using (GameWorld world = NewGame())
+        using (GameWorld world = GameWorld.NewGame())
         {
-            Room(world);
+            world.DragRoomWalls();
             Buy(world, "Restaurant/Table", 12, 12);
             Buy(world, "Restaurant/Chair", 12, 13);
             Buy(world, "Restaurant/Sink", 14, 14);
@@ -240,16 +202,14 @@ public class BuildModeTests
 
             world.Click("Canvas/HUD/Build/Delete");
             Assert.Equal(PlacementMode.Edit, ObjectManager.placementMode);
-            world.MouseOverCell(14, 14);
-            world.MouseClick();
+            world.ClickCell(14, 14);
             Assert.Equal(before + 32, Money);
             Assert.False(Cell(14, 14).occupied);
             Assert.Null(On(14, 14));
 
             // A table whose seat is taken stays.
             SeatManager.Instance.ChangeSeatStateSimple(SeatManager.Instance.GetSeat(SeatState.Empty), SeatState.Occupied);
-            world.MouseOverCell(12, 12);
-            world.MouseClick();
+            world.ClickCell(12, 12);
             Assert.Equal("Item is in use", Hint);
             Assert.NotNull(On(12, 12));
             Assert.Equal(before + 32, Money);
@@ -265,16 +225,15 @@ public class BuildModeTests
     [Fact]
     public void SelectedObjectMenuMovesCancelsAndRemoves()
     {
-        using (GameWorld world = NewGame())
+        using (GameWorld world = GameWorld.NewGame())
         {
-            Room(world);
+            world.DragRoomWalls();
             Buy(world, "Restaurant/Sink", 12, 12);
             world.Key(KeyCode.Escape);
             float before = Money;
 
             // The click opens the default menu, named after the object, and it stays open.
-            world.MouseOverCell(12, 12);
-            world.MouseClick();
+            world.ClickCell(12, 12);
             world.Frames(5);
             Assert.True(world.Find("Canvas/ObjectMenus/Sink").activeSelf);
 
@@ -282,23 +241,20 @@ public class BuildModeTests
             world.Click("Canvas/ObjectMenus/Sink/Move");
             Assert.Equal(PlacementMode.ItemMoving, ObjectManager.placementMode);
             Assert.False(Cell(12, 12).occupied);
-            world.MouseOverCell(14, 13);
-            world.MouseClick();
+            world.ClickCell(14, 13);
             Assert.Equal("Sink", On(14, 13).objectItem.name);
             Assert.False(Cell(12, 12).occupied);
             Assert.Equal(before, Money);
 
             // Escape and right-click put a moved object back.
-            world.MouseOverCell(14, 13);
-            world.MouseClick();
+            world.ClickCell(14, 13);
             world.Click("Canvas/ObjectMenus/Sink/Move");
             world.MouseOverCell(11, 11);
             world.Frames(3);
             world.Key(KeyCode.Escape);
             Assert.Equal("Sink", On(14, 13).objectItem.name);
             Assert.True(Vector3.Distance(Cell(14, 13).worldPosition, On(14, 13).obj.transform.position) < 0.01f);
-            world.MouseOverCell(14, 13);
-            world.MouseClick();
+            world.ClickCell(14, 13);
             world.Click("Canvas/ObjectMenus/Sink/Move");
             world.MouseOverCell(11, 11);
             world.MouseClick(1);
@@ -306,8 +262,7 @@ public class BuildModeTests
             Assert.Equal("Sink", On(14, 13).objectItem.name);
 
             // The Delete key sells the selected object.
-            world.MouseOverCell(14, 13);
-            world.MouseClick();
+            world.ClickCell(14, 13);
             world.Key(KeyCode.Delete);
             Assert.Null(On(14, 13));
             Assert.Equal(before + 32, Money);
@@ -320,7 +275,7 @@ public class BuildModeTests
     [Fact]
     public void DraggedWallsAreChargedAndEncloseAFlooredRoofedInside()
     {
-        using (GameWorld world = NewGame())
+        using (GameWorld world = GameWorld.NewGame())
         {
             float before = Money;
             world.Click("Canvas/HUD/Build/Walls");
@@ -344,14 +299,13 @@ public class BuildModeTests
     [Fact]
     public void WallRemovalRefundsAndOpensTheRoomAndTooLittleMoneyBuildsNothing()
     {
-        using (GameWorld world = NewGame())
+        using (GameWorld world = GameWorld.NewGame())
         {
-            Room(world);
+            world.DragRoomWalls();
             float before = Money;
             world.Click("Canvas/HUD/Build/Delete");
             // The south wall by cell (12, 10), seen from the camera's side.
-            world.MouseOverCell(12, 10);
-            world.MouseClick();
+            world.ClickCell(12, 10);
             Assert.Equal(before + 7, Money);
             // The room stays inside (floors are kept), but it opens to the outside.
             Assert.NotNull(Pathfinding.FindPath(Cell(12, 5).worldPosition, Cell(12, 12).worldPosition, false));
@@ -371,9 +325,9 @@ public class BuildModeTests
     [Fact]
     public void DoorsLetTheRestaurantBeEnteredStaffDoorsOnlyStaffAndDoorsSwing()
     {
-        using (GameWorld world = NewGame())
+        using (GameWorld world = GameWorld.NewGame())
         {
-            Room(world);
+            world.DragRoomWalls();
             Assert.Null(Path(12, 5, 12, 12));
 
             // A staff door in the north wall (seen over cell (13, 16)): staff paths only.
@@ -412,16 +366,16 @@ public class BuildModeTests
     [Fact]
     public void StairsToAWalledUpperFloorLinkPathsBetweenFloors()
     {
-        using (GameWorld world = NewGame())
+        using (GameWorld world = GameWorld.NewGame())
         {
-            Room(world);
+            world.DragRoomWalls();
             OnWall(world, "Doors", 12, 10);
             Buy(world, "Restaurant/Stairs", 11, 11);
             Assert.Equal("顶层空间不足", Hint);
             world.Key(KeyCode.Escape);
 
             world.Click("Canvas/HUD/Build/FloorUp");
-            Room(world, 1);
+            world.DragRoomWalls(1);
             world.Click("Canvas/HUD/Build/FloorDown");
             Assert.True(Cell(13, 13, 1).insideRestaurant);
             // (A failed search is cached until walls change, so the check after uses other cells.)
@@ -443,28 +397,25 @@ public class BuildModeTests
     [Fact]
     public void FloorPaintIsChargedAndChangesTheCellsPaintAndDecor()
     {
-        using (GameWorld world = NewGame())
+        using (GameWorld world = GameWorld.NewGame())
         {
-            Room(world);
+            world.DragRoomWalls();
             float before = Money;
             float decor = Cell(12, 12).stats.Decor;
             Paint(world, "Floor", "TileFloor");
             Assert.Equal(PlacementMode.Painting, ObjectManager.placementMode);
-            world.MouseOverCell(12, 12);
-            world.MouseClick();
+            world.ClickCell(12, 12);
             Assert.Equal("TileFloor", Cell(12, 12).paint.paintName);
             Assert.Equal(decor + 10, Cell(12, 12).stats.Decor);
             Assert.Equal(before - 2, Money);
 
             // The same paint again is free; outside nothing is painted; without money nothing.
             world.MouseClick();
-            world.MouseOverCell(20, 20);
-            world.MouseClick();
+            world.ClickCell(20, 20);
             Assert.Equal(before - 2, Money);
             Assert.Equal("WoodFloor", Cell(20, 20).paint.paintName);
             MoneyManager.Instance.money = 1;
-            world.MouseOverCell(13, 12);
-            world.MouseClick();
+            world.ClickCell(13, 12);
             Assert.Equal("WoodFloor", Cell(13, 12).paint.paintName);
             Assert.Equal(1, Money);
 
@@ -477,30 +428,27 @@ public class BuildModeTests
     [Fact]
     public void WallPaintOnEitherFaceIsChargedAndAddsDecorToTheRoomItFaces()
     {
-        using (GameWorld world = NewGame())
+        using (GameWorld world = GameWorld.NewGame())
         {
-            Room(world);
+            world.DragRoomWalls();
             float before = Money;
             Paint(world, "Wall", "Wallpaper");
             // The north wall's south face (over cell (13, 16)) faces cell (13, 15).
             float decor = Cell(13, 15).stats.Decor;
-            world.MouseOverCell(13, 16);
-            world.MouseClick();
+            world.ClickCell(13, 16);
             Assert.Equal(before - 10, Money);
             Assert.Equal(decor + 20, Cell(13, 15).stats.Decor);
 
             // The west wall's east face (over cell (9, 12)) faces cell (10, 11).
             decor = Cell(10, 11).stats.Decor;
-            world.MouseOverCell(9, 12);
-            world.MouseClick();
+            world.ClickCell(9, 12);
             Assert.Equal(before - 20, Money);
             Assert.Equal(decor + 20, Cell(10, 11).stats.Decor);
 
             // Plaster over the wallpaper: decor 5 for 20.
             Paint(world, "Wall", "Plaster");
             decor = Cell(13, 15).stats.Decor;
-            world.MouseOverCell(13, 16);
-            world.MouseClick();
+            world.ClickCell(13, 16);
             Assert.Equal(before - 25, Money);
             Assert.Equal(decor - 15, Cell(13, 15).stats.Decor);
             Assert.Equal("", world.Errors);
@@ -512,7 +460,7 @@ public class BuildModeTests
     [Fact]
     public void BoughtLandIsOwnedChargedAndFenced()
     {
-        using (GameWorld world = NewGame())
+        using (GameWorld world = GameWorld.NewGame())
         {
             // Locked until the first guest-count level is reached.
             world.Click("Canvas/HUD/Build/BuyLand");
@@ -526,8 +474,7 @@ public class BuildModeTests
             Assert.False(Cell(7, 12).landOwned);
             Assert.Contains(Named("Fence(Clone)"), f => Mathf.Abs(f.transform.position.x + 7) < 0.3f && Mathf.Abs(f.transform.position.z + 2.5f) < 0.1f);
             float before = Money;
-            world.MouseOverCell(7, 12);
-            world.MouseClick();
+            world.ClickCell(7, 12);
             Assert.True(Cell(7, 12).landOwned);
             Assert.Equal(before - 5, Money);
             Assert.DoesNotContain(Named("Fence(Clone)"), f => Mathf.Abs(f.transform.position.x + 7) < 0.3f && Mathf.Abs(f.transform.position.z + 2.5f) < 0.1f);
@@ -537,8 +484,7 @@ public class BuildModeTests
             world.MouseClick();
             Assert.Equal(before - 5, Money);
             MoneyManager.Instance.money = 3;
-            world.MouseOverCell(7, 13);
-            world.MouseClick();
+            world.ClickCell(7, 13);
             Assert.False(Cell(7, 13).landOwned);
             Assert.Equal(3, Money);
         }
@@ -549,9 +495,9 @@ public class BuildModeTests
     [Fact]
     public void OverlaysPaintTheCellsStatsAndCloseInPlacementModes()
     {
-        using (GameWorld world = NewGame())
+        using (GameWorld world = GameWorld.NewGame())
         {
-            Room(world);
+            world.DragRoomWalls();
             Buy(world, "Decor/Plant", 12, 12);
             OverLay overlay = Object.FindObjectOfType<OverLay>();
             Texture2D texture = (Texture2D)overlay.plate.material.mainTexture;
@@ -589,9 +535,9 @@ public class BuildModeTests
     [Fact]
     public void ChecklistCrossesOutPlacedItemsAndOpensTheRestaurantWhenAllArePlaced()
     {
-        using (GameWorld world = NewGame())
+        using (GameWorld world = GameWorld.NewGame())
         {
-            Room(world);
+            world.DragRoomWalls();
             string text = Object.FindObjectOfType<CheckList>().text.text;
             Assert.Contains("<i> Cabinet", text);
             Assert.DoesNotContain("<s>", text);

@@ -18,29 +18,21 @@ public class CookingTests
     /// </summary>
     static void Kitchen(bool stock = true)
     {
-        WallPlacer walls = UnityEngine.Object.FindObjectOfType<WallPlacer>();
-        for (int i = 0; i < 6; i++)
-        {
-            walls.AddWall(new Vector3(-4.5f + i, 0, -5), false);
-            walls.AddWall(new Vector3(-4.5f + i, 0, 1), false);
-            walls.AddWall(new Vector3(-5, 0, -4.5f + i), false);
-            walls.AddWall(new Vector3(1, 0, -4.5f + i), i == 5);
-        }
-        walls.AddDoor(new Vector3(-1.5f, 0, -5));
+        GameWorld.PlacedRoom();
         GameAssets a = GameAssets.Get();
-        Place(a.cabinet, 10, 10);
-        Place(a.cuttingBoard, 10, 10);
-        Place(a.counter, 11, 10);
-        Place(a.deepFryer, 12, 10);
-        Place(a.shelf, 14, 10);
-        Place(a.fridge, 15, 10);
-        Place(a.counter, 10, 12);
-        Place(a.counter, 10, 13);
-        Place(a.stove, 10, 15);
-        Place(a.oven, 11, 15);
-        Place(a.doughMixer, 12, 15);
-        Place(a.counter, 13, 15);
-        Place(a.cabinet, 15, 15);
+        GameWorld.Place(a.cabinet, 10, 10);
+        GameWorld.Place(a.cuttingBoard, 10, 10);
+        GameWorld.Place(a.counter, 11, 10);
+        GameWorld.Place(a.deepFryer, 12, 10);
+        GameWorld.Place(a.shelf, 14, 10);
+        GameWorld.Place(a.fridge, 15, 10);
+        GameWorld.Place(a.counter, 10, 12);
+        GameWorld.Place(a.counter, 10, 13);
+        GameWorld.Place(a.stove, 10, 15);
+        GameWorld.Place(a.oven, 11, 15);
+        GameWorld.Place(a.doughMixer, 12, 15);
+        GameWorld.Place(a.counter, 13, 15);
+        GameWorld.Place(a.cabinet, 15, 15);
         for (int i = 0; i < 3; i++)
             StorageManager.Instance.AddPlate(false);
         StorageManager.Instance.AddGlass(false);
@@ -58,16 +50,9 @@ public class CookingTests
         StorageManager.Instance.AddIngredients(Vector3.zero);
     }
 
-    static GameObject Place(Item item, int x, int z)
-    {
-        return UnityEngine.Object.FindObjectOfType<ObjectPlacer>().PlaceItem(item, new Vector2Int(x, z), Quaternion.identity, 0);
-    }
-
     static GameWorld Start(bool stock = true)
     {
-        GameWorld world = new GameWorld();
-        EngineHost.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
-        world.StartNewGame();
+        GameWorld world = GameWorld.NewGame();
         Kitchen(stock);
         world.Seconds(1);
         return world;
@@ -88,6 +73,27 @@ public class CookingTests
     static Waiter TheWaiter()
     {
         return UnityEngine.Object.FindObjectOfType<Waiter>();
+    }
+
+    /// <summary> The dish's recipe started and run for the seconds given: it is finished with one plate of it on a counter. </summary>
+    static void CookedAndPlated(GameWorld world, Dish dish, float seconds)
+    {
+        RecipeBase recipe = FoodOrderManager.Instance.AddRecipe(dish);
+        world.Seconds(seconds);
+        Assert.True(recipe.finished);
+        Assert.Equal(1, OnCounters(dish));
+    }
+
+    /// <summary> Runs frame by frame, up to the seconds given, until the waiter holds that item; whether it did. </summary>
+    static bool UntilCarried(GameWorld world, int item, float seconds)
+    {
+        bool carried = false;
+        for (int i = 0; i < seconds * 30 && !carried; i++)
+        {
+            world.Frames(1);
+            carried = TheWaiter().plateCarrier.type == item;
+        }
+        return carried;
     }
 
     [Fact]
@@ -149,12 +155,8 @@ public class CookingTests
     {
         using (var world = Start())
         {
-            RecipeBase nuggets = FoodOrderManager.Instance.AddRecipe(Dish.Nuggets);
-            world.Seconds(30);
-
-            Assert.True(nuggets.finished);
+            CookedAndPlated(world, Dish.Nuggets, 30);
             Assert.Equal(1, InStock(IngredientType.Chicken));
-            Assert.Equal(1, OnCounters(Dish.Nuggets));
             Assert.Equal("", world.Errors);
         }
     }
@@ -164,30 +166,11 @@ public class CookingTests
     {
         using (var world = Start())
         {
-            RecipeBase pizza = FoodOrderManager.Instance.AddRecipe(Dish.Pizza);
-            world.Seconds(50);
-
-            Assert.True(pizza.finished);
+            CookedAndPlated(world, Dish.Pizza, 50);
             Assert.Equal(1, InStock(IngredientType.Flour));
             Assert.Equal(1, InStock(IngredientType.Tomatoes));
-            Assert.Equal(1, OnCounters(Dish.Pizza));
             // Dough quality 0.25 (slider 0.5 / 2) and the oven's 0.25 on top.
             Assert.Equal(0.5f, UnityEngine.Object.FindObjectsOfType<Plate>().First(p => p.foodType == Dish.Pizza).foodQuallity);
-            Assert.Equal("", world.Errors);
-        }
-    }
-
-    [Fact]
-    public void BreadIsMixedBakedAndPlated()
-    {
-        using (var world = Start())
-        {
-            RecipeBase bread = FoodOrderManager.Instance.AddRecipe(Dish.Bread);
-            world.Seconds(42);
-
-            Assert.True(bread.finished);
-            Assert.Equal(1, InStock(IngredientType.Flour));
-            Assert.Equal(1, OnCounters(Dish.Bread));
             Assert.Equal("", world.Errors);
         }
     }
@@ -221,12 +204,8 @@ public class CookingTests
     {
         using (var world = Start())
         {
-            RecipeBase burger = FoodOrderManager.Instance.AddRecipe(Dish.Burger);
-            world.Seconds(50);
-
-            Assert.True(burger.finished);
+            CookedAndPlated(world, Dish.Burger, 50);
             Assert.Equal(1, InStock(IngredientType.Steak));
-            Assert.Equal(1, OnCounters(Dish.Burger));
             Assert.Equal("", world.Errors);
         }
     }
@@ -236,13 +215,9 @@ public class CookingTests
     {
         using (var world = Start())
         {
-            RecipeBase chicken = FoodOrderManager.Instance.AddRecipe(Dish.Chicken);
-            world.Seconds(28);
-
-            Assert.True(chicken.finished);
+            CookedAndPlated(world, Dish.Chicken, 28);
             Assert.Equal(1, InStock(IngredientType.Chicken));
             Assert.Equal(1, InStock(IngredientType.Wine));
-            Assert.Equal(1, OnCounters(Dish.Chicken));
             Assert.Equal("", world.Errors);
         }
     }
@@ -257,18 +232,12 @@ public class CookingTests
         using (var world = Start())
         {
             RecipeBase soup = FoodOrderManager.Instance.AddRecipe(Dish.Beer);
-            Pan pan = null;
-            bool filled = false;
-            for (int i = 0; i < 25 * 30 && !filled; i++)
-            {
-                world.Frames(1);
-                filled = TheWaiter().plateCarrier.type == CarrieableItemType.Glass.Full;
-            }
+            bool filled = UntilCarried(world, CarrieableItemType.Glass.Full, 25);
 
             Assert.True(soup.finished);
             Assert.True(filled);
             Assert.Equal(1, InStock(IngredientType.Tomatoes));
-            pan = UnityEngine.Object.FindObjectOfType<Stove>().GetComponentInChildren<Pan>();
+            Pan pan = UnityEngine.Object.FindObjectOfType<Stove>().GetComponentInChildren<Pan>();
             Assert.True(pan.GetComponent<Interactable>().OrdersContainsType(typeof(StartTomatoSoup)));
             Assert.Equal("", world.Errors);
         }
@@ -283,12 +252,7 @@ public class CookingTests
             Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<Ingredient>().Count(i => i.GetComponent<Interactable>().OrdersContainsType(typeof(FillWineGlass))));
             RecipeBase wine = FoodOrderManager.Instance.AddRecipe(Dish.Wine);
             Assert.Equal(Dish.Wine, wine.dish);
-            bool filled = false;
-            for (int i = 0; i < 15 * 30 && !filled; i++)
-            {
-                world.Frames(1);
-                filled = TheWaiter().plateCarrier.type == CarrieableItemType.WineGlass.Full;
-            }
+            bool filled = UntilCarried(world, CarrieableItemType.WineGlass.Full, 15);
 
             Assert.True(filled);
             Assert.True(wine.finished);
@@ -307,8 +271,7 @@ public class CookingTests
     {
         using (var world = Start(false))
         {
-            world.MouseOverCell(11, 15);
-            world.MouseClick();
+            world.ClickCell(11, 15);
             SliderContext menu = UnityEngine.Object.FindObjectsOfType<SliderContext>().Single(m => m.gameObject.activeInHierarchy);
             Assert.Equal("Bake time", menu.propertieName.text);
             Assert.Equal("15 s", menu.textValue.text);
@@ -318,8 +281,7 @@ public class CookingTests
             Assert.Equal(1f, ((RennoTo.SliderPanelData)oven.GetContextMenuData()).sliderValue);
             Assert.Equal("22.5 s", menu.textValue.text);
 
-            world.MouseOverCell(12, 15);
-            world.MouseClick();
+            world.ClickCell(12, 15);
             SliderContext mixerMenu = UnityEngine.Object.FindObjectsOfType<SliderContext>().Single(m => m.gameObject.activeInHierarchy && m != menu);
             Assert.Equal("Mix time", mixerMenu.propertieName.text);
             mixerMenu.slider.value = 0f;
@@ -329,15 +291,14 @@ public class CookingTests
             Assert.Equal(0f, mixer.data.sliderValue);
 
             // A click on a plain counter opens no menu.
-            world.MouseOverCell(13, 15);
-            world.MouseClick();
+            world.ClickCell(13, 15);
             Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<SliderContext>().Count(m => m.gameObject.activeInHierarchy));
 
-            // Bread with a 5 s mix and a 22.5 s bake, baked to quality 0 + 0.5.
+            // Bread with a 5 s mix and a 22.5 s bake from the one flour in stock, plated on a
+            // counter at quality 0 + 0.5.
             Stock(1);
-            RecipeBase bread = FoodOrderManager.Instance.AddRecipe(Dish.Bread);
-            world.Seconds(50);
-            Assert.True(bread.finished);
+            CookedAndPlated(world, Dish.Bread, 50);
+            Assert.Equal(0, InStock(IngredientType.Flour));
             Plate plate = UnityEngine.Object.FindObjectsOfType<Plate>().First(p => p.foodType == Dish.Bread && p.plateState == PlateState.Food);
             Assert.Equal(0.5f, plate.foodQuallity);
             Assert.Equal("", world.Errors);

@@ -14,37 +14,14 @@ public class GuestTests
 {
     // ---- the restaurant ----
 
-    /// <summary>
-    /// Walls round the cells 10..15 x 10..15 (WallPlacer.AddWall, what a wall drag places) and a
-    /// door in the south wall at cell x 13 (WallPlacer.AddDoor, what the door tool places).
-    /// </summary>
-    static void Room()
-    {
-        WallPlacer walls = UnityEngine.Object.FindObjectOfType<WallPlacer>();
-        for (int i = 0; i < 6; i++)
-        {
-            walls.AddWall(new Vector3(-4.5f + i, 0, -5), false);
-            walls.AddWall(new Vector3(-4.5f + i, 0, 1), false);
-            walls.AddWall(new Vector3(-5, 0, -4.5f + i), false);
-            walls.AddWall(new Vector3(1, 0, -4.5f + i), i == 5);
-        }
-        walls.AddDoor(new Vector3(-1.5f, 0, -5));
-    }
-
-    /// <summary> The item placed on cell (x, z) as a click with it selected in the shop does. </summary>
-    static GameObject Place(Item item, int x, int z, float yaw = 0)
-    {
-        return UnityEngine.Object.FindObjectOfType<ObjectPlacer>().PlaceItem(item, new Vector2Int(x, z), Quaternion.Euler(0, yaw, 0), 0);
-    }
-
     /// <summary> The room with a table on (12, 12), chairs on the given cells, and the dish on the menu. </summary>
     static void Restaurant(Dish dish, params int[] chairCells)
     {
-        Room();
+        GameWorld.PlacedRoom();
         GameAssets assets = GameAssets.Get();
-        Place(assets.table, 12, 12);
+        GameWorld.Place(assets.table, 12, 12);
         for (int i = 0; i < chairCells.Length; i += 2)
-            Place(assets.chair, chairCells[i], chairCells[i + 1]);
+            GameWorld.Place(assets.chair, chairCells[i], chairCells[i + 1]);
         OnMenu(dish);
     }
 
@@ -111,9 +88,8 @@ public class GuestTests
     [Fact]
     public void GuestsTakeTheFreeSeatQueueOutsideGiveUpAndPassersByWalkOn()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
             Restaurant(Dish.Fries, 13, 12);
 
             // Passers-by fill the gaps between guests: they only walk to the exit and are gone there.
@@ -152,12 +128,11 @@ public class GuestTests
     [Fact]
     public void TheSpawnRateFollowsHappinessAndPricesAndAnEmptyMenuSendsGuestsAway()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
-            Room();
-            Place(GameAssets.Get().table, 12, 12);
-            Place(GameAssets.Get().chair, 13, 12);
+            GameWorld.PlacedRoom();
+            GameWorld.Place(GameAssets.Get().table, 12, 12);
+            GameWorld.Place(GameAssets.Get().chair, 13, 12);
             GuestSpawner spawner = GuestSpawner.Instance;
 
             // Nothing on the menu: a guest that comes takes no seat and does not queue.
@@ -194,9 +169,8 @@ public class GuestTests
     [Fact]
     public void AServedGuestEatsPaysLeavesADirtyPlateAndAReview()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
             Restaurant(Dish.Fries, 13, 12);
             float money = MoneyManager.Instance.money;
 
@@ -228,9 +202,8 @@ public class GuestTests
     [Fact]
     public void AGuestNotServedInTimeLeavesUnpaidAndTheRecipeIsDropped()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
             Restaurant(Dish.Fries, 13, 12);
             float money = MoneyManager.Instance.money;
 
@@ -257,12 +230,11 @@ public class GuestTests
     [Fact]
     public void AFullBladderSendsTheGuestToTheToiletThenTheSinkThenBackToTheMeal()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
             Restaurant(Dish.Fries, 13, 12);
-            Toilet toilet = Place(GameAssets.Get().toilet, 15, 15).GetComponent<Toilet>();
-            Place(GameAssets.Get().sink, 15, 13);
+            Toilet toilet = GameWorld.Place(GameAssets.Get().toilet, 15, 15).GetComponent<Toilet>();
+            GameWorld.Place(GameAssets.Get().sink, 15, 13);
 
             Guest guest = SeatedGuest(world);
             Seat seat = guest.seat;
@@ -289,9 +261,8 @@ public class GuestTests
     [Fact]
     public void PastTheLimitTheGuestSoilsTheFloorAndStaffAreAskedToSweepIt()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
             Restaurant(Dish.Fries, 13, 12);
 
             // No toilet: past 110 % of the bladder the accident comes.
@@ -318,11 +289,10 @@ public class GuestTests
     [Fact]
     public void AHappyGuestPlaysTheSlotMachineAndTheGamblingIncomeIsPaid()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
             Restaurant(Dish.Fries, 13, 12);
-            SlotMachine machine = Place(GameAssets.Get().slotMachine, 10, 11, 180).GetComponent<SlotMachine>();
+            SlotMachine machine = GameWorld.Place(GameAssets.Get().slotMachine, 10, 11, 180).GetComponent<SlotMachine>();
             Assert.True(machine.GetComponent<Interactable>().OrdersContainsType(typeof(PlaySlotmachine)));
 
             Guest guest = SeatedGuest(world);
@@ -346,9 +316,8 @@ public class GuestTests
     [Fact]
     public void AChairRemovedUnderAnEatingGuestMakesItFallAndDirtiesThePlate()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
             Restaurant(Dish.Fries, 13, 12);
             GameObject chair = UnityEngine.Object.FindObjectsOfType<Transform>().First(t => t.name == "Chair(Clone)").gameObject;
 
@@ -381,19 +350,14 @@ public class GuestTests
     static void MouseOverWorld(GameWorld world, Vector3 point)
     {
         for (int i = 0; i < 2; i++)
-        {
-            Vector3 screen = Camera.main.WorldToScreenPoint(point);
-            EngineHost.SetMousePosition(new Vector3(screen.x, screen.y, 0f));
-            world.Frames(15);
-        }
+            world.MouseOverWorld(point, 15);
     }
 
     [Fact]
     public void HoveringAGuestShowsItsMoodAndAClickOpensItsWindowWithThoughts()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
             Restaurant(Dish.Fries, 13, 12);
             Guest guest = SeatedGuest(world);
             GuestUI ui = guest.GetComponent<GuestUI>();

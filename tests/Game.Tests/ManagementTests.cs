@@ -11,66 +11,17 @@ public class ManagementTests
 {
     // ---- building as a player does ----
 
-    /// <summary> A wall drag from the lower-left corner of one cell to that of another. </summary>
-    static void Wall(GameWorld world, int x0, int z0, int x1, int z1)
-    {
-        MouseOverWorld(world, new Vector3(x0 - 15, 0, z0 - 15));
-        EngineHost.SetMouseButton(0, true);
-        world.Frames(2);
-        MouseOverWorld(world, new Vector3(x1 - 15, 0, z1 - 15));
-        world.Frames(2);
-        EngineHost.SetMouseButton(0, false);
-        world.Frames(2);
-    }
-
-    static void MouseOverWorld(GameWorld world, Vector3 point)
-    {
-        Vector3 screen = Camera.main.WorldToScreenPoint(point);
-        EngineHost.SetMousePosition(new Vector3(screen.x, screen.y, 0f));
-        world.Frames(2);
-    }
-
-    /// <summary> Walls round the cells 10..15 x 10..15 and a door in the north wall (the road side). </summary>
-    static void Room(GameWorld world)
-    {
-        world.Click("Canvas/HUD/Build/Walls");
-        Wall(world, 10, 10, 16, 10);
-        Wall(world, 16, 10, 16, 16);
-        Wall(world, 16, 16, 10, 16);
-        Wall(world, 10, 16, 10, 10);
-        world.Click("Canvas/HUD/Build/Doors");
-        MouseOverWorld(world, new Vector3(-2.5f, 1f, 1f));
-        world.MouseClick();
-    }
-
     /// <summary> The shop tile (page 0 Restaurant, 1 Kitchen, 2 Decor) placed on cell (x, z). </summary>
     static void Place(GameWorld world, int page, string tile, int x, int z)
     {
-        world.Click("Canvas/HUD/Build/Items");
-        ClickObject(world, world.Find("Canvas/Windows/Window(Clone)/Tabs").transform.GetChild(page).gameObject);
-        world.Click("Canvas/Windows/Window(Clone)/Items/" + new[] { "Restaurant", "Kitchen", "Decor" }[page] + "/" + tile);
-        world.MouseOverCell(x, z);
-        world.MouseClick();
+        world.PlaceFromShop(page, tile, x, z);
         world.MouseClick(1);
-    }
-
-    static void ClickObject(GameWorld world, GameObject target, PointerEventData.InputButton button = PointerEventData.InputButton.Left)
-    {
-        var data = new PointerEventData(EventSystem.current);
-        data.button = button;
-        foreach (IPointerClickHandler handler in target.GetComponentsInChildren<IPointerClickHandler>())
-        {
-            if (((Component)handler).gameObject == target)
-                handler.OnPointerClick(data);
-        }
-        world.Frames(1);
     }
 
     /// <summary> A left click on the waiter where it stands in that frame. </summary>
     static void ClickWaiter(GameWorld world, Waiter waiter)
     {
-        Vector3 screen = Camera.main.WorldToScreenPoint(waiter.transform.position + Vector3.up * 1.5f);
-        EngineHost.SetMousePosition(new Vector3(screen.x, screen.y, 0f));
+        world.MouseOverWorld(waiter.transform.position + Vector3.up * 1.5f, 0);
         world.MouseClick();
     }
 
@@ -90,15 +41,6 @@ public class ManagementTests
         world.Click(Win + "RecordOptions/UnlockAll");
     }
 
-    /// <summary> A hire through the staff window's Hire button (WaiterManager.BuyWaiter). </summary>
-    static Waiter Hire(GameWorld world)
-    {
-        world.Click("Canvas/HUD/Management/Staff");
-        world.Click(Win + "Staff/Hire");
-        world.Frames(2);
-        return WaiterManager.Instance.waiters[WaiterManager.Instance.waiters.Count - 1] as Waiter;
-    }
-
     /// <summary> The last day of January, so the month ends within the next 10 s of play. </summary>
     static void LastDayOfTheMonth()
     {
@@ -111,15 +53,14 @@ public class ManagementTests
     [Fact]
     public void MenuTakesADishOnlyWithItsNeedsAndItsPriceSetsThePopularity()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
-            Room(world);
+            world.RoomWithNorthDoor();
             Place(world, 1, "Shelf", 11, 14);
             Place(world, 1, "Cabinet", 14, 14);
             world.Click("Canvas/HUD/Management/Menu");
             MenuDish wine = MenuWindow.Instance.dishes[(int)Dish.Wine];
-            ClickObject(world, wine.gameObject);
+            world.ClickObject(wine.gameObject);
             Assert.Equal("Wine", world.Text(Win + "Menu/Recipe/DishName"));
             Assert.Equal("8", world.Text(Win + "Menu/Recipe/Price"));
 
@@ -139,7 +80,7 @@ public class ManagementTests
             Assert.Equal("2", world.Text("Canvas/HUD/Management/Ingredients/Stock/WineGlasses"));
 
             world.Click("Canvas/HUD/Management/Menu");
-            ClickObject(world, wine.gameObject);
+            world.ClickObject(wine.gameObject);
             world.Click(Win + "Menu/Recipe/AddToMenu");
             Assert.Equal(new[] { wine }, Menu.Instance.menu);
             Assert.Equal("移出菜单", world.Text(Win + "Menu/Recipe/AddToMenu/Text"));
@@ -164,12 +105,11 @@ public class ManagementTests
     [Fact]
     public void PricesStayBetweenZeroAndTwiceTheBaseAndGuestsOrderByPopularity()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
             world.Click("Canvas/HUD/Management/Menu");
             MenuDish bread = MenuWindow.Instance.dishes[(int)Dish.Bread];
-            ClickObject(world, bread.gameObject);
+            world.ClickObject(bread.gameObject);
             for (int i = 0; i < 7; i++)
                 world.Click(Win + "Menu/Recipe/PriceUp");
             Assert.Equal(12, bread.price);
@@ -201,10 +141,9 @@ public class ManagementTests
     [Fact]
     public void IngredientOrderIsDeliveredToTheShelfPaidAndRepeated()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
-            Room(world);
+            world.RoomWithNorthDoor();
             Place(world, 1, "Shelf", 11, 14);
             float money = Money();
             world.Click("Canvas/HUD/Management/Ingredients");
@@ -234,10 +173,9 @@ public class ManagementTests
     [Fact]
     public void AFullStoreShowsTheCapacityCardAndMeatNeedsAFridge()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
-            Room(world);
+            world.RoomWithNorthDoor();
             Place(world, 1, "Shelf", 11, 14);
             world.Click("Canvas/HUD/Management/Ingredients");
 
@@ -272,10 +210,9 @@ public class ManagementTests
     [Fact]
     public void CrockeryOrderFillsTheCabinetAndPlatesCanBeBoughtAtOnce()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
-            Room(world);
+            world.RoomWithNorthDoor();
             Place(world, 1, "Cabinet", 14, 14);
             float money = Money();
             world.Click("Canvas/HUD/Management/Crockery");
@@ -303,10 +240,9 @@ public class ManagementTests
     [Fact]
     public void CabinetsHoldSevenAndInstantBuysNeedMoneyAndRoom()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
-            Room(world);
+            world.RoomWithNorthDoor();
             Assert.False(StorageManager.Instance.BuyPlate());
             Place(world, 1, "Cabinet", 14, 14);
             world.Click("Canvas/HUD/Management/Crockery");
@@ -335,21 +271,17 @@ public class ManagementTests
     [Fact]
     public void HiredWaitersAreRegisteredAndTakeWork()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
-            Room(world);
+            world.RoomWithNorthDoor();
             UnlockAll(world);
             Place(world, 0, "Desk", 12, 12);
-            Waiter hired = Hire(world);
+            Waiter hired = world.Hire();
             Assert.NotNull(hired);
 
             // The Waiter tile of the staff window places one for its cost.
             float money = Money();
-            world.Click("Canvas/HUD/Management/Staff");
-            world.Click(Win + "Staff/Waiter");
-            world.MouseOverCell(11, 11);
-            world.MouseClick();
+            world.PlaceWaiter(11, 11);
             Assert.Equal(2, WaiterManager.Instance.waiters.Count);
             Assert.Equal(money - 100, Money());
 
@@ -365,20 +297,19 @@ public class ManagementTests
     [Fact]
     public void AWaitersMenuSetsItsPrioritiesAndFiresIt()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
-            Room(world);
+            world.RoomWithNorthDoor();
             UnlockAll(world);
-            Waiter waiter = Hire(world);
+            Waiter waiter = world.Hire();
             ClickWaiter(world, waiter);
             StaffContext menu = Object.FindObjectOfType<StaffContext>();
             Assert.NotNull(menu);
             Assert.Equal("Reseaching: Normal", world.Text(Win + "StaffContext(Clone)/Reseaching/Normal"));
 
             // Research disallowed (left click twice: High, then Disallowed): a desk gets no researcher.
-            ClickObject(world, menu.priorityButtons[4].gameObject);
-            ClickObject(world, menu.priorityButtons[4].gameObject);
+            world.ClickObject(menu.priorityButtons[4].gameObject);
+            world.ClickObject(menu.priorityButtons[4].gameObject);
             Assert.Equal(Priotity.Disallowed, waiter.priorities[4]);
             Assert.Equal("Reseaching: Disallowed", world.Text(Win + "StaffContext(Clone)/Reseaching/Disallowed"));
             Place(world, 0, "Desk", 12, 12);
@@ -386,10 +317,10 @@ public class ManagementTests
             Assert.False(waiter.currentActivity is Reseaching);
 
             // Right click lowers: Disallowed, High; from Low it wraps to High.
-            ClickObject(world, menu.priorityButtons[4].gameObject, PointerEventData.InputButton.Right);
+            world.ClickObject(menu.priorityButtons[4].gameObject, PointerEventData.InputButton.Right);
             Assert.Equal(Priotity.High, waiter.priorities[4]);
-            ClickObject(world, menu.priorityButtons[3].gameObject, PointerEventData.InputButton.Right);
-            ClickObject(world, menu.priorityButtons[3].gameObject, PointerEventData.InputButton.Right);
+            world.ClickObject(menu.priorityButtons[3].gameObject, PointerEventData.InputButton.Right);
+            world.ClickObject(menu.priorityButtons[3].gameObject, PointerEventData.InputButton.Right);
             Assert.Equal(Priotity.High, waiter.priorities[3]);
             world.Seconds(5);
             Assert.True(waiter.currentActivity is Reseaching);
@@ -410,12 +341,11 @@ public class ManagementTests
     [Fact]
     public void WagesArePaidAtTheMonthsEnd()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
-            Room(world);
-            Hire(world);
-            Hire(world);
+            world.RoomWithNorthDoor();
+            world.Hire();
+            world.Hire();
             float money = Money();
             LastDayOfTheMonth();
             world.Seconds(10.5f);
@@ -429,9 +359,8 @@ public class ManagementTests
     [Fact]
     public void ALoanIsTakenAndRepaidAndChargedInterestAtTheMonthsEnd()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
             world.Click("Canvas/HUD/Loan/TakeLoan");
             world.Click("Canvas/HUD/Loan/TakeLoan");
             world.Click("Canvas/HUD/Loan/TakeLoan");
@@ -450,9 +379,8 @@ public class ManagementTests
     [Fact]
     public void TheLoanStopsAt3500AndRepayingNeedsALoanAndCash()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
             world.Click("Canvas/HUD/Loan/RepayLoan");
             Assert.Equal(0, MoneyManager.Instance.loan);
             Assert.Equal(1000, Money());
@@ -476,13 +404,12 @@ public class ManagementTests
     [Fact]
     public void AWaiterResearchesTheSelectedEntryAtTheDesk()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
-            Room(world);
+            world.RoomWithNorthDoor();
             UnlockAll(world);
             Place(world, 0, "Desk", 12, 12);
-            Waiter waiter = Hire(world);
+            Waiter waiter = world.Hire();
             world.Click("Canvas/HUD/Management/Research");
             world.Click(Win + "Research/Kitchen");
             Assert.Equal("100", world.Text(Win + "Research/Price"));
@@ -500,9 +427,8 @@ public class ManagementTests
     [Fact]
     public void TheDeskOpensWithUnlockAll()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
             world.Click("Canvas/HUD/Build/Items");
             GameObject desk = world.Find(Win + "Items/Restaurant/Desk");
             Assert.True(desk.transform.Find("Lock").gameObject.activeSelf);
@@ -524,9 +450,8 @@ public class ManagementTests
     [Fact]
     public void TheBestMonthlyProfitOpensTheLevels()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
             Progression progression = RecordOptions.Instance.progression;
             MoneyManager.Instance.ReceiveMoney(Vector3.zero, 49, MoneyType.Food);
             world.Frames(2);

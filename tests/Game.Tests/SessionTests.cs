@@ -19,41 +19,6 @@ public class SessionTests
 
     // ---- helpers: the player's hands where GameWorld has none ----
 
-    // The active object at that path; "Name[n]" is the n-th child of that name (from 0).
-    static GameObject FindNth(string path)
-    {
-        string[] parts = path.Split('/');
-        var level = Enumerable.Range(0, SceneManager.sceneCount)
-            .SelectMany(i => SceneManager.GetSceneAt(i).GetRootGameObjects())
-            .Where(g => g.name == parts[0]).Select(g => g.transform).ToList();
-        for (int i = 1; i < parts.Length; i++)
-        {
-            string name = parts[i];
-            int nth = -1;
-            if (name.EndsWith("]"))
-            {
-                nth = int.Parse(name.Substring(name.LastIndexOf('[') + 1).TrimEnd(']'));
-                name = name.Substring(0, name.LastIndexOf('['));
-            }
-            level = level.SelectMany(t => t.Cast<Transform>().Where(c => c.gameObject.name == name)
-                .Skip(System.Math.Max(nth, 0)).Take(nth >= 0 ? 1 : int.MaxValue)).ToList();
-        }
-        GameObject found = level.Select(t => t.gameObject).FirstOrDefault(g => g.activeInHierarchy);
-        Assert.True(found != null, "no active object at " + path);
-        return found;
-    }
-
-    // A left click on the button at that path (FindNth), then one frame.
-    static void ClickNth(GameWorld world, string path)
-    {
-        GameObject target = FindNth(path);
-        var data = new PointerEventData(EventSystem.current);
-        data.button = PointerEventData.InputButton.Left;
-        foreach (var handler in target.GetComponentsInChildren<IPointerClickHandler>().Where(h => ((Component)h).gameObject == target))
-            handler.OnPointerClick(data);
-        world.Frames(1);
-    }
-
     // A value typed or chosen in the UI element at that path, as the example's `set` does.
     static void Set(GameWorld world, string path, object value)
     {
@@ -73,40 +38,10 @@ public class SessionTests
         world.Frames(1);
     }
 
-    static void Hold(GameWorld world, KeyCode key, float seconds)
-    {
-        EngineHost.SetKey(key, true);
-        world.Seconds(seconds);
-        EngineHost.SetKey(key, false);
-        world.Frames(1);
-    }
-
-    static void MouseOverGround(GameWorld world, float x, float z)
-    {
-        Vector3 screen = Camera.main.WorldToScreenPoint(new Vector3(x, 0, z));
-        EngineHost.SetMousePosition(new Vector3(screen.x, screen.y, 0f));
-        world.Frames(2);
-    }
-
-    // Drags the mouse with the left button held from one cell corner (world x, z) to another (walls).
-    static void Drag(GameWorld world, float x1, float z1, float x2, float z2)
-    {
-        MouseOverGround(world, x1, z1);
-        EngineHost.SetMouseButton(0, true);
-        world.Frames(2);
-        MouseOverGround(world, x2, z2);
-        EngineHost.SetMouseButton(0, false);
-        world.Frames(3);
-    }
-
     // A closed room of 24 walls around cells 10 to 15 (world -5 to 1); a right click ends wall placing.
     static void BuildRoom(GameWorld world)
     {
-        world.Click("Canvas/HUD/Build/Walls");
-        Drag(world, -5, -5, 1, -5);
-        Drag(world, 1, -5, 1, 1);
-        Drag(world, 1, 1, -5, 1);
-        Drag(world, -5, 1, -5, -5);
+        world.DragRoomWalls();
         world.MouseClick(1);
     }
 
@@ -116,8 +51,7 @@ public class SessionTests
         world.Click(hudButton);
         world.Seconds(1);
         world.Click(Windows + "/" + tile);
-        world.MouseOverCell(x, z);
-        world.MouseClick();
+        world.ClickCell(x, z);
         world.Key(KeyCode.Escape);
         world.Seconds(1);
     }
@@ -127,10 +61,9 @@ public class SessionTests
     {
         world.Click("Canvas/HUD/Build/Paint");
         world.Seconds(1);
-        ClickNth(world, Windows + "/Tabs/Tab(Clone)[1]");
-        ClickNth(world, Windows + "/Paint/Wall/PaintButton(Clone)[1]");
-        world.MouseOverCell(x, z);
-        world.MouseClick();
+        world.Click(Windows + "/Tabs/Tab(Clone)[1]");
+        world.Click(Windows + "/Paint/Wall/PaintButton(Clone)[1]");
+        world.ClickCell(x, z);
         world.Key(KeyCode.Escape);
         world.Seconds(1);
     }
@@ -205,9 +138,7 @@ public class SessionTests
     {
         using (var world = new GameWorld())
         {
-            world.Click("Canvas/MainMenu/GameModes");
-            world.Click("Canvas/NewGameMenu/Sandbox/Creative");
-            world.Seconds(5);
+            world.StartFromGameModes("Canvas/NewGameMenu/Sandbox/Creative");
 
             BuildRoom(world);
 
@@ -237,10 +168,7 @@ public class SessionTests
             foreach (string scenario in new[] { "LasVegas", "SaloonScenario" })
             {
                 QuitToMenu(world);
-                world.Click("Canvas/MainMenu/GameModes");
-                world.Click("Canvas/NewGameMenu/Scenarios");
-                world.Click("Canvas/Scenarios/" + scenario);
-                world.Seconds(5);
+                world.StartFromGameModes("Canvas/NewGameMenu/Scenarios", "Canvas/Scenarios/" + scenario);
 
                 Assert.Equal(scenario, ScenarioManager.Instance.currentScenario.name);
                 Assert.Equal(scenario + "Map(Clone)", Object.FindObjectOfType<ScenarioMap>().name);
@@ -251,9 +179,7 @@ public class SessionTests
 
             // The tutorial.
             QuitToMenu(world);
-            world.Click("Canvas/MainMenu/GameModes");
-            world.Click("Canvas/NewGameMenu/Tutorial");
-            world.Seconds(5);
+            world.StartFromGameModes("Canvas/NewGameMenu/Tutorial");
             Assert.True(Tutorial.Instance.tutorailEnabled);
             Assert.False(MoneyManager.Instance.SandboxMode);
             Assert.NotEqual("", world.Text("Canvas/TutorialWindow/Tutorial/Text"));
@@ -266,9 +192,8 @@ public class SessionTests
     [Fact]
     public void SavedGameComesBackFromTheLoadList()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
             BuildRoom(world);
             PaintWall(world, 12, 10);
             Place(world, "Canvas/HUD/Build/Items", "Items/Restaurant/Table", 12, 12);
@@ -312,9 +237,8 @@ public class SessionTests
     [Fact]
     public void SavingNeedsANameAndAMissingFileIsReported()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
 
             // No name yet: Save opens the dialog; an empty name writes nothing.
             world.Key(KeyCode.Escape);
@@ -381,9 +305,8 @@ public class SessionTests
     [Fact]
     public void EscapePausesAndQuitGoesBackToTheMenu()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
             world.Key(KeyCode.Escape);
             Assert.Equal(0f, Time.timeScale);
             Assert.True(CameraControlls.Instance.lockCamera);
@@ -404,9 +327,8 @@ public class SessionTests
     [Fact]
     public void EscapeClosesAnOpenWindowFirstAndDialogsKeepThePause()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
             world.Click("Canvas/HUD/Management/Menu");
             world.Key(KeyCode.Escape);
             world.Seconds(1);
@@ -502,9 +424,9 @@ public class SessionTests
             EngineHost.SetMousePosition(new Vector3(960, 540, 0));
             world.Frames(1);
             Vector3 start = CameraControlls.Instance.newPosition;
-            Hold(world, KeyCode.W, 1);
+            world.Hold(KeyCode.W, 1);
             Assert.Equal(start, CameraControlls.Instance.newPosition);
-            Hold(world, KeyCode.I, 1);
+            world.Hold(KeyCode.I, 1);
             Assert.True(CameraControlls.Instance.newPosition.z > start.z + 9, "camera moved forward by I");
             world.Key(KeyCode.Alpha3);
             Assert.Equal(1f, Time.timeScale);
@@ -519,20 +441,19 @@ public class SessionTests
     [Fact]
     public void CameraMovesTurnsAndStaysStillWhileTheMenuIsOpen()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
             Transform rig = CameraControlls.Instance.transform;
             EngineHost.SetMousePosition(new Vector3(960, 540, 0));
 
             world.Frames(1);
             float x = CameraControlls.Instance.newPosition.x;
-            Hold(world, KeyCode.D, 1);
+            world.Hold(KeyCode.D, 1);
             world.Seconds(2);
             Assert.Equal(x + 10, rig.position.x, 1);
-            Hold(world, KeyCode.E, 1);
+            world.Hold(KeyCode.E, 1);
             Assert.Equal(90f, rig.rotation.eulerAngles.y, 0);
-            Hold(world, KeyCode.Q, 1);
+            world.Hold(KeyCode.Q, 1);
             Assert.True(rig.rotation == Quaternion.Euler(45, 0, 0), "turned back");
 
             // A right-drag of 200 pixels turns the view a quarter; a right click that does not move
@@ -561,7 +482,7 @@ public class SessionTests
 
             // Locked while the escape menu is open.
             world.Key(KeyCode.Escape);
-            Hold(world, KeyCode.D, 1);
+            world.Hold(KeyCode.D, 1);
             Assert.Equal(before, CameraControlls.Instance.newPosition);
             Assert.Equal("", world.Errors);
         }
@@ -572,9 +493,8 @@ public class SessionTests
     [Fact]
     public void SpeedKeysAndPauseSetTheTimeScale()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
             world.Key(KeyCode.Alpha2);
             Assert.Equal(2f, Time.timeScale);
             world.Key(KeyCode.Space);
@@ -600,9 +520,8 @@ public class SessionTests
     [Fact]
     public void FloorKeysChangeTheShownFloorAndTheMouseFloor()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
             world.MouseOverCell(12, 12);
             world.Key(KeyCode.PageUp);
             world.Frames(1);
@@ -628,9 +547,8 @@ public class SessionTests
     [Fact]
     public void DebugPanelOpensWithF11AndReturn()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
             world.Key(KeyCode.F11);
             Assert.False(RecordOptions.Instance.recordOptions.activeInHierarchy);
             EngineHost.SetKey(KeyCode.Return, true);

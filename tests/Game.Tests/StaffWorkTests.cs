@@ -12,49 +12,6 @@ public class StaffWorkTests
     // ---- building the restaurant as a player does ----
 
     /// <summary>
-    /// A wall drag from the corner at the low-x, low-z side of one cell to that corner of another
-    /// (the mouse just off the corner: the grid snaps to the corner nearest the pointer).
-    /// </summary>
-    static void Wall(GameWorld world, int x0, int z0, int x1, int z1)
-    {
-        MouseOverWorld(world, Corner(x0, z0));
-        EngineHost.SetMouseButton(0, true);
-        world.Frames(2);
-        MouseOverWorld(world, Corner(x1, z1));
-        EngineHost.SetMouseButton(0, false);
-        world.Frames(2);
-    }
-
-    static Vector3 Corner(int x, int z)
-    {
-        return Grid.Instance.GetCell(x, z).worldPosition - new Vector3(0.6f, 0, 0.6f);
-    }
-
-    static void MouseOverWorld(GameWorld world, Vector3 point)
-    {
-        Vector3 screen = Camera.main.WorldToScreenPoint(point);
-        EngineHost.SetMousePosition(new Vector3(screen.x, screen.y, 0f));
-        world.Frames(2);
-    }
-
-    /// <summary>
-    /// Walls round the cells 10..15 x 10..15 and a door in the north wall at cell x 12 (the road
-    /// and the guests' spawn are north).
-    /// </summary>
-    static void Room(GameWorld world)
-    {
-        world.Click("Canvas/HUD/Build/Walls");
-        Wall(world, 10, 10, 16, 10);
-        Wall(world, 16, 10, 16, 16);
-        Wall(world, 16, 16, 10, 16);
-        Wall(world, 10, 16, 10, 10);
-        world.Key(KeyCode.Escape);
-        world.Click("Canvas/HUD/Build/Doors");
-        MouseOverWorld(world, new Vector3(-2.5f, 1f, 1f));
-        world.MouseClick();
-    }
-
-    /// <summary>
     /// The shop tile placed on cell (x, z): the Items window opened, the tab of its page clicked
     /// (0 Restaurant, 1 Kitchen, 2 Decor), the tile clicked, the mouse over the cell and clicked.
     /// The Waiter tile is in the Staff window.
@@ -62,27 +19,9 @@ public class StaffWorkTests
     static void Place(GameWorld world, int page, string tile, int x, int z)
     {
         if (tile == "Waiter")
-        {
-            world.Click("Canvas/HUD/Management/Staff");
-            world.Click("Canvas/Windows/Window(Clone)/Staff/Waiter");
-        }
+            world.PlaceWaiter(x, z);
         else
-        {
-            world.Click("Canvas/HUD/Build/Items");
-            ClickObject(world, world.Find("Canvas/Windows/Window(Clone)/Tabs").transform.GetChild(page).gameObject);
-            world.Click("Canvas/Windows/Window(Clone)/Items/" + new[] { "Restaurant", "Kitchen", "Decor" }[page] + "/" + tile);
-        }
-        world.MouseOverCell(x, z);
-        world.MouseClick();
-    }
-
-    static void ClickObject(GameWorld world, GameObject target)
-    {
-        var data = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current);
-        data.button = UnityEngine.EventSystems.PointerEventData.InputButton.Left;
-        foreach (var handler in target.GetComponentsInChildren<UnityEngine.EventSystems.IPointerClickHandler>())
-            handler.OnPointerClick(data);
-        world.Frames(1);
+            world.PlaceFromShop(page, tile, x, z);
     }
 
     /// <summary>
@@ -93,7 +32,7 @@ public class StaffWorkTests
     static Waiter Restaurant(GameWorld world, Dish? dish, params (int page, string tile, int x, int z)[] extra)
     {
         world.StartNewGame();
-        Room(world);
+        world.RoomWithNorthDoor();
         Place(world, 0, "Table", 12, 12);
         Place(world, 0, "Chair", 12, 13);
         Place(world, 2, "Counter", 15, 10);
@@ -349,10 +288,9 @@ public class StaffWorkTests
     [Fact]
     public void DirtShowsFromTheFirstStepAndIsOfferedForSweepingFromALevel()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
-            Room(world);
+            world.RoomWithNorthDoor();
             GridCell cell = Grid.Instance.GetCell(13, 13);
 
             // One step's dirt: the first mesh shows (a level below one mesh once indexed -1).

@@ -8,50 +8,6 @@ using Xunit;
 /// </summary>
 public class WorldTests
 {
-    /// <summary>
-    /// A room of cells x 10..15, z 10..15, walled through WallPlacer.AddWall (what the wall drag
-    /// places), with a door on the street side (WallPlacer.AddDoor), so its cells are inside the
-    /// restaurant.
-    /// </summary>
-    static void BuildRoom()
-    {
-        WallPlacer walls = Object.FindObjectOfType<WallPlacer>();
-        for (int i = 0; i < 6; i++)
-        {
-            walls.AddWall(new Vector3(-4.5f + i, 0, -5), false);
-            walls.AddWall(new Vector3(-4.5f + i, 0, 1), false);
-            walls.AddWall(new Vector3(-5, 0, -4.5f + i), false);
-            walls.AddWall(new Vector3(1, 0, -4.5f + i), i == 5);
-        }
-        walls.AddDoor(new Vector3(-1.5f, 0, -5));
-    }
-
-    static GameObject Place(Item item, int x, int z)
-    {
-        return Object.FindObjectOfType<ObjectPlacer>().PlaceItem(item, new Vector2Int(x, z), Quaternion.identity, 0);
-    }
-
-    /// <summary> A left click on the button of that object (as GameWorld.Click does by path). </summary>
-    static void ClickObject(GameWorld world, GameObject target)
-    {
-        var data = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current);
-        data.button = UnityEngine.EventSystems.PointerEventData.InputButton.Left;
-        foreach (UnityEngine.EventSystems.IPointerClickHandler handler in target.GetComponentsInChildren<UnityEngine.EventSystems.IPointerClickHandler>())
-        {
-            if (((Component)handler).gameObject == target)
-                handler.OnPointerClick(data);
-        }
-        world.Frames(1);
-    }
-
-    static void Hold(GameWorld world, KeyCode key, float seconds)
-    {
-        EngineHost.SetKey(key, true);
-        world.Seconds(seconds);
-        EngineHost.SetKey(key, false);
-        world.Frames(1);
-    }
-
     /// <summary> Ten guests who came in, standing in the room (no seat sought: Guest.Init not run). </summary>
     static void TenGuestsInside()
     {
@@ -65,45 +21,28 @@ public class WorldTests
     }
 
     [Fact]
-    public void DirtAddedToAnInsideCellShowsADirtObjectAndLowersTheCellsHygiene()
+    public void DirtGrowsByLevelAndSweepingGivesTheHygieneBack()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
-            BuildRoom();
+            GameWorld.PlacedRoom();
             world.Frames(2);
             GridCell cell = Grid.Instance.GetCell(12, 12);
+            GridCell near = Grid.Instance.GetCell(13, 12);
             GridCell outside = Grid.Instance.GetCell(3, 3);
             Assert.True(cell.insideRestaurant);
 
-            // As Agent.FollowPath calls it for each step; 10 is one dirt level (dirtScoreRequired).
+            // As Agent.FollowPath calls it for each step; 10 is one dirt level (dirtScoreRequired):
+            // inside a dirt object shows and the cell's hygiene drops; outside nothing.
             cell.AddDirt(10, DirtType.Dirt);
             outside.AddDirt(10, DirtType.Dirt);
             world.Frames(2);
-
-            Dirt dirt = HygeneManager.Instance.GetDirt(cell);
-            Assert.NotNull(dirt);
+            Assert.NotNull(HygeneManager.Instance.GetDirt(cell));
             Assert.Single(Object.FindObjectsOfType<Dirt>());
             Assert.Equal(10f, cell.stats.Dirt);
             Assert.True(cell.stats.Hygene < 0);
             Assert.Null(HygeneManager.Instance.GetDirt(outside));
             Assert.Equal(0f, outside.stats.Dirt);
-            Assert.Equal("", world.Errors);
-        }
-    }
-
-    [Fact]
-    public void DirtGrowsByLevelAndSweepingGivesTheHygieneBack()
-    {
-        using (var world = new GameWorld())
-        {
-            world.StartNewGame();
-            BuildRoom();
-            world.Frames(2);
-            GridCell cell = Grid.Instance.GetCell(12, 12);
-            GridCell near = Grid.Instance.GetCell(13, 12);
-
-            cell.AddDirt(10, DirtType.Dirt);
             float hygene1 = cell.stats.Hygene;
             float general1 = HygeneManager.Instance.generalHygene;
             // 25 of 30: level 2, the object shows 25/30 of its meshes.
@@ -140,10 +79,9 @@ public class WorldTests
     [Fact]
     public void TenGuestsInsideReachTheFirstLevelAndUnlockLandBuying()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
-            BuildRoom();
+            GameWorld.PlacedRoom();
             world.Frames(5);
             Assert.False(world.Find("Canvas/HUD/Build/BuyLand").GetComponent<UnityEngine.UI.Button>().enabled);
 
@@ -168,11 +106,9 @@ public class WorldTests
     [Fact]
     public void AtTheMonthsEndTheReportShowsItsFiguresAndTheMonthlyTablesReset()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
-            world.Click("Canvas/HUD/Management/Staff");
-            world.Click("Canvas/Windows/Window(Clone)/Staff/Hire");
+            world.Hire();
             world.Click("Canvas/HUD/Speed/Speed3");
             float money = MoneyManager.Instance.money;
             GuestManager.Instance.amountOfGuestInMonth = 3;
@@ -208,10 +144,9 @@ public class WorldTests
     [Fact]
     public void MidMonthTheMafiaGuyComesInAsksAndTakesTen()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
-            BuildRoom();
+            GameWorld.PlacedRoom();
             world.Click("Canvas/HUD/Speed/Speed3");
             float money = MoneyManager.Instance.money;
 
@@ -236,11 +171,10 @@ public class WorldTests
     [Fact]
     public void TheMafiaGuyTakesAnObjectWhenTheMoneyIsShort()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
-            BuildRoom();
-            GameObject chair = Object.FindObjectOfType<ObjectPlacer>().PlaceItem(GameAssets.Get().chair, new Vector2Int(12, 14), Quaternion.identity, 0);
+            GameWorld.PlacedRoom();
+            GameObject chair = GameWorld.Place(GameAssets.Get().chair, 12, 14);
             world.Frames(2);
             MoneyManager.Instance.money = 5;
 
@@ -260,10 +194,7 @@ public class WorldTests
     {
         using (var world = new GameWorld())
         {
-            world.Click("Canvas/MainMenu/GameModes");
-            world.Click("Canvas/NewGameMenu/Scenarios");
-            world.Click("Canvas/Scenarios/LasVegas");
-            world.Seconds(5);
+            world.StartFromGameModes("Canvas/NewGameMenu/Scenarios", "Canvas/Scenarios/LasVegas");
             const string goals = "Canvas/ScenarioWindow/Scenario/";
             Assert.Equal("营收 500 块钱利润在一个月内", world.Text(goals + "Challenge2/Text"));
             Assert.Equal("500 剩余", world.Text(goals + "Challenge2/Progress"));
@@ -308,10 +239,9 @@ public class WorldTests
     [Fact]
     public void AGuestsHappinessFollowsItsCellsAndALeavingGuestPostsAReview()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
-            BuildRoom();
+            GameWorld.PlacedRoom();
             Guest guest = Object.FindObjectOfType<GuestSpawner>().InstantiateGuest();
             guest.Init();
             world.Frames(2);
@@ -322,7 +252,7 @@ public class WorldTests
             float happiness = guest.stats.GeneralHappiness.Value;
 
             // A plant beside the cell: more decor.
-            Object.FindObjectOfType<ObjectPlacer>().PlaceItem(GameAssets.Get().plant, new Vector2Int(13, 12), Quaternion.identity, 0);
+            GameWorld.Place(GameAssets.Get().plant, 13, 12);
             guest.stats.UpdateStats(guest.state, cell, cell.worldPosition);
             Assert.True(guest.stats.Decor.Value > decor);
             Assert.NotEqual(happiness, guest.stats.GeneralHappiness.Value);
@@ -372,18 +302,16 @@ public class WorldTests
     {
         using (var world = new GameWorld())
         {
-            world.Click("Canvas/MainMenu/GameModes");
-            world.Click("Canvas/NewGameMenu/Tutorial");
-            world.Seconds(5);
+            world.StartFromGameModes("Canvas/NewGameMenu/Tutorial");
             const string text = "Canvas/TutorialWindow/Tutorial/Text";
             GameAssets assets = GameAssets.Get();
             Assert.Equal("1200 $", world.Text("Canvas/HUD/Money"));
             Assert.Equal(12f, StorageManager.Instance.DeliveryTimeSeconds, 3);
 
             Assert.StartsWith("按WASD键", world.Text(text));
-            Hold(world, KeyCode.W, 2);
+            world.Hold(KeyCode.W, 2);
             Assert.StartsWith("按Q和E键", world.Text(text));
-            Hold(world, KeyCode.Q, 2);
+            world.Hold(KeyCode.Q, 2);
             Assert.StartsWith("屏幕右下角", world.Text(text));
             world.Click("Canvas/HUD/Speed/Speed2");
             // Two changes are not enough.
@@ -394,40 +322,39 @@ public class WorldTests
             Assert.StartsWith("首先需要进行餐厅的室外布置", world.Text(text));
             Assert.Same(world.Find("Canvas/HUD/Build/Walls"), Tutorial.Instance.GetComponent<ButtonFlasher>().targetObject);
 
-            BuildRoom();
+            GameWorld.PlacedRoom();
             world.Frames(2);
             Assert.StartsWith("餐厅里需要放些设备", world.Text(text));
             world.Click("Canvas/HUD/Build/Items");
             ItemTile bar = Object.FindObjectsOfType<ItemTile>().First(t => t.item == assets.barCounter);
             Assert.Same(bar.gameObject, Tutorial.Instance.GetComponent<ButtonFlasher>().targetObject);
-            ClickObject(world, bar.gameObject);
+            world.ClickObject(bar.gameObject);
             world.Frames(1);
             Assert.StartsWith("按R键旋转物品", world.Text(text));
             world.Key(KeyCode.R);
             world.Key(KeyCode.R);
             Assert.StartsWith("现在要造一个吧台", world.Text(text));
             for (int i = 0; i < 4; i++)
-                Place(assets.barCounter, 10 + i, 15);
+                GameWorld.Place(assets.barCounter, 10 + i, 15);
             world.Frames(1);
             Assert.StartsWith("客人需要入座", world.Text(text));
             for (int i = 0; i < 4; i++)
-                Place(assets.barStool, 10 + i, 14);
+                GameWorld.Place(assets.barStool, 10 + i, 14);
             world.Frames(1);
             Assert.Equal("放置一个橱柜来存放盘子", world.Text(text));
-            Place(assets.cabinet, 15, 15);
+            GameWorld.Place(assets.cabinet, 15, 15);
             world.Frames(1);
             Assert.Equal("放置一个炸锅来炸薯条", world.Text(text));
-            Place(assets.deepFryer, 15, 14);
+            GameWorld.Place(assets.deepFryer, 15, 14);
             world.Frames(1);
             Assert.Equal("建一个储物架来存放食材", world.Text(text));
-            Place(assets.shelf, 15, 13);
+            GameWorld.Place(assets.shelf, 15, 13);
             world.Frames(1);
             Assert.Equal("放个洗碗机来洗盘子", world.Text(text));
-            Place(assets.dishwasher, 15, 12);
+            GameWorld.Place(assets.dishwasher, 15, 12);
             world.Frames(1);
             Assert.Equal("需要一名员工来炸薯条。", world.Text(text));
-            world.Click("Canvas/HUD/Management/Staff");
-            world.Click("Canvas/Windows/Window(Clone)/Staff/Hire");
+            world.Hire();
             world.Frames(1);
             Assert.StartsWith("打开配料界面，购买土豆。", world.Text(text));
             world.Click("Canvas/HUD/Management/Ingredients");
@@ -457,7 +384,7 @@ public class WorldTests
             world.Frames(1);
             Assert.Equal("放置一些装饰让客人高兴", world.Text(text));
             Assert.NotSame(world.Find("Canvas/HUD/Overlays/Decor"), Tutorial.Instance.GetComponent<ButtonFlasher>().targetObject);
-            Place(assets.plant, 11, 12);
+            GameWorld.Place(assets.plant, 11, 12);
             world.Frames(1);
             Assert.StartsWith("增加满意度", world.Text(text));
             TenGuestsInside();
@@ -475,9 +402,8 @@ public class WorldTests
     [Fact]
     public void AWarningShowsOneMessageAtATimeKeepsAHistoryAndPlacementHintsFollowTheMouse()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
             // Fries on the menu and no plates: StorageManager warns every frame.
             Menu.Instance.AddDishToMenu(Menu.Instance.GetMenuDish(Dish.Fries));
             world.Frames(2);
@@ -504,8 +430,7 @@ public class WorldTests
             // A table outside the restaurant: the hint at the mouse says it must go inside.
             world.Click("Canvas/HUD/Build/Items");
             world.Click("Canvas/Windows/Window(Clone)/Items/Restaurant/Table");
-            world.MouseOverCell(5, 5);
-            world.MouseClick();
+            world.ClickCell(5, 5);
             Assert.Equal("必须放在室内", world.Text("Canvas/PlacementHints/Text"));
             Assert.True(world.Find("Canvas/PlacementHints").GetComponent<CanvasGroup>().alpha > 0.5f);
             world.Seconds(3);
@@ -564,10 +489,9 @@ public class WorldTests
     [Fact]
     public void ChallengeKindsCountTheirOwnIncomeAndGuests()
     {
-        using (var world = new GameWorld())
+        using (var world = GameWorld.NewGame())
         {
-            world.StartNewGame();
-            BuildRoom();
+            GameWorld.PlacedRoom();
             var steak = new MakeMoneyWithFood(1000, Dish.Steak);
             var steakAndBurger = new MakeMoneyWithFoods(1600, Dish.Steak, Dish.Burger);
             var food = new MakeMoneyWithType(2350, MoneyType.Food);
