@@ -18,10 +18,12 @@ public class Ingredient : CarrieableItem
         // serializer skip the GetIngredient order.
         interactable = GetComponent<Interactable>();
         if(!loadedBySerializer)
-        interactable.SubmitOrder(new GetIngredient(this, space, ingredientType));
-        // A wine bottle on the shelf also fills a wine glass.
-        if(!loadedBySerializer && ingredientType == IngredientType.Wine)
-        interactable.SubmitOrder(new FillWineGlass(transform), false);
+        {
+            interactable.SubmitOrder(new GetIngredient(this, space, ingredientType));
+            // A wine bottle on the shelf also fills a wine glass.
+            if (ingredientType == IngredientType.Wine)
+                interactable.SubmitOrder(new FillWineGlass(transform), false);
+        }
     }
     
 }

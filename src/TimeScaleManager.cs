@@ -7,7 +7,7 @@ using UnityEngine;
 public class TimeScaleManager : MonoBehaviour
 {
     public float targetTimescale = 1;
-    public float currentTimescale { get; private set; } = 1;
+    public float currentTimescale { get { return paused ? 0 : targetTimescale; } }
     bool paused;
 
     void Update()
@@ -55,7 +55,6 @@ public class TimeScaleManager : MonoBehaviour
 
     void ApplyScale()
     {
-        currentTimescale = paused ? 0 : targetTimescale;
         Time.timeScale = currentTimescale;
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -84,14 +83,14 @@ public static partial class LevelScene
         BoxCollider ground = floor.AddComponent<BoxCollider>();
         ground.size = new Vector3(30, 0.1f, 30);
         ground.center = new Vector3(0, -0.05f, 0);
-        Rendered(floor);
+        GameAssets.Rend<MeshRenderer>(floor);
 
         exit = Root("Exit").transform;
         exit.position = new Vector3(0, 0, -14.5f);
 
         GameObject overlay = Root("Overlay");
         overLay = overlay.AddComponent<OverLay>();
-        overLay.plate = Rendered(overlay);
+        overLay.plate = GameAssets.Rend<MeshRenderer>(overlay);
         overLay.SelectedColor = new Color(1, 0.8f, 0.3f, 1);
     }
 
@@ -257,7 +256,7 @@ public static partial class LevelScene
         grid.fence = assets.fence;
         grid.roofPrefab = assets.roofPrefab;
         grid.selector = Root("Selector");
-        grid.gridGraphic = Rendered(Root("GridGraphic"));
+        grid.gridGraphic = GameAssets.Rend<MeshRenderer>(Root("GridGraphic"));
 
         objectManager.items = assets.items;
 
@@ -271,7 +270,7 @@ public static partial class LevelScene
         wallPlacer.PlaceWall = assets.PlaceWall;
         wallPlacer.PlaceWindow = assets.PlaceWindow;
         wallPlacer.end = Root("WallCursor").transform;
-        wallPlacer.lines = Rendered(Root("WallLines"));
+        wallPlacer.lines = GameAssets.Rend<MeshRenderer>(Root("WallLines"));
         wallPlacer.wallPrefab = assets.wallPrefab;
         wallPlacer.door = assets.door;
         wallPlacer.window = assets.window;
@@ -318,23 +317,9 @@ public static partial class LevelScene
         return go;
     }
 
-    static Renderer Rendered(GameObject go)
-    {
-        MeshRenderer renderer = go.AddComponent<MeshRenderer>();
-        renderer.sharedMaterial = NewMaterial();
-        return renderer;
-    }
-
     static Material NewMaterial()
     {
         return new Material(Shader.Find("Standard"));
-    }
-
-    static Texture2D Tex(string name)
-    {
-        Texture2D texture = new Texture2D(1, 1);
-        texture.name = name;
-        return texture;
     }
 
     static AnimationCurve Linear()

@@ -205,8 +205,8 @@ public static partial class LevelScene
         box.lifeTime = 5;
         box.lineSpacing = 60;
         box.offset = 10;
-        box.ToughtImage = Tex("Tought");
-        box.WarningImage = Tex("Warning");
+        box.ToughtImage = GameAssets.Tex("Tought");
+        box.WarningImage = GameAssets.Tex("Warning");
         box.red = new Color(1, 0.6f, 0.6f, 1);
         box.white = Color.white;
         box.green = new Color(0.6f, 1, 0.6f, 1);

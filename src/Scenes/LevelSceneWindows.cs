@@ -104,7 +104,7 @@ public static partial class LevelScene
         menuWindow.dishItems = assets.dishItems;
         menuWindow.dishButton = dishButtonPrefab;
         menuWindow.content = UI(window.transform, "Dishes").transform;
-        menuWindow.uttilities = new[] { Tex("Glass"), Tex("Plate"), Tex("Pan"), Tex("WineGlass") };
+        menuWindow.uttilities = new[] { GameAssets.Tex("Glass"), GameAssets.Tex("Plate"), GameAssets.Tex("Pan"), GameAssets.Tex("WineGlass") };
 
         // One slot per ingredient, equipment and utility of the dish that has the most.
         int ingredients = 1, equipment = 1, utilities = 1;

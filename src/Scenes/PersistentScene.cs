@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -40,7 +39,7 @@ public static class PersistentScene
         go.transform.SetParent(parent, false);
         go.AddComponent<T>().color = new Color(color.r, color.g, color.b, 0f);
         Fader fader = go.AddComponent<Fader>();
-        typeof(Fader).GetField("fadeSpeed", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(fader, 2f);
+        GameAssets.SetField(fader, "fadeSpeed", 2f);
         return fader;
     }
 }

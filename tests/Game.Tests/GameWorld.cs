@@ -97,9 +97,7 @@ public class GameWorld : IDisposable
     /// <summary> The mouse over the grid cell (x, z) of that floor, through the main camera. </summary>
     public void MouseOverCell(int x, int z, int floor = 0)
     {
-        Vector3 screen = Camera.main.WorldToScreenPoint(Grid.Instance.GetCell(x, z, floor).worldPosition);
-        EngineHost.SetMousePosition(new Vector3(screen.x, screen.y, 0f));
-        Frames(1);
+        MouseOverWorld(Grid.Instance.GetCell(x, z, floor).worldPosition, 1);
     }
 
     /// <summary> The mouse over that world point through the main camera, then that many frames. </summary>
