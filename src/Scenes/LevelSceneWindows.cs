@@ -40,7 +40,7 @@ public static partial class LevelScene
         mafia.AddComponent<MafiaGuyWindow>();
         Label(mafia.transform, "Text", "");
 
-        windowManager.centerOpeningWindows = new[] { escape, escapeMenu.SaveDialog, escapeMenu.QuitWindow, options, record, mafia };
+        windowManager.centerOpeningWindows = new[] { escape, escapeMenu.SaveDialog, escapeMenu.QuitWindow, options, record, mafia, goalsWindow };
         windowManager.itemGroup = new[] { itemsWindow, paintWindow };
         windowManager.managementGroup = new[] { menuWindowObject, ingredientsWindow, crockeryWindow, staffWindow, researchWindow, incomeWindow, reviewsWindow, goalsWindow };
     }

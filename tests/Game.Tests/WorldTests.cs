@@ -99,6 +99,14 @@ public class WorldTests
             world.Frames(5);
             Assert.Equal(1, goals.currentlevel);
             Assert.True(world.Find("Canvas/HUD/Build/BuyLand").GetComponent<UnityEngine.UI.Button>().enabled);
+
+            // Windows open from the HUD as before once the self-opened one is closed.
+            world.Click("Canvas/HUD/Management/Levels");
+            world.Frames(5);
+            Assert.Equal("Level 2", world.Text("Canvas/Windows/Window(Clone)/Levels/Panel/Level"));
+            world.Click("Canvas/HUD/Management/Ingredients");
+            world.Frames(5);
+            Assert.NotNull(world.Find("Canvas/Windows/Window(Clone)/Ingredients"));
             Assert.Equal("", world.Errors);
         }
     }
