@@ -126,6 +126,7 @@ public class GuestManager : Singleton<GuestManager>, ISaveable {
             existingwindow = Instantiate(guestWindow);
             existingwindow.gameObject.name = guest.data.name;
             existingwindow.transform.parent = WindowManagerNew.Instance.transform;
+            existingwindow.GetComponent<GuestContext>().OpenContextMenu(guest.GetContextMenuData(), Input.mousePosition);
             windowScript = WindowManagerNew.Instance.CreateNewWindow(existingwindow, true);
             windowScript.destoyOnClose = true;
         }
@@ -133,7 +134,6 @@ public class GuestManager : Singleton<GuestManager>, ISaveable {
         OutlineManager.instance.AddOutlineObject(guest.gameObject);
         windowScript.transform.position = new Vector3(Random.Range(0, Screen.width), Random.Range(0, Screen.height), 0);
         windowScript.content.GetComponent<GuestWindow>().guest = guest;
-        windowScript.content.GetComponent<GuestContext>().OpenContextMenu(guest.GetContextMenuData(), Input.mousePosition);
         openGuestWindow = windowScript;
     }
 
@@ -152,7 +152,7 @@ public class GuestManager : Singleton<GuestManager>, ISaveable {
     }
 
     public void ShowSmily(Guest guest) {
-        if (showingSmily.Contains(guest)) {
+        if (showingSmily.Contains(guest) || !guestUIs.ContainsKey(guest)) {
             return;
         }
         guestUIs[guest].ShowSmiley();

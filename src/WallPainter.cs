@@ -81,13 +81,13 @@ public class WallPainter : Singleton<WallPainter>, ISaveable {
                     }
 
 
-                    // Money is checked against the price only on this face; the other branch
-                    // paints without checking the price.
-                    if (Vector3.Dot(hit.transform.forward, Singleton<MouseInput>.Instance.lastNormal) < 0 && Singleton<MoneyManager>.Instance.money >= currentWallTexture.price) {
+                    // Either face is painted only once it is paid for; SpendMoney refuses when the
+                    // money is short.
+                    if (Vector3.Dot(hit.transform.forward, Singleton<MouseInput>.Instance.lastNormal) < 0) {
                         // Charging is skipped when the face already has this paint, so painting it
                         // again is free.
-                        if (paitedWalls[hit.transform.position].outsidePaint.name != currentWallTexture.textures[0].name) {
-                            Singleton<MoneyManager>.Instance.SpendMoney(hit.transform.position, currentWallTexture.price, MoneyType.Other);
+                        if (paitedWalls[hit.transform.position].outsidePaint.name != currentWallTexture.textures[0].name && !Singleton<MoneyManager>.Instance.SpendMoney(hit.transform.position, currentWallTexture.price, MoneyType.Other)) {
+                            return;
                         }
                         // The cell is taken half a unit out along the hit normal, so the decor
                         // change goes to the room on the painted side.
@@ -98,8 +98,8 @@ public class WallPainter : Singleton<WallPainter>, ISaveable {
                         paitedWalls[hit.transform.position].insideColor = currentWallTexture.color;
                     }
                     else {
-                        if (paitedWalls[hit.transform.position].insidePaint.name != currentWallTexture.textures[0].name) {
-                            Singleton<MoneyManager>.Instance.SpendMoney(hit.transform.position, currentWallTexture.price, MoneyType.Other);
+                        if (paitedWalls[hit.transform.position].insidePaint.name != currentWallTexture.textures[0].name && !Singleton<MoneyManager>.Instance.SpendMoney(hit.transform.position, currentWallTexture.price, MoneyType.Other)) {
+                            return;
                         }
                         PaintWall(paitedWalls[hit.transform.position].insidePaint, currentWallTexture, Singleton<Grid>.Instance.CellFromWorldPoint(hit.transform.position + Singleton<MouseInput>.Instance.lastNormal * 0.5f), hit.transform.position);
                         paitedWalls[hit.transform.position].insidePaint = currentWallTexture.textures[0];

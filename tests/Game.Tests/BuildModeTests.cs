@@ -451,6 +451,17 @@ public class BuildModeTests
             world.ClickCell(13, 16);
             Assert.Equal(before - 25, Money);
             Assert.Equal(decor - 15, Cell(13, 15).stats.Decor);
+
+            // Short of money the face stays as it was, so the paint still costs its price later.
+            MoneyManager.Instance.money = 4;
+            decor = Cell(10, 11).stats.Decor;
+            world.ClickCell(9, 12);
+            Assert.Equal(4, Money);
+            Assert.Equal(decor, Cell(10, 11).stats.Decor);
+            MoneyManager.Instance.money = 100;
+            world.ClickCell(9, 12);
+            Assert.Equal(95, Money);
+            Assert.Equal(decor - 15, Cell(10, 11).stats.Decor);
             Assert.Equal("", world.Errors);
         }
     }

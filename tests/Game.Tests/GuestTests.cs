@@ -220,6 +220,9 @@ public class GuestTests
             Assert.Equal(0, GuestManager.Instance.totalGuestsServer);
             // Nothing was left on the table: the seat is free for the next in line.
             Assert.Equal(SeatState.Empty, SeatManager.Instance.GetSeatState(seat));
+            // It leaves unhappy: its smiley is asked for up to the frame it is gone.
+            guest.stats.GeneralHappiness.Value = 0.1f;
+            Until(world, () => guest == null, 30);
             Until(world, () => Guests().Any(g => g != guest && Doing<Eating>(g)), 30);
             Assert.Equal("", world.Errors);
         }
@@ -372,6 +375,7 @@ public class GuestTests
             GuestWindow window = UnityEngine.Object.FindObjectsOfType<GuestWindow>().Single();
             Assert.Same(guest, window.guest);
             Assert.Equal(guest.data.name, window.GetComponent<WindowName>().windowName);
+            Assert.Equal(guest.data.name, window.GetComponentInParent<Window>().headerText.text);
             string toughts = window.GetComponent<GuestContext>().toughtBox.text;
             Assert.Contains("\"", toughts);
             Assert.Equal(guest.data.toughts.Length, toughts.Split('"').Length / 2);
