@@ -12,6 +12,7 @@ public class WaiterManager : Singleton<WaiterManager>, ISaveable
     public StaffMember currentSelected;
 
     public GameObject buyWaiterPrefab;
+    public Item buyWaiterItem;
     public GameObject staffWindow;
     public Transform namePlateParent;
     public Text namePlate;
@@ -42,7 +43,10 @@ public class WaiterManager : Singleton<WaiterManager>, ISaveable
 
     public void BuyWaiter()
     {
-        waiters.Add(Instantiate(buyWaiterPrefab).GetComponent<StaffMember>());
+        // Registered as a placed waiter item is, so ObjectManager saves it and makes it again on load.
+        GameObject waiter = Instantiate(buyWaiterPrefab);
+        GridCell cell = Grid.Instance.CellFromWorldPoint(waiter.transform.position);
+        ObjectManager.Instance.AddObject(waiter.GetInstanceID(), new ObjectInfo(buyWaiterItem, new[] { cell }, waiter, new Vector2Int((int)cell.gridPosition.x, (int)cell.gridPosition.y)));
         WindowManagerNew.Instance.CloseWindow(staffWindow);
     }
 

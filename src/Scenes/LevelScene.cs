@@ -159,6 +159,7 @@ public static partial class LevelScene
 
         waiters = Root("WaiterManager").AddComponent<WaiterManager>();
         waiters.buyWaiterPrefab = assets.buyWaiterPrefab;
+        waiters.buyWaiterItem = assets.waiterItem;
 
         Root("InputManager").AddComponent<InputManager>();
         Root("MouseInput").AddComponent<MouseInput>().mask = (1 << LayerMask.NameToLayer("Default")) | (1 << LayerMask.NameToLayer("Floor2"));

@@ -199,6 +199,7 @@ public class SessionTests
             Place(world, "Canvas/HUD/Build/Items", "Items/Restaurant/Table", 12, 12);
             Place(world, "Canvas/HUD/Build/Items", "Items/Restaurant/Chair", 12, 14);
             Place(world, "Canvas/HUD/Management/Staff", "Staff/Waiter", 13, 12);
+            world.Hire();
             // Fries on the menu, as the menu window's Add to menu does once its needs are met.
             MenuWindow.Instance.Select(0);
             MenuWindow.Instance.AddToMenu();
@@ -207,7 +208,7 @@ public class SessionTests
             float money = MoneyManager.Instance.money;
             string paint = WallPaint(new Vector3(-2.5f, 0, -5));
             int day = Clock.Instance.day;
-            string waiter = WaiterManager.Instance.waiters[0].staffname;
+            string[] waiters = WaiterManager.Instance.waiters.Select(w => w.staffname).ToArray();
             SaveFromEscapeMenu(world, "round");
             Assert.True(File.Exists(SavePath("round")));
 
@@ -224,7 +225,7 @@ public class SessionTests
             Assert.Equal(1, ObjectManager.Instance.ItemCount(GameAssets.Get().table));
             Assert.Equal(1, ObjectManager.Instance.ItemCount(GameAssets.Get().chair));
             Assert.Equal(new[] { Dish.Fries }, Menu.Instance.menu.Select(d => d.dish.dish));
-            Assert.Equal(waiter, WaiterManager.Instance.waiters.Single().staffname);
+            Assert.Equal(waiters, WaiterManager.Instance.waiters.Select(w => w.staffname));
             Assert.Equal(day, Clock.Instance.day);
             Assert.Equal("", world.Errors);
 
