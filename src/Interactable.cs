@@ -112,12 +112,16 @@ public class Interactable : MonoBehaviour
 
     private void RemoveOrders()
     {
-        for (int i = 0; i < orders.Count; i++)
+        for (int i = orders.Count - 1; i >= 0; i--)
         {
-            Singleton<OrderManager>.Instance.RemoveOrder(orders[i]);
+            // Repeatable orders survive, so standing offers (the cabinet's, on the Interactable its
+            // counter shares) stay when an order that replaces the others is submitted.
+            if (!orders[i].testActivity.repeatable)
+            {
+                Singleton<OrderManager>.Instance.RemoveOrder(orders[i]);
+                orders.RemoveAt(i);
+            }
         }
-
-        orders.Clear();
     }
 
     private void RemoveAnnonymousOrders()

@@ -62,10 +62,13 @@ public class StaffWorkTests
         return null;
     }
 
-    /// <summary> A finished plate of that dish put on the counter, as the kitchen leaves it. </summary>
-    static Plate PlateOnCounter(Dish dish)
+    /// <summary>
+    /// A finished plate of that dish put on the counter (or the cabinet's own counter), as the
+    /// kitchen leaves it.
+    /// </summary>
+    static Plate PlateOnCounter(Dish dish, bool onTheCabinet = false)
     {
-        Counter counter = Object.FindObjectsOfType<Counter>().First(c => c.GetComponent<Cabinet>() == null);
+        Counter counter = Object.FindObjectsOfType<Counter>().First(c => (c.GetComponent<Cabinet>() != null) == onTheCabinet);
         Plate plate = Plate.CreatePlate(PlateState.Food, counter.transform);
         plate.SetFoodType(dish);
         plate.ReparentPlate(counter.PutDownPlate(plate), PlateState.Food);
@@ -230,14 +233,18 @@ public class StaffWorkTests
 
     // ---- 3. Dishwashing ----
 
-    [Fact]
-    public void PlateLeftOnTheCounterIsWashedAndComesBackToTheCabinet()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void PlateLeftOnTheCounterIsWashedAndComesBackToTheCabinet(bool onTheCabinet)
     {
         using (var world = new GameWorld())
         {
             Waiter waiter = Restaurant(world, null, (1, "Dishwasher", 15, 14), (1, "Cabinet", 14, 10));
-            // No guest comes to this counter: after 60 s the plate turns dirty.
-            Plate plate = PlateOnCounter(Dish.Steak);
+            // No guest comes to this counter: after 60 s the plate turns dirty. The cabinet's own
+            // counter shares the cabinet's Interactable, whose standing orders must outlast the
+            // counter's.
+            Plate plate = PlateOnCounter(Dish.Steak, onTheCabinet);
             Cabinet cabinet = Object.FindObjectOfType<Cabinet>();
             DishWasher washer = Object.FindObjectOfType<DishWasher>();
 
