@@ -27,7 +27,7 @@ public class BuildCabinetState : TutorialState
 
         if (kitchenTabButton == null)
         {
-            Button[] buttons = itemPanel.transform.parent.GetComponentsInChildren<Button>();
+            Button[] buttons = itemPanel.transform.parent.GetComponentsInChildren<Button>(true);
             // Takes the third Button under the panel's parent as the tab button; depends on that
             // hierarchy order.
             kitchenTabButton = buttons[2].gameObject;

@@ -25,7 +25,7 @@ public class BuildDIshwasherState : TutorialState
 
         if (kitchenTabButton == null)
         {
-            Button[] buttons = itemPanel.transform.parent.GetComponentsInChildren<Button>();
+            Button[] buttons = itemPanel.transform.parent.GetComponentsInChildren<Button>(true);
             // Third Button under the panel's parent, cached after the first lookup.
             kitchenTabButton = buttons[2].gameObject;
         }

@@ -26,7 +26,7 @@ public class BuildLiquorCabinetState : TutorialState
 
         if (furnitureTabButton == null)
         {
-            Button[] buttons = itemPanel.transform.parent.GetComponentsInChildren<Button>();
+            Button[] buttons = itemPanel.transform.parent.GetComponentsInChildren<Button>(true);
             // Third Button under the panel's parent is treated as this tab's button.
             furnitureTabButton = buttons[2].gameObject;
         }

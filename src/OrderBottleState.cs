@@ -13,9 +13,16 @@ public class OrderBottleState : TutorialState
     public GameObject bottleAddButton;
     public GameObject ingredientButtonBlocker;
     public TimeScaleManager timeScaleManager;
+    private bool completed;
+
     public override bool StateCompleted()
     {
-        return Singleton<StorageManager>.Instance.ingredientOrder[IngredientType.Patatoes]>3;
+        // Latched so the step stays done once the delivery clears the order.
+        if (Singleton<StorageManager>.Instance.ingredientOrder[IngredientType.Patatoes]>3)
+        {
+            completed = true;
+        }
+        return completed;
     }
     public override void UpdateState(ButtonFlasher flasher, Text textbox)
     {

@@ -25,7 +25,7 @@ public class PlacingDecor : TutorialState
 
         if (decorTabButton == null)
         {
-            Button[] buttons = itemPanel.transform.parent.GetComponentsInChildren<Button>();
+            Button[] buttons = itemPanel.transform.parent.GetComponentsInChildren<Button>(true);
             // Fourth Button under the panel's parent is taken as the decor tab button.
             decorTabButton = buttons[3].gameObject;
         }

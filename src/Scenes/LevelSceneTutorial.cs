@@ -88,6 +88,7 @@ public static partial class LevelScene
 
         PlaceOne(steps, "放置一个橱柜来存放盘子", assets.cabinet, 0, itemBlocker);
         PlaceOne(steps, "放置一个炸锅来炸薯条", assets.deepFryer, 6, itemBlocker);
+        PlaceOne(steps, "在橱柜上放置一个砧板来切土豆", assets.cuttingBoard, 2, itemBlocker);
 
         BuildLiquorCabinetState shelf = Step<BuildLiquorCabinetState>(steps);
         shelf.furnitureTab = itemPages[1].gameObject;

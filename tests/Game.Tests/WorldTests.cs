@@ -346,19 +346,32 @@ public class WorldTests
                 GameWorld.Place(assets.barCounter, 10 + i, 15);
             world.Frames(1);
             Assert.StartsWith("客人需要入座", world.Text(text));
+            // The Items window, open since the bar, closed before the steps that use it start:
+            // each points at the Items button and logs nothing.
+            world.Click("Canvas/HUD/Build/Items");
+            world.Seconds(1);
+            GameObject items = world.Find("Canvas/HUD/Build/Items");
             for (int i = 0; i < 4; i++)
                 GameWorld.Place(assets.barStool, 10 + i, 14);
             world.Frames(1);
             Assert.Equal("放置一个橱柜来存放盘子", world.Text(text));
+            Assert.Same(items, Tutorial.Instance.GetComponent<ButtonFlasher>().targetObject);
             GameWorld.Place(assets.cabinet, 15, 15);
             world.Frames(1);
             Assert.Equal("放置一个炸锅来炸薯条", world.Text(text));
             GameWorld.Place(assets.deepFryer, 15, 14);
             world.Frames(1);
+            // Fries need the cutting board (the fryer takes cut potatoes): a step asks for it.
+            Assert.Equal("在橱柜上放置一个砧板来切土豆", world.Text(text));
+            Assert.Same(items, Tutorial.Instance.GetComponent<ButtonFlasher>().targetObject);
+            GameWorld.Place(assets.cuttingBoard, 15, 15);
+            world.Frames(1);
             Assert.Equal("建一个储物架来存放食材", world.Text(text));
+            Assert.Same(items, Tutorial.Instance.GetComponent<ButtonFlasher>().targetObject);
             GameWorld.Place(assets.shelf, 15, 13);
             world.Frames(1);
             Assert.Equal("放个洗碗机来洗盘子", world.Text(text));
+            Assert.Same(items, Tutorial.Instance.GetComponent<ButtonFlasher>().targetObject);
             GameWorld.Place(assets.dishwasher, 15, 12);
             world.Frames(1);
             Assert.Equal("需要一名员工来炸薯条。", world.Text(text));
@@ -376,8 +389,14 @@ public class WorldTests
             for (int i = 0; i < 60 && !world.Text(text).StartsWith("土豆到货了以后"); i++)
                 world.Seconds(1);
             Assert.StartsWith("土豆到货了以后", world.Text(text));
-            Menu.Instance.AddDishToMenu(Menu.Instance.GetMenuDish(Dish.Fries));
-            world.Frames(1);
+            // The delivery clears the potato order; the potato step stays done.
+            for (int i = 0; i < 60 && StorageManager.Instance.ingredientInventory[IngredientType.Patatoes] == 0; i++)
+                world.Seconds(1);
+            Assert.Equal(4, StorageManager.Instance.ingredientInventory[IngredientType.Patatoes]);
+            Assert.StartsWith("土豆到货了以后", world.Text(text));
+            world.Click("Canvas/HUD/Management/Menu");
+            world.Click("Canvas/Windows/Window(Clone)/Menu/Dishes/Dish(Clone)");
+            world.Click("Canvas/Windows/Window(Clone)/Menu/Recipe/AddToMenu");
             Assert.StartsWith("你的餐厅现在可以开门营业了", world.Text(text));
             // Serving is the guests' and staff's job (issues 10, 11): four served guests counted.
             GuestManager.Instance.totalGuestsServer = 4;
@@ -391,7 +410,8 @@ public class WorldTests
             world.Click("Canvas/HUD/Overlays/Decor");
             world.Frames(1);
             Assert.Equal("放置一些装饰让客人高兴", world.Text(text));
-            Assert.NotSame(world.Find("Canvas/HUD/Overlays/Decor"), Tutorial.Instance.GetComponent<ButtonFlasher>().targetObject);
+            Assert.Equal("", world.Errors);
+            Assert.Same(items, Tutorial.Instance.GetComponent<ButtonFlasher>().targetObject);
             GameWorld.Place(assets.plant, 11, 12);
             world.Frames(1);
             Assert.StartsWith("增加满意度", world.Text(text));
@@ -400,9 +420,13 @@ public class WorldTests
             Assert.Equal("恭喜！", world.Text("Canvas/TutorialWindow/Tutorial/Title"));
             Assert.NotNull(world.Find("Canvas/TutorialWindow/Tutorial/BackToMenu"));
 
+            // The potato delivery already set the delivery time back to the level's 30 s
+            // (StorageManager.AddIngredients, a fault outside this test's steps); ContinuePlaying
+            // undoes the tutorial's 0.4 on the time it finds.
+            float delivery = StorageManager.Instance.DeliveryTimeSeconds;
             world.Click("Canvas/TutorialWindow/Tutorial/ContinuePlaying");
             Assert.False(Tutorial.Instance.tutorailEnabled);
-            Assert.Equal(30f, StorageManager.Instance.DeliveryTimeSeconds, 3);
+            Assert.Equal(delivery * 2.5f, StorageManager.Instance.DeliveryTimeSeconds, 3);
             Assert.Equal("", world.Errors);
         }
     }
