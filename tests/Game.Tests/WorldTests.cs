@@ -420,9 +420,9 @@ public class WorldTests
             Assert.Equal("恭喜！", world.Text("Canvas/TutorialWindow/Tutorial/Title"));
             Assert.NotNull(world.Find("Canvas/TutorialWindow/Tutorial/BackToMenu"));
 
-            // The potato delivery already set the delivery time back to the level's 30 s
-            // (StorageManager.AddIngredients, a fault outside this test's steps); ContinuePlaying
-            // undoes the tutorial's 0.4 on the time it finds.
+            // The potato delivery set the delivery time back to the level's own
+            // (StorageManager.AddIngredients); ContinuePlaying undoes the tutorial's 0.4 on the
+            // time it finds.
             float delivery = StorageManager.Instance.DeliveryTimeSeconds;
             world.Click("Canvas/TutorialWindow/Tutorial/ContinuePlaying");
             Assert.False(Tutorial.Instance.tutorailEnabled);
