@@ -37,11 +37,15 @@ public class Anus : MonoBehaviour
 			currentPoop.GetComponent<Rigidbody>().AddTorque(transform.right * 10, ForceMode.Impulse);
 			currentPoop.GetComponent<Rigidbody>().AddForce(transform.forward * .03f, ForceMode.Impulse);
 
-			// After StopPooping the last piece falls and no new one spawns; currentPoop keeps its
-			// reference, so forces are reapplied every frame.
+			// After StopPooping the last piece falls and no new one spawns; currentPoop lets go of
+			// it, so the forces are applied once.
 			if (started)
 			{
 				InstantiateNewPoop();
+			}
+			else
+			{
+				currentPoop = null;
 			}
 		}
 	}

@@ -114,8 +114,7 @@ public class Eating : State {
         }
         if (plateState == PlateState.Food)
         {
-            // Only food plates are added here, so drinks delivered through this call are not
-            // counted by LeaveSeat.
+            // DeliverBeer also passes PlateState.Food, so drinks are counted by LeaveSeat as well.
             ConsumedDishes.Add(currentOrderedDish);
         }
         // RemoveRecipe reads currentOrderedDish, so it has to run before that field is set to

@@ -191,6 +191,7 @@ public class Guest : AIBase, IContextMenuObject, ISaveable
             if(fallTimer > 1.29f)
             {
                 fallen = false;
+                fallTimer = 0;
                 anim.SetBool("Fall", false);
             }
         }

@@ -224,6 +224,11 @@ public class GuestManager : Singleton<GuestManager>, ISaveable {
                 GuestsInRestaurant = false;
             }
         }
+        else
+        {
+            currentGuestAvarage.Init();
+            GuestsInRestaurant = false;
+        }
         sampleGuestAvarage.Reset();
         for (int i = 0; i < guestHappinessSample.Length; i++) {
             sampleGuestAvarage.Add(guestHappinessSample[i]);

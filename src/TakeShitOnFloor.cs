@@ -7,6 +7,7 @@ public class TakeShitOnFloor : Interaction
     bool goToSeat;
     float t;
     bool init;
+    GridCell cell;
 
     public TakeShitOnFloor(Toilet toilet)
     {
@@ -20,7 +21,7 @@ public class TakeShitOnFloor : Interaction
     /// </summary>
     protected override bool IsValid(AIBase staffMember)
     {
-        GridCell cell = Singleton<Grid>.Instance.CellFromWorldPoint(Pathfinding.GetRandomDestination());
+        cell = Singleton<Grid>.Instance.CellFromWorldPoint(Pathfinding.GetRandomDestination());
         if (cell.occupied || !cell.insideRestaurant)
         {
             return false;
@@ -37,7 +38,7 @@ public class TakeShitOnFloor : Interaction
     protected override bool Initialisation()
     {
         staffMember.anim.SetBool("IsSitting", false);
-        staffMember.agent.SetDestination(Pathfinding.GetRandomDestination());
+        staffMember.agent.SetDestination(cell.worldPosition);
         ((Guest)staffMember).state.IsSitting = false;
         return true;
     }

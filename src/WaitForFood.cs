@@ -47,6 +47,8 @@ public class WaitForFood : State
 
     protected override void CancelState()
     {
+        Singleton<GuestSpawner>.Instance.line.Remove(this);
+        Singleton<GuestSpawner>.Instance.UpdateQueue();
     }
 
     protected override void SaveState(GameDataWriter writer)
