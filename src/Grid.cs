@@ -288,14 +288,13 @@ public class Grid : Singleton<Grid>, ISaveable
     }
 
     /// <summary>
-    /// Clamps against half the cell count, not half the world size. This matches world units only
-    /// when cellSize is 1 and the grid is centred on the origin.
+    /// Clamps against half the world size, which matches world units when the grid is centred on
+    /// the origin.
     /// </summary>
     public Vector3 ClampWorldPositionInsideGrid(Vector3 worldPosition)
     {
-        // Integer division happens first, so an odd size such as 81 gives 40.
-        float halvedSizeY = (float)(gridSizeX / 2);
-        float halvedSizeZ = (float)(gridSizeY / 2);
+        float halvedSizeY = gridWorldSize.x / 2;
+        float halvedSizeZ = gridWorldSize.y / 2;
 
         worldPosition.x = Mathf.Clamp(worldPosition.x, -halvedSizeY, halvedSizeY);
         worldPosition.z = Mathf.Clamp(worldPosition.z, -halvedSizeZ, halvedSizeZ);

@@ -51,8 +51,8 @@ public class HygeneManager : Singleton<HygeneManager>, ISaveable
         value = Mathf.Clamp(value, 0, 3 * dirtScoreRequired);
 
         // This checks the cell's dirt before the update. Non-Dirt types only take this branch once
-        // the cell already holds at least dirtScoreRequired.
-        if (cell.stats.Dirt >= dirtScoreRequired || dirtType == DirtType.Dirt)
+        // the cell already holds at least dirtScoreRequired; Dirt once the new value reaches it.
+        if (cell.stats.Dirt >= dirtScoreRequired || dirtType == DirtType.Dirt && value >= dirtScoreRequired)
         {
             if (!dirts.ContainsKey(cell))
             {

@@ -541,6 +541,10 @@ public class ObjectManager : Singleton<ObjectManager>, ISaveable
                     return false;
                 furnace.interactable.CancelOrders();
                 Singleton<KitchenManager>.Instance.furnaces.Remove(furnace);
+                Singleton<KitchenManager>.Instance.plateHolders.Remove(furnace);
+                // The most recently placed oven left becomes the kitchen again.
+                if (Singleton<Restaurant>.Instance.kitchen == furnace.transform)
+                    Singleton<Restaurant>.Instance.kitchen = Singleton<KitchenManager>.Instance.furnaces.Count > 0 ? Singleton<KitchenManager>.Instance.furnaces[Singleton<KitchenManager>.Instance.furnaces.Count - 1].transform : null;
                 break;
             case itemType.Cabinet:
                 Counter counter = objects[instanceID].obj.GetComponent<Counter>();
@@ -569,6 +573,7 @@ public class ObjectManager : Singleton<ObjectManager>, ISaveable
                 }
                 counter.interactable.CancelOrders();
                 Singleton<KitchenManager>.Instance.counters.Remove(counter);
+                Singleton<KitchenManager>.Instance.plateHolders.Remove(counter);
                 break;
             case itemType.DoughMixer:
                 DoughMixer mixer = objects[instanceID].obj.GetComponent<DoughMixer>();
@@ -709,6 +714,25 @@ public class ObjectManager : Singleton<ObjectManager>, ISaveable
                         Singleton<PlacementHints>.Instance.SetText("Item is in use");
                         return false;
                     }
+                }
+                break;
+            case itemType.Oven:
+                if (objects[instanceID].obj.GetComponent<Furnace>().foodInOven)
+                    return false;
+                break;
+            case itemType.DoughMixer:
+                DoughMixer mixer = objects[instanceID].obj.GetComponent<DoughMixer>();
+                if (mixer.interactable.GetOrder() == null || mixer.interactable.GetOrder().GetActivity().GetType() != typeof(UseMixer))
+                    return false;
+                break;
+            case itemType.DeepFryer:
+                Basket[] baskets = objects[instanceID].obj.GetComponentsInChildren<Basket>();
+                for (int i = 0; i < baskets.Length; i++)
+                {
+                    Interactable interactable = baskets[i].GetComponent<Interactable>();
+                    if (!(interactable.OrdersContainsType(typeof(StartFryer))
+                            || interactable.OrdersContainsType(typeof(StartChicken))))
+                        return false;
                 }
                 break;
             case itemType.Waiter:
@@ -861,22 +885,27 @@ public class ObjectManager : Singleton<ObjectManager>, ISaveable
         for (int i = 0; i < count; i++)
         {
             string itemName = reader.ReadString();
-            // An unknown name is logged, but the lookup below still throws KeyNotFoundException.
+            // An unknown name is logged and its entry is read without placing anything.
             if (!itemMap.ContainsKey(itemName))
                 Debug.Log(itemName);
-            var item = itemMap[itemName];
+            var item = itemMap.ContainsKey(itemName) ? itemMap[itemName] : null;
             var x = reader.ReadInt();
             var y = reader.ReadInt();
             Quaternion rotation = reader.ReadQuaternion();
 
             var layerOfDepartence = reader.ReadInt();
-            GameObject itemObject = placer.PlaceItem(item, new Vector2Int(x, y), rotation, layerOfDepartence);
+            GameObject itemObject = item != null ? placer.PlaceItem(item, new Vector2Int(x, y), rotation, layerOfDepartence) : null;
             if (reader.ReadBool())
-                Singleton<CarrieableItemSerializer>.Instance.LoadItemCarrier(reader, itemObject.GetComponent<ItemCarrier>());
+                Singleton<CarrieableItemSerializer>.Instance.LoadItemCarrier(reader, itemObject != null ? itemObject.GetComponent<ItemCarrier>() : null);
             // Colour data was only written from save version 8 on, so older saves skip this read.
             if(reader.version > 7)
                 if (reader.ReadBool())
-                    itemObject.GetComponent<ColorPickingObject>().Load(reader);
+                {
+                    if (itemObject != null)
+                        itemObject.GetComponent<ColorPickingObject>().Load(reader);
+                    else
+                        reader.ReadColor();
+                }
         }
     }
 }

@@ -189,7 +189,7 @@ public class ObjectPlacementUI : MonoBehaviour
             cellsToCheck.Add(cell);
 
             int counter = 0;
-            while (cellsToCheck.Count > 0 || counter > 500)
+            while (cellsToCheck.Count > 0 && counter <= 500)
             {
                 List<GridCell> neigbours = grid.GetNeighbours(cellsToCheck[0], true);
 

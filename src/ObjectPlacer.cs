@@ -233,6 +233,11 @@ public class ObjectPlacer : MonoBehaviour
 
         AddSeat(objInfo, obj);
 
+        if (objInfo.objectItem.type == itemType.WindowDecoration || objInfo.objectItem.type == itemType.WallDecoration)
+        {
+            PlaceDecoration(objInfo.cells[0], objInfo.rotation, obj);
+        }
+
         if (objInfo.objectItem.requiredCellType != itemType.None)
         {
             ObjectManager.Instance.AddObject(objInfo.obj.GetInstanceID(), objInfo);
@@ -491,7 +496,7 @@ public class ObjectPlacer : MonoBehaviour
                 return false;
             }
 
-            return true;
+            return ObjectManager.placementMode == PlacementMode.ItemMoving || MoneyManager.Instance.SpendMoney(origin, item.cost);
         }
 
         if (item.type == itemType.Stair)
@@ -504,7 +509,7 @@ public class ObjectPlacer : MonoBehaviour
 
         if (item.type == itemType.Path && !cells[0].occupied)
         {
-            if (!cells[0].insideRestaurant && MoneyManager.Instance.SpendMoney(origin, item.cost) && cells[0].landOwned)
+            if (!cells[0].insideRestaurant && cells[0].landOwned && MoneyManager.Instance.SpendMoney(origin, item.cost))
             {
                 cells[0].movementCost = 0;
                 return true;

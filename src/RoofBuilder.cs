@@ -45,10 +45,12 @@ public class RoofBuilder : MonoBehaviour
 
 
         // Each scan counts how far a strip innerSize wide extends from the corner. The stop flag
-        // is tested at the start of the next step, which is why the results use i - 1 and i - 2.
+        // is tested at the start of the next step, which is why the results use i - 1 and i - 2,
+        // and why each scan runs two steps past the grid size: a strip across the whole grid
+        // misses only on the step past its edge.
         bool foundRoof = false;
         int positiveXEx = 0;
-        for (int i = 0; i < layer.gridSize.x; i++)
+        for (int i = 0; i < layer.gridSize.x + 2; i++)
         {
             if (foundRoof)
             {
@@ -68,7 +70,7 @@ public class RoofBuilder : MonoBehaviour
 
         foundRoof = false;
         int negativeXEx = 0;
-        for (int i = 0; i < layer.gridSize.x; i++)
+        for (int i = 0; i < layer.gridSize.x + 2; i++)
         {
             if (foundRoof)
             {
@@ -88,7 +90,7 @@ public class RoofBuilder : MonoBehaviour
 
         foundRoof = false;
         int positiveYEx = 0;
-        for (int i = 0; i < layer.gridSize.y; i++)
+        for (int i = 0; i < layer.gridSize.y + 2; i++)
         {
             if (foundRoof)
             {
@@ -108,7 +110,7 @@ public class RoofBuilder : MonoBehaviour
 
         foundRoof = false;
         int negativeYEx = 0;
-        for (int i = 0; i < layer.gridSize.y; i++)
+        for (int i = 0; i < layer.gridSize.y + 2; i++)
         {
             if (foundRoof)
             {

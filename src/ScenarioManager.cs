@@ -152,10 +152,9 @@ public class ScenarioManager : Singleton<ScenarioManager>, ISaveable
             }
         }
 
-        // The inner loop also uses gridSizeX, so only square grids are fully covered.
         for (int x = 0; x < grid.gridSizeX; x++)
         {
-            for (int y = 0; y < grid.gridSizeX; y++)
+            for (int y = 0; y < grid.gridSizeY; y++)
             {
                 GridCell cell = grid.GetCell(new Vector2Int(x, y), 0);
 

@@ -38,9 +38,13 @@ public class WallPainter : Singleton<WallPainter>, ISaveable {
     // Update is called once per frame
     void Update() {
         // Leaving painting mode drops the chosen paint, so returning to it needs a new PaintWall
-        // call.
+        // call, and puts the previewed wall back to its stored paint.
         if (ObjectManager.placementMode != PlacementMode.Painting) {
             currentWallTexture = null;
+            if (previousWall != null) {
+                previousWall.GetComponent<Renderer>().material.SetTexture("_MainTex", GetTextureFromWall(paitedWalls[previousWall.transform.position].insidePaint, paitedWalls[previousWall.transform.position].outsidePaint));
+                previousWall = null;
+            }
             return;
         }
 
@@ -315,18 +319,18 @@ public class WallPainter : Singleton<WallPainter>, ISaveable {
 
     /// <summary>
     /// Adds the decor difference between the new paint and the old one to the cell; an old texture
-    /// that belongs to no paint, such as plain brick, adds nothing.
+    /// that belongs to no paint, such as plain brick, counts as decor 0.
     /// </summary>
     public void PaintWall(Texture oldTexture, FloorPaint paint, GridCell cell, Vector3 wallPosition) {
         FloorPaint oldPaint = GetFloorPaint(oldTexture);
 
-        if (oldPaint == null || oldPaint == paint ) {
+        if (oldPaint == paint ) {
             return;
         }
 
         CellStats stats = new CellStats();
         // Worked example: replacing a paint with decor 2 by one with decor 5 adds 3 to the cell.
-        stats.Decor = paint.decor - oldPaint.decor;
+        stats.Decor = paint.decor - (oldPaint != null ? oldPaint.decor : 0);
         Singleton<Grid>.Instance.AddCellStats(cell, stats);
     }
 

@@ -116,6 +116,11 @@ public class BuildModeTests
             Assert.Equal(before - 45, Money);
             Assert.NotNull(SeatManager.Instance.GetSeat(SeatState.Empty));
             Assert.Equal(1, ObjectManager.Instance.ItemCount(GameAssets.Get().chair));
+
+            // An outside item on owned land outside is charged as well.
+            Buy(world, "Decor/Bench", 18, 18);
+            Assert.Equal("Bench", On(18, 18).objectItem.name);
+            Assert.Equal(before - 65, Money);
             Assert.Equal("", world.Errors);
         }
     }
@@ -151,6 +156,10 @@ public class BuildModeTests
             Assert.Null(On(20, 20, 1));
             world.Key(KeyCode.Escape);
             world.Click("Canvas/HUD/Build/FloorDown");
+            // A path on land not owned yet costs nothing.
+            Buy(world, "Decor/Path", 3, 3);
+            Assert.Null(On(3, 3));
+            world.Key(KeyCode.Escape);
             Assert.Equal(before - 30, Money);
 
             // Not affordable.
@@ -198,6 +207,8 @@ public class BuildModeTests
             Buy(world, "Restaurant/Table", 12, 12);
             Buy(world, "Restaurant/Chair", 12, 13);
             Buy(world, "Restaurant/Sink", 14, 14);
+            Buy(world, "Kitchen/Oven", 13, 14);
+            Buy(world, "Kitchen/Cabinet", 14, 12);
             float before = Money;
 
             world.Click("Canvas/HUD/Build/Delete");
@@ -213,6 +224,14 @@ public class BuildModeTests
             Assert.Equal("Item is in use", Hint);
             Assert.NotNull(On(12, 12));
             Assert.Equal(before + 32, Money);
+
+            // An idle oven and cabinet sold leave the kitchen's plate holders and its oven.
+            world.ClickCell(13, 14);
+            world.ClickCell(14, 12);
+            Assert.Null(On(13, 14));
+            Assert.Null(On(14, 12));
+            Assert.Empty(KitchenManager.Instance.plateHolders);
+            Assert.True((object)Restaurant.Instance.kitchen == null);
 
             // Right-click leaves delete mode.
             world.MouseClick(1);

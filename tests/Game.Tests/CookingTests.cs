@@ -166,7 +166,19 @@ public class CookingTests
     {
         using (var world = Start())
         {
-            CookedAndPlated(world, Dish.Pizza, 50);
+            // While the pizza bakes, the oven's Move is refused.
+            Furnace oven = UnityEngine.Object.FindObjectOfType<Furnace>();
+            RecipeBase recipe = FoodOrderManager.Instance.AddRecipe(Dish.Pizza);
+            for (int i = 0; i < 50 * 30 && !oven.foodInOven; i++)
+                world.Frames(1);
+            // (the oven's top at the back, past the waiter standing in front of it)
+            world.MouseOverWorld(oven.transform.position + new Vector3(0, 1, 0.45f));
+            world.MouseClick();
+            world.Click("Canvas/ObjectMenus/Oven/Move");
+            Assert.NotEqual(PlacementMode.ItemMoving, ObjectManager.placementMode);
+            world.Seconds(50);
+            Assert.True(recipe.finished);
+            Assert.Equal(1, OnCounters(Dish.Pizza));
             Assert.Equal(1, InStock(IngredientType.Flour));
             Assert.Equal(1, InStock(IngredientType.Tomatoes));
             // Dough quality 0.25 (slider 0.5 / 2) and the oven's 0.25 on top.

@@ -232,6 +232,20 @@ public class SessionTests
             // Painting the loaded face again with the paint it has costs nothing.
             PaintWall(world, 12, 10);
             Assert.Equal(money, MoneyManager.Instance.money);
+
+            // A save naming an item the game no longer has (the chair, renamed) loads the rest.
+            QuitToMenu(world);
+            string save = System.Text.Encoding.Latin1.GetString(File.ReadAllBytes(SavePath("round")));
+            File.WriteAllBytes(SavePath("round"), System.Text.Encoding.Latin1.GetBytes(save.Replace("\u0005Chair", "\u0005Chaiz")));
+            world.Click("Canvas/MainMenu/LoadGame");
+            world.Click("Canvas/Load/List/LoadButton(Clone)");
+            world.Click("Canvas/Load/Load");
+            world.Seconds(5);
+            Assert.Equal(1, ObjectManager.Instance.ItemCount(GameAssets.Get().table));
+            Assert.Equal(0, ObjectManager.Instance.ItemCount(GameAssets.Get().chair));
+            Assert.Equal(waiters, WaiterManager.Instance.waiters.Select(w => w.staffname));
+            // (the unknown name is logged)
+            Assert.Equal("Chaiz", world.Errors.Trim());
         }
     }
 

@@ -293,23 +293,24 @@ public class StaffWorkTests
     }
 
     [Fact]
-    public void DirtShowsFromTheFirstStepAndIsOfferedForSweepingFromALevel()
+    public void DirtShowsAndIsOfferedForSweepingFromALevel()
     {
         using (var world = GameWorld.NewGame())
         {
             world.RoomWithNorthDoor();
             GridCell cell = Grid.Instance.GetCell(13, 13);
+            float hygene = cell.stats.Hygene;
 
-            // One step's dirt: the first mesh shows (a level below one mesh once indexed -1).
+            // One step's dirt shows nothing yet and leaves the hygiene as it was.
             cell.AddDirt(1, DirtType.Dirt);
-            Dirt dirt = HygeneManager.Instance.GetDirt(cell);
-            Assert.NotNull(dirt);
-            world.Frames(2);
-            Assert.Same(dirt.dirts[0], dirt.GetComponent<MeshFilter>().sharedMesh);
-            Assert.False(dirt.GetComponent<Interactable>().OrdersContainsType(typeof(Brooming)));
+            Assert.Null(HygeneManager.Instance.GetDirt(cell));
+            Assert.Equal(hygene, cell.stats.Hygene);
 
-            // From a whole level (dirtScoreRequired) on, the dirt asks to be swept.
+            // From a whole level (dirtScoreRequired) on, the dirt shows and asks to be swept.
             cell.AddDirt(HygeneManager.Instance.dirtScoreRequired, DirtType.Dirt);
+            Dirt dirt = HygeneManager.Instance.GetDirt(cell);
+            world.Frames(2);
+            Assert.Same(dirt.dirts[1], dirt.GetComponent<MeshFilter>().sharedMesh);
             Assert.True(dirt.GetComponent<Interactable>().OrdersContainsType(typeof(Brooming)));
 
             // Outside the restaurant nothing gets dirty.
