@@ -102,9 +102,9 @@ public class FloorPainter : MonoBehaviour
         }
         else if (lenght == 4)
         {
-            // Four textures alternate on x and y parity: x 0 and y 0 gives index 2, x 1 and y 1
+            // Four textures alternate on x and y parity: x 0 and y 0 gives index 3, x 1 and y 1
             // gives 0.
-            return 1 - (xpos % 2) + ((ypos + 1) % 2);
+            return 1 - (xpos % 2) + 2 * ((ypos + 1) % 2);
         }
 
         return 0;

@@ -249,7 +249,7 @@ public class GridLayer : ISaveable
                 if (checkX <= gridSize.x - 1 && checkY <= gridSize.y - 1 && checkX >= 0 && checkY >= 0)
                 {
                     float distance = x * x + y * y;
-                    if (distance < radius * radius + radius)
+                    if (distance < radius * radius)
                         grid[checkX, checkY].stats.Add(stats, (maxDist - distance) / maxDist);
                 }
             }
@@ -271,7 +271,7 @@ public class GridLayer : ISaveable
                 if (checkX <= gridSize.x - 1 && checkY <= gridSize.y - 1 && checkX >= 0 && checkY >= 0)
                 {
                     float distance = x * x + y * y;
-                    if (distance < radius * radius + radius)
+                    if (distance < radius * radius)
                         grid[checkX, checkY].stats.Add(stats, (maxDist - distance) / maxDist);
                 }
             }
@@ -334,7 +334,9 @@ public class GridLayer : ISaveable
         grid[xPos, yPos].insideRestaurant = true;
         grid[xPos, yPos].floorObject = floorObject;
         insideBlocks.Add(grid[xPos, yPos]);
-        insideRestaurant.Add(grid[xPos, yPos]);
+        // A cell found under a collider when the layer was built is listed already.
+        if (!insideRestaurant.Contains(grid[xPos, yPos]))
+            insideRestaurant.Add(grid[xPos, yPos]);
 
         // Inside cells cost nothing to walk and count as owned land.
         grid[xPos, yPos].movementCost = 0;

@@ -45,9 +45,7 @@ public class RecordOptions : Singleton<RecordOptions>
     {
         for (int i = 0; i < grid.gridSizeX; i++)
         {
-            // The inner loop also uses gridSizeX, so it covers a square of gridSizeX by gridSizeX
-            // cells.
-            for (int j = 0; j < grid.gridSizeX; j++)
+            for (int j = 0; j < grid.gridSizeY; j++)
             {
                 Singleton<ObjectManager>.Instance.BuyLand(grid.GetCell(i, j, 0));
             }
