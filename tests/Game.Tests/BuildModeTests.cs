@@ -311,6 +311,18 @@ public class BuildModeTests
             Assert.False(Cell(9, 12).insideRestaurant);
             Assert.False(Cell(16, 12).insideRestaurant);
             Assert.True(Grid.Instance.ExteriorBuild());
+
+            // With all land bought (debug panel), a room along the grid's far edge, across its
+            // whole width, gets one roof (seen from the upper floor, beside the first room's).
+            EngineHost.SetKey(KeyCode.Return, true);
+            world.Key(KeyCode.F11);
+            EngineHost.SetKey(KeyCode.Return, false);
+            world.Click("Canvas/Windows/Window(Clone)/RecordOptions/BuyAllLand");
+            world.Click("Canvas/HUD/Build/Walls");
+            Drag(world, -15, 13, 15, 13);
+            Assert.True(Cell(0, 28).insideRestaurant && Cell(29, 29).insideRestaurant);
+            world.Click("Canvas/HUD/Build/FloorUp");
+            Assert.Equal(2, Object.FindObjectsOfType<RoofGenerator>().Length);
             Assert.Equal("", world.Errors);
         }
     }
