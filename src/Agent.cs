@@ -43,11 +43,12 @@ public class Agent : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns false when no path exists; in that case HasReachedDestination and the event stay
-    /// unchanged.
+    /// Returns false when no path exists; in that case the current path, HasReachedDestination and
+    /// the event stay unchanged.
     /// </summary>
     public bool SetDestination(Vector3 destination, bool ignorePathLength = false)          // To request path destination from Pathfinder.
     {
+        Vector3[] oldPath = path;
         SetPath(destination);
         if (path != null)
         {
@@ -62,6 +63,7 @@ public class Agent : MonoBehaviour
         }
         else
         {
+            path = oldPath;
             return false;
         }
     }

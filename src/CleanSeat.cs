@@ -55,11 +55,11 @@ public class CleanSeat : Interaction
     {
         // Iterates the children under the plate position, picking each up as a dirty plate and
         // reporting it to the seat manager.
-        for(int i = 0; i < platePos.childCount; i++)
+        for(int i = platePos.childCount - 1; i >= 0; i--)
         {
             Transform dirty = platePos.GetChild(i);
 
-            // Pickup may reparent the child, which shifts the index of the remaining children.
+            // Pickup reparents the child; going backwards keeps the index of the remaining children.
             staffMember.plateCarrier.PickUpPlate(dirty.GetComponent<Plate>(), PlateState.Dirty);
             Singleton<SeatManager>.Instance.CleanSeat(dirtySeat, dirty);           
         }

@@ -83,9 +83,10 @@ public class FoodOrderManager : Singleton<FoodOrderManager>
                     recipeAmount++;
 
                 // Removes unfinished recipes of this dish until the count matches; if only
-                // finished ones remain, no recipe is removed and the loop does not end.
+                // finished ones remain, no recipe is removed and the loop ends.
                 while (recipeAmount > kvp.Value)
                 {
+                    int before = recipeAmount;
                     for (int j = 0; j < recipes.Count; j++)
                     {
                         if (recipes[j].dish != kvp.Key || recipes[j].finished == true)
@@ -96,6 +97,8 @@ public class FoodOrderManager : Singleton<FoodOrderManager>
 
                         break;
                     }
+                    if (recipeAmount == before)
+                        break;
                 }
             }
         }

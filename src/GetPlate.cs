@@ -37,7 +37,8 @@ public class GetPlate : Interaction
     {
         if (holder != null)
         {
-            return Pathfinding.FindPath(staffMember.transform.position, holder.transform.position) != null;
+            // An emptied holder has nothing to hand over, so its left-over order is not taken.
+            return holder.GetPlateState() != PlateState.None && Pathfinding.FindPath(staffMember.transform.position, holder.transform.position) != null;
         }
 
         return Pathfinding.FindPath(staffMember.transform.position, plate.transform.position) != null;
@@ -59,8 +60,12 @@ public class GetPlate : Interaction
         {
             if (holder != null)
             {
-                // PickupPlate can return null if the holder refuses or its pivot is empty.
-                staffMember.plateCarrier.PickUpPlate(holder.PickupPlate());
+                // PickupPlate can return null if the holder refuses or its pivot is empty; then
+                // nothing is picked up and the order is not finished.
+                Plate picked = holder.PickupPlate();
+                if (picked == null)
+                    return ExecutionStatus.Canceled;
+                staffMember.plateCarrier.PickUpPlate(picked);
             }
             else
             {

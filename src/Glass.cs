@@ -66,8 +66,9 @@ public class Glass : CarrieableItem, ISaveable
 
     public override void Load(GameDataReader reader)
     {
-        // Taken again here because Load can run before Awake has set it.
+        // Taken again here because Load can run before Awake has set them.
         beerObject = GetComponentInChildren<Beer>();
+        interactable = GetComponent<Interactable>();
         base.Load(reader);
 
         if (glasstype == glasstypes.beerglass)

@@ -162,8 +162,8 @@ public class Pan : CarrieableItem
 
     private void OnDestroy()
     {
-        // The manager may already be gone during shutdown.
-        if(Singleton<KitchenManager>.Instance != null)
+        // The manager may already be gone during shutdown. Only a pan on a stove was counted.
+        if(Singleton<KitchenManager>.Instance != null && GetComponentInParent<Stove>())
         {
             Singleton<KitchenManager>.Instance.availablePans--;
         }

@@ -263,6 +263,12 @@ public class ManagementTests
             MoneyManager.Instance.money = 10;
             Assert.False(StorageManager.Instance.BuyGlass());
             Assert.Equal("You can't afford that", PlacementHints.Instance.text.text);
+
+            // Sold with the pan in it: a pan never put on a stove takes no stove pan off the count.
+            world.Click("Canvas/HUD/Build/Delete");
+            world.ClickCell(14, 14);
+            Assert.Empty(StorageManager.Instance.pans.Where(p => p != null));
+            Assert.Equal(0, KitchenManager.Instance.availablePans);
         }
     }
 

@@ -411,4 +411,27 @@ public class StaffWorkTests
             Assert.Equal("", world.Errors);
         }
     }
+
+    // ---- 7. Walking ----
+
+    /// <summary> An agent on its way, sent on where no path leads, keeps its way and arrives. </summary>
+    [Fact]
+    public void AnAgentSentWhereNoPathLeadsWalksOnAndArrives()
+    {
+        using (var world = GameWorld.NewGame())
+        {
+            world.DragRoomWalls();
+            Agent agent = new GameObject("Walker").AddComponent<Agent>();
+            agent.speed = 2;
+            agent.transform.position = Grid.Instance.GetCell(12, 12).worldPosition;
+            world.Frames(1);
+            Assert.True(agent.SetDestination(Grid.Instance.GetCell(14, 14).worldPosition));
+            world.Frames(3);
+            // Out of the closed room.
+            Assert.False(agent.SetDestination(Grid.Instance.GetCell(12, 5).worldPosition));
+            world.Seconds(5);
+            Assert.True(agent.HasReachedDestination);
+            Assert.Equal(Grid.Instance.GetCell(14, 14), Grid.Instance.CellFromWorldPoint(agent.transform.position));
+        }
+    }
 }
