@@ -5,13 +5,14 @@ using GridPlanning;
 
 /// <summary>
 /// A* on the grid cells, with stairs linking floors and a cache of start/target pairs that had no
-/// path.
+/// path, kept apart by the diagonal flag and by whether the staff doors were shut.
 /// </summary>
 public class Pathfinding : MonoBehaviour
 {
 
     Grid grid;
-    private HashSet<StartEndPair> pathCache = new HashSet<StartEndPair>();
+    private HashSet<(StartEndPair, bool, bool)> pathCache = new HashSet<(StartEndPair, bool, bool)>();
+    bool staffDoorsShut;
     public static Pathfinding instance;
     WallPlacer wallPlacer;
 
@@ -81,6 +82,7 @@ public class Pathfinding : MonoBehaviour
 
     private void SetStaffDoors(bool enabled)
     {
+        staffDoorsShut = !enabled;
         for (int i = 0; i < staffDoors.Count; i++)
         {
             wallPlacer.SetDoorEnabled(staffDoors[i], enabled);
@@ -136,7 +138,7 @@ public class Pathfinding : MonoBehaviour
     {
         GridCell startCell = instance.grid.CellFromWorldPoint(startPosition);
         GridCell targetCell = instance.grid.CellFromWorldPoint(targetPosition);
-        StartEndPair cachePath = new StartEndPair(startCell, targetCell);
+        var cachePath = (new StartEndPair(startCell, targetCell), allowDiagonals, instance.staffDoorsShut);
         // A cached pair means a search already failed, so null is returned without searching;
         // ResetCache must be called after the grid changes.
         if (instance.pathCache.Contains(cachePath))
@@ -164,7 +166,7 @@ public class Pathfinding : MonoBehaviour
                 return RetracePath(startCell, targetCell);
             }
 
-            List<GridCell> neighbours = instance.grid.GetNeighbours(currentCell, true);
+            List<GridCell> neighbours = instance.grid.GetNeighbours(currentCell, allowDiagonals);
             if (currentCell.stairPos) // trying to open the path to the other side of the stairs
             {
                 if (CheckStairCellAvailability(currentCell))

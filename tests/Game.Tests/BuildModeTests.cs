@@ -336,10 +336,15 @@ public class BuildModeTests
             Assert.Equal(PlacementMode.None, ObjectManager.placementMode);
             Assert.NotNull(Path(12, 20, 12, 12));
             Assert.Null(Path(12, 20, 12, 12, false));
+            // The guests' failed search is not taken for the staff's.
+            Assert.NotNull(Path(12, 20, 12, 12));
 
             // A guest door in the south wall (over cell (12, 10)), a window in the west wall.
             OnWall(world, "Doors", 12, 10);
             Assert.NotNull(Path(12, 5, 12, 12, false));
+            // Without diagonals every step is along x or z.
+            Vector3[] path = Path(12, 5, 14, 14, false);
+            Assert.All(path.Skip(1).Zip(path), s => Assert.True(s.First.x == s.Second.x || s.First.z == s.Second.z));
             OnWall(world, "Windows", 9, 12);
             Assert.Single(Named("Window(Clone)"));
             // No way through the window: round by the door.

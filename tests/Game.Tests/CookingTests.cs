@@ -166,7 +166,7 @@ public class CookingTests
     {
         using (var world = Start())
         {
-            CookedAndPlated(world, Dish.Pizza, 50);
+            CookedAndPlated(world, Dish.Pizza, 56);
             Assert.Equal(1, InStock(IngredientType.Flour));
             Assert.Equal(1, InStock(IngredientType.Tomatoes));
             // Dough quality 0.25 (slider 0.5 / 2) and the oven's 0.25 on top.
@@ -185,7 +185,7 @@ public class CookingTests
         using (var world = Start())
         {
             RecipeBase steak = FoodOrderManager.Instance.AddRecipe(Dish.Steak);
-            world.Seconds(18);
+            world.Seconds(22);
 
             Assert.True(steak.finished);
             Pan pan = UnityEngine.Object.FindObjectOfType<Stove>().GetComponentInChildren<Pan>();
@@ -204,7 +204,7 @@ public class CookingTests
     {
         using (var world = Start())
         {
-            CookedAndPlated(world, Dish.Burger, 50);
+            CookedAndPlated(world, Dish.Burger, 58);
             Assert.Equal(1, InStock(IngredientType.Steak));
             Assert.Equal("", world.Errors);
         }
@@ -215,7 +215,7 @@ public class CookingTests
     {
         using (var world = Start())
         {
-            CookedAndPlated(world, Dish.Chicken, 28);
+            CookedAndPlated(world, Dish.Chicken, 34);
             Assert.Equal(1, InStock(IngredientType.Chicken));
             Assert.Equal(1, InStock(IngredientType.Wine));
             Assert.Equal("", world.Errors);
