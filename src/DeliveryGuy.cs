@@ -78,11 +78,10 @@ public class DeliveryGuy : MonoBehaviour
 
     private void SetDestinarion()
     {
-        // Fridges are tried only while chicken or steak is on order, and this applies to utility
-        // deliveries too.
+        // Fridges are tried only for ingredients while chicken or steak is on order.
         for (int i = 0; i < KitchenManager.Instance.fridges.Count; i++)
         {
-            if (StorageManager.Instance.ingredientOrder[IngredientType.Chicken] > 0 || StorageManager.Instance.ingredientOrder[IngredientType.Steak] > 0)
+            if (ingredients && (StorageManager.Instance.ingredientOrder[IngredientType.Chicken] > 0 || StorageManager.Instance.ingredientOrder[IngredientType.Steak] > 0))
             {
                 if (agent.SetDestination(KitchenManager.Instance.fridges[i].transform.position, false))
                 {

@@ -17,6 +17,7 @@ public class OldAgent : MonoBehaviour
 
     private void Start()
     {
+        height = gameObject.transform.position.y;
         SetPath(destination);
         currentCell = Grid.Instance.CellFromWorldPoint(gameObject.transform.position);
     }

@@ -126,8 +126,9 @@ public class PlateCarrier : MonoBehaviour
         Destroy(item.gameObject);
         type = CarrieableItemType.None;
         item = null;
-        // Only HasFood is cleared here; HasBeer keeps its value.
+        // Both flags are cleared because the item destroyed could be either food or a glass.
         animator.SetBool("HasFood", false);
+        animator.SetBool("HasBeer", false);
     }
 
     public PlateState GetPlateState()

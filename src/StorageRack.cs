@@ -87,7 +87,7 @@ public class StorageRack : MonoBehaviour, ISaveable
     /// </summary>
     private void OnDestroy()
     {
-        if (Singleton<KitchenManager>.Instance != null)
+        if (Singleton<StorageManager>.Instance != null)
             Singleton<StorageManager>.Instance.shelfs.Remove(this);
 
         for (int i = 0; i < shelfSpaces.Count; i++)
