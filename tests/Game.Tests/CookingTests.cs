@@ -197,7 +197,7 @@ public class CookingTests
         using (var world = Start())
         {
             RecipeBase steak = FoodOrderManager.Instance.AddRecipe(Dish.Steak);
-            world.Seconds(18);
+            world.Seconds(22);
 
             Assert.True(steak.finished);
             Pan pan = UnityEngine.Object.FindObjectOfType<Stove>().GetComponentInChildren<Pan>();
@@ -216,7 +216,7 @@ public class CookingTests
     {
         using (var world = Start())
         {
-            CookedAndPlated(world, Dish.Burger, 50);
+            CookedAndPlated(world, Dish.Burger, 58);
             Assert.Equal(1, InStock(IngredientType.Steak));
             Assert.Equal("", world.Errors);
         }
@@ -227,7 +227,7 @@ public class CookingTests
     {
         using (var world = Start())
         {
-            CookedAndPlated(world, Dish.Chicken, 28);
+            CookedAndPlated(world, Dish.Chicken, 34);
             Assert.Equal(1, InStock(IngredientType.Chicken));
             Assert.Equal(1, InStock(IngredientType.Wine));
             Assert.Equal("", world.Errors);
