@@ -22,8 +22,8 @@ public class ButtonFlasher : MonoBehaviour
             // target's visibility.
             flashingImage.gameObject.SetActive(true);
             flashingImage.gameObject.SetActive(targetObject.activeInHierarchy);
-            // Throws if the target has no Button in its children.
-            GameObject buttonTransform = targetObject.GetComponentInChildren<Button>().gameObject;
+            // Throws if the target has no Button in its children; inactive ones count too.
+            GameObject buttonTransform = targetObject.GetComponentInChildren<Button>(true).gameObject;
             flashingImage.transform.position = buttonTransform.transform.position;
             flashingImage.sizeDelta = buttonTransform.transform.GetComponent<RectTransform>().sizeDelta;
             // Alpha swings between 0 and 0.4; unscaled time keeps it pulsing while the game is

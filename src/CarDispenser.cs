@@ -71,7 +71,7 @@ public class CarDispenser : MonoBehaviour
             float movingAmount = Mathf.Sign(Distance) * CarSpeed * Time.deltaTime;
             cars[i].position += transform.forward * movingAmount;
 
-            remainingDistanced[i] -= movingAmount;
+            remainingDistanced[i] -= Mathf.Abs(movingAmount);
             if (remainingDistanced[i] <= 0) RemoveCarAt(i);
         }
     }

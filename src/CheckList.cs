@@ -60,12 +60,13 @@ public class CheckList : MonoBehaviour
             RefreshText();
         }
         // Once every required type is placed while the restaurant is closed, it becomes openable,
-        // opens, and the checklist fades out.
+        // opens, and the checklist stops listening and fades out.
         if (requiredItemsList.Count == 0 && !Restaurant.Instance.Open)
         {
             Restaurant.Instance.Openable = true;
             Restaurant.Instance.ToggleOpen();
             fade = true;
+            ObjectManager.Instance.objectPlaced -= ObjectPlaced;
         }
     }
 
@@ -76,9 +77,9 @@ public class CheckList : MonoBehaviour
         for (int i = 0; i < requiredItems.Length; i++)
         {
             bool contains = requiredItemsList.Contains(requiredItems[i].type);
-            // Items already placed are struck through. Items still needed stay plain.
+            // Items already placed are struck through. Items still needed are only italic.
             s += ("   •" + "<i> " + (contains ? "" : "<s>") + requiredItems[i].type.ToString()
-                + (contains ? "" : "</s></i>"));
+                + (contains ? "</i>" : "</s></i>"));
             // Two items per row: entries 0 and 2 get trailing tabs, and entries 1 and 3 end the
             // line.
             if (i == 2) s += "\t";

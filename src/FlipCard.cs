@@ -69,10 +69,10 @@ public class FlipCard : MonoBehaviour
         side1.SetActive(false);
         side2.SetActive(true);
         // eulerAngles reads back in the range 0 to 360. Each loop ends once the angle passes 90 or
-        // falls to 1.
+        // falls to 1; a turn back stops at 0 so it cannot wrap past it to 360.
         while (transform.eulerAngles.y > 1)
         {
-            transform.eulerAngles -= new Vector3(0, flipAmount, 0);
+            transform.eulerAngles -= new Vector3(0, Mathf.Min(flipAmount, transform.eulerAngles.y), 0);
             yield return null;
         }
         // Holds the back side for 1.5 s of unscaled time.
@@ -90,7 +90,7 @@ public class FlipCard : MonoBehaviour
         side2.SetActive(false);
         while (transform.eulerAngles.y > 1)
         {
-            transform.eulerAngles -= new Vector3(0, flipAmount, 0);
+            transform.eulerAngles -= new Vector3(0, Mathf.Min(flipAmount, transform.eulerAngles.y), 0);
             yield return null;
         }
         running = false;

@@ -71,10 +71,11 @@ public class IngredientButton : ShopButton
 
     public override bool CantAdd()
     {
-        // Steak and chicken orders share a cap of ten per fridge. Two fridges allow 20.
+        // Steak and chicken, stocked and ordered, share a cap of ten per fridge. Two fridges allow 20.
         if(type == IngredientType.Chicken || type == IngredientType.Steak)
         {
-            return StorageManager.Instance.ingredientOrder[IngredientType.Steak] + StorageManager.Instance.ingredientOrder[IngredientType.Chicken] >= KitchenManager.Instance.fridges.Count * 10;
+            return StorageManager.Instance.ingredientInventory[IngredientType.Steak] + StorageManager.Instance.ingredientInventory[IngredientType.Chicken] +
+                StorageManager.Instance.ingredientOrder[IngredientType.Steak] + StorageManager.Instance.ingredientOrder[IngredientType.Chicken] >= KitchenManager.Instance.fridges.Count * 10;
         }
         // Other ingredients are capped by stock at 18 per shelf. Three shelves allow 54.
         return ((type == IngredientType.Chicken || type == IngredientType.Steak) ||

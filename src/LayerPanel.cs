@@ -28,13 +28,12 @@ public class LayerPanel : UnityEngine.MonoBehaviour
     {
         if (this.foldedOut)
         {
-            // Speed is divided by timeScale, so the slide keeps its pace while the game is slowed
-            // or sped up; at timeScale 0 the step becomes infinite or NaN.
-            this.trans.anchoredPosition = UnityEngine.Vector3.MoveTowards(this.trans.anchoredPosition, new UnityEngine.Vector3(50f, 0f, 0f), this.foldoutTime * 80f * UnityEngine.Time.deltaTime / UnityEngine.Time.timeScale);
+            // Unscaled time keeps the slide's pace while the game is slowed, sped up or paused.
+            this.trans.anchoredPosition = UnityEngine.Vector3.MoveTowards(this.trans.anchoredPosition, new UnityEngine.Vector3(50f, 0f, 0f), this.foldoutTime * 80f * UnityEngine.Time.unscaledDeltaTime);
         }
         else
         {
-            this.trans.anchoredPosition = UnityEngine.Vector3.MoveTowards(this.trans.anchoredPosition, new UnityEngine.Vector3(-this.trans.rect.width + 50f, 0f, 0f), this.foldoutTime * 80f * UnityEngine.Time.deltaTime / UnityEngine.Time.timeScale);
+            this.trans.anchoredPosition = UnityEngine.Vector3.MoveTowards(this.trans.anchoredPosition, new UnityEngine.Vector3(-this.trans.rect.width + 50f, 0f, 0f), this.foldoutTime * 80f * UnityEngine.Time.unscaledDeltaTime);
         }
     }
 

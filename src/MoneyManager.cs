@@ -307,6 +307,8 @@ public class MoneyManager : Singleton<MoneyManager>, ISaveable
                 writer.Write(thing.Value);
             }
         }
+
+        writer.Write(loan);
     }
 
     public void Load(GameDataReader reader)
@@ -330,6 +332,12 @@ public class MoneyManager : Singleton<MoneyManager>, ISaveable
                     LastMonth.Add((MoneyType)reader.ReadInt(), reader.ReadInt());
                 }
             }
+        }
+
+        // The loan is saved from version 9 on; older files keep the level's starting loan.
+        if (reader.version > 8)
+        {
+            loan = reader.ReadInt();
         }
     }
 

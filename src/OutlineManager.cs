@@ -12,6 +12,7 @@ public class OutlineManager : MonoBehaviour
     List<Renderer> outlineObjects = new List<Renderer>();
     List<Renderable> selectedObjects = new List<Renderable>();
     List<Mesh> oldObjects = new List<Mesh>();
+    List<Mesh> bakedObjects = new List<Mesh>();
 
     public Material selectedObjectMaterial;
     public Material prePass;
@@ -32,6 +33,7 @@ public class OutlineManager : MonoBehaviour
     public Material RemoveBuilding; 
     public Material depthTest; 
     public bool daynightcycle;
+    bool createdTextures;
 
     CommandBuffer commandBuffer;
     int textureId = Shader.PropertyToID("_RenderTex");
@@ -91,7 +93,7 @@ public class OutlineManager : MonoBehaviour
             if (r[i].GetType() == typeof(SkinnedMeshRenderer))
             {              
                 Mesh tempMesh = new Mesh();
-                oldObjects.Add(tempMesh);
+                bakedObjects.Add(tempMesh);
                 Transform t = ((SkinnedMeshRenderer)r[i]).transform;
                 
                 ((SkinnedMeshRenderer)r[i]).BakeMesh(tempMesh);
@@ -198,6 +200,9 @@ public class OutlineManager : MonoBehaviour
             }
             oldObjects.Clear();
         }
+        // This frame's baked meshes are drawn by the buffer below and destroyed next frame.
+        oldObjects.AddRange(bakedObjects);
+        bakedObjects.Clear();
 
         commandBuffer.Clear();
 
@@ -260,8 +265,8 @@ public class OutlineManager : MonoBehaviour
     {
         Graphics.Blit(source, destination, compositeMaterial);
 
-        // New render textures are created every frame and the old Envoirement and Mask released,
-        // so cameras must be retargeted each time.
+        // New render textures are created every frame and the old Envoirement and Mask released
+        // (and destroyed once made here), so cameras must be retargeted each time.
         if (daynightcycle)
         {
             RenderTexture test = new RenderTexture(Screen.width, Screen.height, 16, RenderTextureFormat.Default);
@@ -277,10 +282,18 @@ public class OutlineManager : MonoBehaviour
             Graphics.Blit(source, temp, CombiMaterial);
             Graphics.Blit(temp, destination, addMaterial);
 
-            test.Release();
-            temp.Release();
+            Destroy(test);
+            Destroy(temp);
             Mask.Release();
             Envoirement.Release();
+            // The textures made here on an earlier frame are destroyed; the inspector's own are
+            // only released.
+            if (createdTextures)
+            {
+                Destroy(Mask);
+                Destroy(Envoirement);
+            }
+            createdTextures = true;
 
             RenderTexture moennLight = new RenderTexture(Screen.width, Screen.height, 16, RenderTextureFormat.Default);
             moennLight.Create();

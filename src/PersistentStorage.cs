@@ -9,10 +9,11 @@ using UnityEngine;
 public class PersistentStorage : Singleton<PersistentStorage>
 {
     /// <summary>
-    /// The version written into new files. Version 8 is the newest one the Load methods read
-    /// (ObjectManager reads colour data only for versions above 7).
+    /// The version written into new files. Version 9 is the newest one the Load methods read
+    /// (MoneyManager reads the loan only for versions above 8, ObjectManager colour data only for
+    /// versions above 7).
     /// </summary>
-    const int saveVersion = 8;
+    const int saveVersion = 9;
 
     /// <summary>
     /// Save files are named after the game, plus this extension.

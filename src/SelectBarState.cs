@@ -31,8 +31,8 @@ public class SelectBarState : TutorialState
             // Unblocks tab 0, tile 8, the bar counter tile highlighted below.
             itemBlocker.DisableBlockerTile(0, 8);
             Transform barPanel = itemPanel.transform.GetChild(0);
-            // Tiles may not be spawned yet; GetChild(8) also needs at least nine children.
-            if (barPanel.childCount > 0)
+            // Tiles may not be spawned yet; GetChild(8) needs at least nine children.
+            if (barPanel.childCount > 8)
             {
                 flasher.targetObject = barPanel.GetChild(8).gameObject;
             }

@@ -26,9 +26,9 @@ namespace RennoTo
         {
             if (foldedOut)
             {
-                // Dividing by timeScale keeps the slide speed at foldoutTime * 80 units per real
-                // second when the game speed changes.
-                trans.anchoredPosition = Vector3.MoveTowards(trans.anchoredPosition, new Vector3(width, height, 0f), foldoutTime * 80f * Time.deltaTime / Time.timeScale);
+                // Unscaled time keeps the slide speed at foldoutTime * 80 units per real second
+                // when the game speed changes or the game is paused.
+                trans.anchoredPosition = Vector3.MoveTowards(trans.anchoredPosition, new Vector3(width, height, 0f), foldoutTime * 80f * Time.unscaledDeltaTime);
 
                 var interactable = MouseInput.IsInteractable();
                 // A left click outside any UI while not placing objects closes the panel. Clicks
@@ -44,7 +44,7 @@ namespace RennoTo
             }
             else
             {
-                trans.anchoredPosition = Vector3.MoveTowards(trans.anchoredPosition, new Vector3(width, -trans.rect.height + height, 0f), foldoutTime * 80f * Time.deltaTime / Time.timeScale);
+                trans.anchoredPosition = Vector3.MoveTowards(trans.anchoredPosition, new Vector3(width, -trans.rect.height + height, 0f), foldoutTime * 80f * Time.unscaledDeltaTime);
             }
         }
 

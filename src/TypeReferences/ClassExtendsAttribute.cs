@@ -27,9 +27,10 @@ namespace TypeReferences
 
         public override bool IsConstraintSatisfied(Type type)
         {
+            // Without a base type (the parameterless constructor) only the base constraint applies.
             return base.IsConstraintSatisfied(type)
-                   && BaseType.IsAssignableFrom(type)
-                   && type != BaseType;
+                   && (BaseType == null
+                   || (BaseType.IsAssignableFrom(type) && type != BaseType));
         }
     }
 }

@@ -564,6 +564,10 @@ public class BuildModeTests
             Assert.Equal("营业", world.Text("Canvas/HUD/Open"));
             world.Seconds(1);
             Assert.Null(Object.FindObjectOfType<CheckList>());
+            // The faded checklist no longer listens: a later placement leaves a closed restaurant closed.
+            Assert.False(Restaurant.Instance.Open);
+            GameWorld.Place(GameAssets.Get().plant, 12, 13);
+            Assert.False(Restaurant.Instance.Open);
             Assert.Equal("", world.Errors);
         }
     }

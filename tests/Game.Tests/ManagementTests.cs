@@ -184,6 +184,10 @@ public class ManagementTests
             Assert.Equal(0, StorageManager.Instance.ingredientOrder[IngredientType.Steak]);
             world.Frames(5);
             Assert.Equal("0 / 0", world.Text(Win + "Ingredients/Shop/Steak/Back/Capacity"));
+            // The card turns back to its front within 3 s.
+            world.Seconds(3);
+            Assert.True(world.Find(Win + "Ingredients/Shop/Steak/Front").activeSelf);
+            Assert.Equal(0f, world.Find(Win + "Ingredients/Shop/Steak").transform.eulerAngles.y);
 
             // One shelf holds 18; the 19th is refused.
             for (int i = 0; i < 19; i++)
@@ -202,6 +206,10 @@ public class ManagementTests
             for (int i = 0; i < 11; i++)
                 world.Click(Win + "Ingredients/Shop/Chicken/Front/Add");
             Assert.Equal(10, StorageManager.Instance.ingredientOrder[IngredientType.Chicken]);
+            // Stocked meat counts too: once the ten are delivered, the fridge is full.
+            world.Seconds(60);
+            world.Click(Win + "Ingredients/Shop/Steak/Front/Add");
+            Assert.Equal(0, StorageManager.Instance.ingredientOrder[IngredientType.Steak]);
         }
     }
 

@@ -204,6 +204,7 @@ public class SessionTests
             MenuWindow.Instance.Select(0);
             MenuWindow.Instance.AddToMenu();
             world.Seconds(17);
+            world.Click("Canvas/HUD/Loan/TakeLoan");
 
             float money = MoneyManager.Instance.money;
             string paint = WallPaint(new Vector3(-2.5f, 0, -5));
@@ -220,6 +221,7 @@ public class SessionTests
             world.Seconds(5);
 
             Assert.Equal(money, MoneyManager.Instance.money);
+            Assert.Equal("100 $-", world.Text("Canvas/HUD/Loan/Loan"));
             Assert.Equal(24, Walls());
             Assert.Equal(paint, WallPaint(new Vector3(-2.5f, 0, -5)));
             Assert.Equal(1, ObjectManager.Instance.ItemCount(GameAssets.Get().table));

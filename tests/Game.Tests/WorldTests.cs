@@ -509,6 +509,11 @@ public class WorldTests
             // The seagull is gone 50 units on; cars pass on the road.
             Assert.Null(Object.FindObjectOfType<StartingSeagul>());
             Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name == "Car(Clone)");
+            // A road set up with a negative Distance runs the other way and still takes its cars
+            // off at the end: one at a time (one every 15 s or more, 5.8 s on the road).
+            Object.FindObjectOfType<CarDispenser>().Distance = -29;
+            world.Seconds(60);
+            Assert.True(Object.FindObjectsOfType<Transform>().Count(t => t.name == "Car(Clone)") <= 1);
 
             // The controls panel closes itself.
             world.Click("Canvas/Controls/Close");
