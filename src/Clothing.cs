@@ -121,8 +121,8 @@ public class Clothing : MonoBehaviour
 
             if (!boneMap.TryGetValue(bone.name, out boneBuffer[boneIdx]))
             {
-                // Stops at the first unmatched bone; that slot and all later ones stay null.
-                break;
+                // An unmatched bone's slot stays null; the later ones are still mapped.
+                continue;
             }
         }
         renderer.bones = boneBuffer;

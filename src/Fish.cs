@@ -28,11 +28,10 @@ public class Fish : MonoBehaviour {
     }
 
     Vector3 GetPosition() {
-        // Clamp min and max are passed reversed when the box is positive; Unity's Clamp then
-        // returns the max bound, so the result depends on box and start position.
+        // Each axis is clamped into the box around the start position.
         Vector3 ret = Random.insideUnitSphere * 10;
 
-        return new Vector3(Mathf.Clamp(ret.x, startPos.x + box.x * 0.5f, startPos.x - box.x * 0.5f), Mathf.Clamp(ret.y, startPos.y + box.y * 0.5f, startPos.y - box.y * 0.5f), Mathf.Clamp(ret.z, startPos.z + box.z * 0.5f, startPos.z - box.z * 0.5f));
+        return new Vector3(Mathf.Clamp(ret.x, startPos.x - box.x * 0.5f, startPos.x + box.x * 0.5f), Mathf.Clamp(ret.y, startPos.y - box.y * 0.5f, startPos.y + box.y * 0.5f), Mathf.Clamp(ret.z, startPos.z - box.z * 0.5f, startPos.z + box.z * 0.5f));
     }
 
     private void OnDrawGizmos() {

@@ -22,7 +22,7 @@ public class HintBox : MonoBehaviour
         time += Time.unscaledDeltaTime;
         // Fades toward targetAlpha and bobs sinusoidally by bounceHeight around the start
         // position, on unscaled time.
-        group.alpha = Mathf.SmoothDamp(group.alpha, targetAlpha, ref refAlpha, 0.1f);
+        group.alpha = Mathf.SmoothDamp(group.alpha, targetAlpha, ref refAlpha, 0.1f, Mathf.Infinity, Time.unscaledDeltaTime);
         GetComponent<RectTransform>().anchoredPosition = startPos + Vector3.up * Mathf.Sin(time * bounceSpeed) * bounceHeight;
     }
 }

@@ -46,11 +46,11 @@ public class IncomeRow : MonoBehaviour
         amount.text = incomeStat.Amount.ToString();
         total.text = incomeStat.Total.ToString();
 
-        // With zero sold, the price shows 0 and the method returns before hider is touched, so
-        // hider keeps its previous state.
+        // With zero sold, the price shows 0 and the hider is shown, as for a zero total below.
         if(incomeStat.Amount == 0)
         {
             price.text = "0";
+            hider.SetActive(true);
             return;
         }
 

@@ -53,9 +53,9 @@ public class MenuSlot : MonoBehaviour
             base.transform.localScale = Vector3.one * scale;
             yield return null;
         }
-        // Overshoot can leave the scale slightly below 1; this keeps that final value.
-        base.transform.localScale = Vector3.one * scale;
+        // Overshoot can leave the scale slightly below 1; the slot ends at exactly 1.
         scale = 1f;
+        base.transform.localScale = Vector3.one * scale;
         yield break;
     }
 }

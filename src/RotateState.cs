@@ -26,9 +26,8 @@ public class RotateState : TutorialState
         {
             progress = progressBar.GetComponentInChildren<Image>();
         }
-        // Right-drag counts only while the mouse moves; X and Y moving equally in opposite
-        // directions cancel and count as still.
-        if (Input.GetKey(KeyCode.Q) || Input.GetKey(KeyCode.E) || (Input.GetMouseButton(1) && Mathf.Abs(Input.GetAxisRaw("Mouse X") + Input.GetAxisRaw("Mouse Y")) > 0))
+        // Right-drag counts only while the mouse moves, in any direction.
+        if (Input.GetKey(KeyCode.Q) || Input.GetKey(KeyCode.E) || (Input.GetMouseButton(1) && Mathf.Abs(Input.GetAxisRaw("Mouse X")) + Mathf.Abs(Input.GetAxisRaw("Mouse Y")) > 0))
         {
             // About 1.6 seconds of input fills the bar.
             fillAmount += Time.unscaledDeltaTime * .6f;

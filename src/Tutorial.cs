@@ -48,8 +48,7 @@ public class Tutorial : Singleton<Tutorial>
                 Singleton<MenuWindow>.Instance.RemoveDishButton((Dish)j);
             }
 
-            // 0.4 and 0.3 are undone in ContinuePlaying by 2.5 and 3.33; 0.3 × 3.33 = 0.999, so
-            // utility delivery time ends about 0.1% shorter.
+            // 0.4 and 0.3 are undone in ContinuePlaying by 2.5 and by dividing by 0.3.
             Singleton<StorageManager>.Instance.DeliveryTimeSeconds *= 0.4f;
             Singleton<StorageManager>.Instance.DeliveryTimeUtillitySeconds *= 0.3f;
         }
@@ -123,7 +122,7 @@ public class Tutorial : Singleton<Tutorial>
         buttonFlasher.gameObject.SetActive(false);
         Singleton<MenuWindow>.Instance.ResetMenuButtons();
         Singleton<StorageManager>.Instance.DeliveryTimeSeconds *= 2.5f;
-        Singleton<StorageManager>.Instance.DeliveryTimeUtillitySeconds *= 3.33f;
+        Singleton<StorageManager>.Instance.DeliveryTimeUtillitySeconds /= 0.3f;
     }
     bool poep;
 }

@@ -106,6 +106,10 @@ namespace RennoTo
                 // Forced messages skip the history, so they never block later unforced ones, and a
                 // duplicate key would make Add throw.
                 messageHashHistory.Add(Animator.StringToHash(message), Time.unscaledTime);
+                if (hashMessage != "")
+                {
+                    messageHashHistory[Animator.StringToHash(hashMessage)] = Time.unscaledTime;
+                }
             }
         }
 
