@@ -275,7 +275,7 @@ public class ManagementTests
             // Sold with the pan in it: a pan never put on a stove takes no stove pan off the count.
             world.Click("Canvas/HUD/Build/Delete");
             world.ClickCell(14, 14);
-            Assert.Empty(StorageManager.Instance.pans.Where(p => p != null));
+            Assert.DoesNotContain(StorageManager.Instance.pans, p => p != null);
             Assert.Equal(0, KitchenManager.Instance.availablePans);
         }
     }
