@@ -543,8 +543,9 @@ public class ObjectManager : Singleton<ObjectManager>, ISaveable
                 Singleton<KitchenManager>.Instance.furnaces.Remove(furnace);
                 Singleton<KitchenManager>.Instance.plateHolders.Remove(furnace);
                 // The most recently placed oven left becomes the kitchen again.
+                List<Furnace> furnaces = Singleton<KitchenManager>.Instance.furnaces;
                 if (Singleton<Restaurant>.Instance.kitchen == furnace.transform)
-                    Singleton<Restaurant>.Instance.kitchen = Singleton<KitchenManager>.Instance.furnaces.Count > 0 ? Singleton<KitchenManager>.Instance.furnaces[Singleton<KitchenManager>.Instance.furnaces.Count - 1].transform : null;
+                    Singleton<Restaurant>.Instance.kitchen = furnaces.Count > 0 ? furnaces[furnaces.Count - 1].transform : null;
                 break;
             case itemType.Cabinet:
                 Counter counter = objects[instanceID].obj.GetComponent<Counter>();
