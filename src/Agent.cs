@@ -55,8 +55,7 @@ public class Agent : MonoBehaviour
             HasReachedDestination = false;
             if (destinationChanged != null)
                 destinationChanged();
-            GridCell cell = Singleton<Grid>.Instance.CellFromWorldPoint(transform.position);
-            currentCell = cell;
+            currentCell = Singleton<Grid>.Instance.CellFromWorldPoint(transform.position);
             if (!ignorePathLength)
                 AddPathLength(GetPathLength());
             return true;
@@ -119,8 +118,7 @@ public class Agent : MonoBehaviour
             remainingDistance = Vector3.Distance(new Vector3(transform.position.x, path[pathIndex].y, transform.position.z), path[pathIndex]);
             direction = (path[pathIndex] - transform.position).normalized;
 
-            GridCell cell = Singleton<Grid>.Instance.CellFromWorldPoint(transform.position);
-            currentCell = cell;
+            currentCell = Singleton<Grid>.Instance.CellFromWorldPoint(transform.position);
             currentCell.AddDirt(dirtyness, DirtType.Dirt);
         }
         #endregion

@@ -32,8 +32,7 @@ public class CleanSeat : Interaction
     protected override bool Initialisation()
     {
         platePos = dirtySeat.platePosition;
-        bool result = staffMember.agent.SetDestination(platePos.position);
-        return result;
+        return staffMember.agent.SetDestination(platePos.position);
     }
 
     protected override ExecutionStatus Execution()

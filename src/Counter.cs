@@ -12,8 +12,7 @@ public class Counter : PlateHolder
     {
         get
         {
-            int count = platePivot.childCount;
-            return count;
+            return platePivot.childCount;
         }
     }
 

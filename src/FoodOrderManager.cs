@@ -157,7 +157,6 @@ public class FoodOrderManager : Singleton<FoodOrderManager>
     {
 
         Order[] output = null;
-        float currentTime;
         for (int i = 0; i < recipes.Count; i++)
         {
             if (recipes[i] == null)
@@ -178,8 +177,7 @@ public class FoodOrderManager : Singleton<FoodOrderManager>
                 if (!recipes[i].cookingTimeSubmited)
                 {
                     recipes[i].cookingTimeSubmited = true;
-                    currentTime = Time.time;
-                    recipes[i].cookingTime = currentTime - recipes[i].additionTime;
+                    recipes[i].cookingTime = Time.time - recipes[i].additionTime;
                 }
                 return output;
             }

@@ -12,11 +12,9 @@ public class GetGlass : Interaction
     {
         this.glass = glass;
 
-        var gl = glass.GetComponent<Glass>();
-
         preCarrieableItemType.Add(CarrieableItemType.None);
 
-        postCarrieableItemType = gl.type;
+        postCarrieableItemType = glass.GetComponent<Glass>().type;
     }
 
     protected override bool IsValid(AIBase staffMember)
