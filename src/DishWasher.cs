@@ -141,8 +141,7 @@ public class DishWasher : MonoBehaviour, ISaveable
     public DishWasherContents Clean()
     {
         int numChildren = platepivot.childCount;
-        DishWasherContents contents;
-        contents = default(DishWasherContents);
+        DishWasherContents contents = default(DishWasherContents);
         for (int i = numChildren-1; i >= 0; i--)
         {
             if (platepivot.GetChild(i).GetComponent<Plate>())
@@ -169,8 +168,7 @@ public class DishWasher : MonoBehaviour, ISaveable
     public DishWasherContents GetContents()
     {
         int numChildren = platepivot.childCount;
-        DishWasherContents contents;
-        contents = default(DishWasherContents);
+        DishWasherContents contents = default(DishWasherContents);
         for (int i = numChildren - 1; i >= 0; i--)
         {
             if (platepivot.GetChild(i).GetComponent<Plate>())
