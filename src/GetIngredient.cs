@@ -16,7 +16,7 @@ public class GetIngredient : Interaction
         preCarrieableItemType.Add(CarrieableItemType.None);
         // Ingredient carry types are assumed to start at offset 30 in CarrieableItemType, in the
         // same order as IngredientType.
-        postCarrieableItemType = (CarrieableItemType)((int)type + 30);
+        postCarrieableItemType = (int)type + 30;
 
         this.shelfSpace = shelfSpace;
     }
