@@ -21,7 +21,7 @@ public class ChickenRecipe : RecipeBase
         orders = OrderManager.Instance.RequestOrder(typeof(AddWine), staffMember, true);
         if (orders != null) return orders;
 
-        orders = OrderManager.Instance.RequestOrder(typeof(StartPanChicken), staffMember, true);;
+        orders = OrderManager.Instance.RequestOrder(typeof(StartPanChicken), staffMember, true);
         if (orders != null) return orders;
 
         orders = OrderManager.Instance.RequestOrder(typeof(PutPanOnStove), staffMember, true);
