@@ -5,11 +5,11 @@ public class FillWineGlass : Interaction
     Transform bottle;
     Transform beer;
     ShelfSpace shelfSpace;
-    public FillWineGlass(Transform tap)
+    public FillWineGlass(Transform bottle)
     {
-        bottle = tap;
+        this.bottle = bottle;
         // The bottle must carry an Ingredient component; its shelf space is freed after use.
-        shelfSpace = tap.GetComponent<Ingredient>().space;
+        shelfSpace = bottle.GetComponent<Ingredient>().space;
         // Requires an empty wine glass in hand and turns it into a filled wine glass.
         preCarrieableItemType.Add(CarrieableItemType.WineGlass.Empty);
         postCarrieableItemType = CarrieableItemType.WineGlass.Full;
