@@ -74,7 +74,7 @@ public class Cooking : BehaviourBlock
         if (order != null)
         {
             Order[] pizzaOrder = Singleton<OrderManager>.Instance.RequestOrder(typeof(PutPizzaOnCounter), staffMember);
-            bool needPizzaPut = false;
+            bool hasPizzaPut = false;
             if (pizzaOrder != null)
             {
                 // Checks whether the fryer order already ends with the counter step, so it is not
@@ -83,10 +83,10 @@ public class Cooking : BehaviourBlock
                 {
                     if (order[i]== pizzaOrder[pizzaOrder.Length-1])
                     {
-                        needPizzaPut = true;
+                        hasPizzaPut = true;
                     }
                 }
-                if (!needPizzaPut)
+                if (!hasPizzaPut)
                 {
                     // Appends only the final counter step, so the cook empties the fryer and then
                     // puts the food down.
