@@ -8,7 +8,7 @@ public class CleanDishwasher : Interaction
 {
     DishWasher dishWasher;
     Cabinet cabinet;
-    DishWasherContents plates;
+    DishWasherContents contents;
     int glasses;
     public CleanDishwasher(DishWasher dishWasher)
     {
@@ -46,7 +46,7 @@ public class CleanDishwasher : Interaction
         {
             // Clean is called before the dishwasher is reset, so the contents are taken out before
             // it empties.
-            plates = dishWasher.Clean();
+            contents = dishWasher.Clean();
 
             // The dishes are spawned at the staff member's plate pivot and attached to it as the
             // carried item.
@@ -55,7 +55,7 @@ public class CleanDishwasher : Interaction
             staffMember.plateCarrier.item = dishes.GetComponent<CleanDishes>();
 
             staffMember.anim.SetBool("HasFood", true);
-            dishes.GetComponent<CleanDishes>().dishes = plates;
+            dishes.GetComponent<CleanDishes>().dishes = contents;
 
             dishWasher.CleanDishwasher();
             staffMember.plateCarrier.type = CarrieableItemType.CleanDishes;
