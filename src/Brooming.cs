@@ -78,7 +78,7 @@ public class Brooming : Interaction
         GridCell myCell = Singleton<Grid>.Instance.CellFromWorldPoint(cellCenter);
         List<GridCell> cells = Singleton<Grid>.Instance.GetNeighbours(myCell, true);
         List<Vector3> points = new List<Vector3>();
-        List<Vector3> bullcrap = new List<Vector3>();
+        List<Vector3> droppedPoints = new List<Vector3>();
         // Four candidate points 0.4 from the center along each diagonal of the cell.
         points.Add(cellCenter + Vector3.forward * 0.4f + Vector3.right * 0.4f);
         points.Add(cellCenter - Vector3.forward * 0.4f + Vector3.right * 0.4f);
@@ -94,13 +94,13 @@ public class Brooming : Interaction
             {
                 if (!cells.Contains(posCells[j]))
                 {
-                    bullcrap.Add(points[i]);
+                    droppedPoints.Add(points[i]);
                 }
             }
         }
-        for (int i = 0; i < bullcrap.Count; i++)
+        for (int i = 0; i < droppedPoints.Count; i++)
         {
-            points.Remove(bullcrap[i]);
+            points.Remove(droppedPoints[i]);
         }
         // With no corner left, the sweeper stands in the cell center itself.
         if (points.Count == 0)
