@@ -41,13 +41,13 @@ public class PutFoodOnCounter : Interaction
     {
         if (staffMember.agent.HasReachedDestination)
         {
-            RemoveDoughFromFurnace();
+            PutPlateOnCounter();
             return ExecutionStatus.Finished;
         }
         return ExecutionStatus.InProcess;
     }
 
-    private bool RemoveDoughFromFurnace()
+    private bool PutPlateOnCounter()
     {
         // The counter registers the plate first, which submits its pickup order, and then the
         // carrier gives it up.

@@ -52,13 +52,13 @@ public class PutPizzaOnCounter : Interaction
     {
         if (staffMember.agent.HasReachedDestination)
         {
-            RemoveDoughFromFurnace();
+            PutPlateOnCounter();
             return ExecutionStatus.Finished;
         }
         return ExecutionStatus.InProcess;
     }
 
-    private bool RemoveDoughFromFurnace()
+    private bool PutPlateOnCounter()
     {
         // The counter registers the plate first, and then the carrier gives it up. The counter's
         // own PutPlateDown submits the follow-up orders.
