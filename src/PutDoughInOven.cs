@@ -34,13 +34,13 @@ public class PutDoughInOven : Interaction
     {
         if (staffMember.agent.HasReachedDestination)
         {
-            RemoveDoughFromFurnace();
+            PutPlateInFurnace();
             return ExecutionStatus.Finished;
         }
         return ExecutionStatus.InProcess;
     }
 
-    private bool RemoveDoughFromFurnace()
+    private bool PutPlateInFurnace()
     {
         // The furnace takes the plate first, and then the carrier gives it up.
         staffMember.plateCarrier.PutPlateDown(furnace.PutDownPlate((Plate)staffMember.plateCarrier.item));

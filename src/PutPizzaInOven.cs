@@ -36,13 +36,13 @@ public class PutPizzaInOven : Interaction
     {
         if (staffMember.agent.HasReachedDestination)
         {
-            RemoveDoughFromFurnace();
+            PutPlateInFurnace();
             return ExecutionStatus.Finished;
         }
         return ExecutionStatus.InProcess;
     }
 
-    private bool RemoveDoughFromFurnace()
+    private bool PutPlateInFurnace()
     {
         staffMember.plateCarrier.PutPlateDown(furnace.PutDownPlate((Plate)staffMember.plateCarrier.item));
         return true;
