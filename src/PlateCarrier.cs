@@ -65,7 +65,7 @@ public class PlateCarrier : MonoBehaviour
     {
         item = Plate.CreatePlate(state, platePivot);
         // The plate's state value maps directly onto a CarrieableItemType value.
-        type = (CarrieableItemType)((Plate)item).PlateStateToCarrieableItemType();
+        type = ((Plate)item).PlateStateToCarrieableItemType();
         animator.SetBool("HasFood", true);
     }
 
@@ -84,7 +84,7 @@ public class PlateCarrier : MonoBehaviour
         item.ReparentItem(platePivot);
         this.item = item;
         if (item.GetType() == typeof(Plate))
-            type = (CarrieableItemType)((Plate)item).PlateStateToCarrieableItemType();
+            type = ((Plate)item).PlateStateToCarrieableItemType();
         animator.SetBool("HasFood", true);
     }
 
@@ -92,7 +92,7 @@ public class PlateCarrier : MonoBehaviour
     {
         plate.ReparentPlate(platePivot, newState);
         item = plate;
-        type = (CarrieableItemType)plate.PlateStateToCarrieableItemType();
+        type = plate.PlateStateToCarrieableItemType();
         animator.SetBool("HasFood", true);
     }
 
@@ -108,7 +108,7 @@ public class PlateCarrier : MonoBehaviour
         // These checks come after type = item.type and override it for plates, ingredients and
         // clean dishes.
         if (item.GetType() == typeof(Plate))
-            type = (CarrieableItemType)((Plate)item).PlateStateToCarrieableItemType();
+            type = ((Plate)item).PlateStateToCarrieableItemType();
 
         if (item.GetType() == typeof(Ingredient))
             type = (CarrieableItemType)((int)((Ingredient)item).ingredientType + 30);
