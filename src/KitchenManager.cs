@@ -97,19 +97,19 @@ public class KitchenManager : Singleton<KitchenManager>, ISaveable
     {
         int order = 0;
         int totalCount = 0;
-        Order _result = Singleton<OrderManager>.Instance.RequestOrder(typeof(GetPlate), order);
-        while (_result != null)
+        Order result = Singleton<OrderManager>.Instance.RequestOrder(typeof(GetPlate), order);
+        while (result != null)
         {
             order++;
-            if ((_result.GetActivity() as GetPlate).state == state)
+            if ((result.GetActivity() as GetPlate).state == state)
             {
                 if (totalCount == index)
-                    return _result;
+                    return result;
 
                 totalCount++;
             }
 
-            _result = Singleton<OrderManager>.Instance.RequestOrder(typeof(GetPlate), order);
+            result = Singleton<OrderManager>.Instance.RequestOrder(typeof(GetPlate), order);
         }
 
         return null;
@@ -123,20 +123,20 @@ public class KitchenManager : Singleton<KitchenManager>, ISaveable
     {
         int order = 0;
         int totalCount = 0;
-        Order _result = Singleton<OrderManager>.Instance.RequestOrder(typeof(GetPlate), order);
-        while (_result != null)
+        Order result = Singleton<OrderManager>.Instance.RequestOrder(typeof(GetPlate), order);
+        while (result != null)
         {
             order++;
-            GetPlate state_ = _result.GetActivity() as GetPlate;
+            GetPlate state_ = result.GetActivity() as GetPlate;
             if (state_.holder != null && state_.state == state && state_.holder.GetType() == source)
             {
-                if (_result.testActivity.Test(staffMember))
-                    return _result;
+                if (result.testActivity.Test(staffMember))
+                    return result;
 
                 totalCount++;
             }
 
-            _result = Singleton<OrderManager>.Instance.RequestOrder(typeof(GetPlate), order);
+            result = Singleton<OrderManager>.Instance.RequestOrder(typeof(GetPlate), order);
         }
 
         return null;
@@ -149,16 +149,16 @@ public class KitchenManager : Singleton<KitchenManager>, ISaveable
     public Order GetPlate(PlateState state, StaffMember staffMember)
     {
         int order = 0;
-        Order _result = Singleton<OrderManager>.Instance.RequestOrder(typeof(GetPlate), order);
-        while (_result != null)
+        Order result = Singleton<OrderManager>.Instance.RequestOrder(typeof(GetPlate), order);
+        while (result != null)
         {
             order++;
-            if ((_result.GetActivity() as GetPlate).state == state && _result.testActivity.Test(staffMember, true))
+            if ((result.GetActivity() as GetPlate).state == state && result.testActivity.Test(staffMember, true))
             {
-                return _result;
+                return result;
             }
 
-            _result = Singleton<OrderManager>.Instance.RequestOrder(typeof(GetPlate), order);
+            result = Singleton<OrderManager>.Instance.RequestOrder(typeof(GetPlate), order);
         }
 
         return null;
