@@ -95,12 +95,12 @@ public class KitchenManager : Singleton<KitchenManager>, ISaveable
     /// </summary>
     public Order GetPlate(PlateState state, int index)
     {
-        int order = 0;
+        int orderIndex = 0;
         int totalCount = 0;
-        Order result = Singleton<OrderManager>.Instance.RequestOrder(typeof(GetPlate), order);
+        Order result = Singleton<OrderManager>.Instance.RequestOrder(typeof(GetPlate), orderIndex);
         while (result != null)
         {
-            order++;
+            orderIndex++;
             if ((result.GetActivity() as GetPlate).state == state)
             {
                 if (totalCount == index)
@@ -109,7 +109,7 @@ public class KitchenManager : Singleton<KitchenManager>, ISaveable
                 totalCount++;
             }
 
-            result = Singleton<OrderManager>.Instance.RequestOrder(typeof(GetPlate), order);
+            result = Singleton<OrderManager>.Instance.RequestOrder(typeof(GetPlate), orderIndex);
         }
 
         return null;
@@ -121,12 +121,12 @@ public class KitchenManager : Singleton<KitchenManager>, ISaveable
     /// </summary>
     public Order GetPlate(PlateState state, Type source, StaffMember staffMember)
     {
-        int order = 0;
+        int orderIndex = 0;
         int totalCount = 0;
-        Order result = Singleton<OrderManager>.Instance.RequestOrder(typeof(GetPlate), order);
+        Order result = Singleton<OrderManager>.Instance.RequestOrder(typeof(GetPlate), orderIndex);
         while (result != null)
         {
-            order++;
+            orderIndex++;
             GetPlate state_ = result.GetActivity() as GetPlate;
             if (state_.holder != null && state_.state == state && state_.holder.GetType() == source)
             {
@@ -136,7 +136,7 @@ public class KitchenManager : Singleton<KitchenManager>, ISaveable
                 totalCount++;
             }
 
-            result = Singleton<OrderManager>.Instance.RequestOrder(typeof(GetPlate), order);
+            result = Singleton<OrderManager>.Instance.RequestOrder(typeof(GetPlate), orderIndex);
         }
 
         return null;
@@ -148,17 +148,17 @@ public class KitchenManager : Singleton<KitchenManager>, ISaveable
     /// </summary>
     public Order GetPlate(PlateState state, StaffMember staffMember)
     {
-        int order = 0;
-        Order result = Singleton<OrderManager>.Instance.RequestOrder(typeof(GetPlate), order);
+        int orderIndex = 0;
+        Order result = Singleton<OrderManager>.Instance.RequestOrder(typeof(GetPlate), orderIndex);
         while (result != null)
         {
-            order++;
+            orderIndex++;
             if ((result.GetActivity() as GetPlate).state == state && result.testActivity.Test(staffMember, true))
             {
                 return result;
             }
 
-            result = Singleton<OrderManager>.Instance.RequestOrder(typeof(GetPlate), order);
+            result = Singleton<OrderManager>.Instance.RequestOrder(typeof(GetPlate), orderIndex);
         }
 
         return null;
