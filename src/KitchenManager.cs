@@ -127,8 +127,8 @@ public class KitchenManager : Singleton<KitchenManager>, ISaveable
         while (result != null)
         {
             orderIndex++;
-            GetPlate state_ = result.GetActivity() as GetPlate;
-            if (state_.holder != null && state_.state == state && state_.holder.GetType() == source)
+            GetPlate getPlate = result.GetActivity() as GetPlate;
+            if (getPlate.holder != null && getPlate.state == state && getPlate.holder.GetType() == source)
             {
                 if (result.testActivity.Test(staffMember))
                     return result;
