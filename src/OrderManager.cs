@@ -197,21 +197,21 @@ public class OrderManager : Singleton<OrderManager>
 
                 if (!bruteForce)
                 {
-                    // success is true when some path step fails its test; the search is then
+                    // stepFailed is true when some path step fails its test; the search is then
                     // redone testing each neighbour as it is expanded. Only the first step starts
                     // from what the worker holds now; each later one from the step before.
-                    bool success = false;
+                    bool stepFailed = false;
 
                     for (int i = 0; i < path.Length; i++)
                     {
                         if (!path[i].testActivity.Test(staffMember, i > 0))
                         {
-                            success = true;
+                            stepFailed = true;
                             break;
                         }
                     }
                     
-                    if (success)
+                    if (stepFailed)
                     {
                         // not resolved, retry with different requirements
                         return ResolverPreconditions(order, staffMember, orderChain, true);
