@@ -314,8 +314,8 @@ public class OrderManager : Singleton<OrderManager>
 
         // Orders whose activity results in a carried item other than None also feed precondition
         // chains.
-        bool canChangeCarriableCondition = order.GetActivity().postCarrieableItemType == CarrieableItemType.None;
-        if (!canChangeCarriableCondition)
+        bool endsEmptyHanded = order.GetActivity().postCarrieableItemType == CarrieableItemType.None;
+        if (!endsEmptyHanded)
             carrieableItemChangingOrders.Add(order);
 
         orders[order.GetOrderType()].Add(order);
