@@ -763,14 +763,14 @@ public class StorageManager : Singleton<StorageManager>, ISaveable
         // Shelves and fridges were only saved from format version 7 on.
         if (reader.version > 6)
         {
-            int num = reader.ReadInt();
-            for (int i = 0; i < num; i++)
+            int shelfCount = reader.ReadInt();
+            for (int i = 0; i < shelfCount; i++)
             {
                 shelfs[i].Load(reader);
             }
 
-            int num2 = reader.ReadInt();
-            for (int i = 0; i < num2; i++)
+            int fridgeCount = reader.ReadInt();
+            for (int i = 0; i < fridgeCount; i++)
             {
                 KitchenManager.Instance.fridges[i].Load(reader);
             }
