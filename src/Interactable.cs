@@ -75,8 +75,8 @@ public class Interactable : MonoBehaviour
 
         for (int i = 0; i < count; i++)
         {
-            Order order2 = new Order(order, transform.position);
-            annonymousOrders.Add(order2);
+            Order newOrder = new Order(order, transform.position);
+            annonymousOrders.Add(newOrder);
         }
     }
 
@@ -89,17 +89,17 @@ public class Interactable : MonoBehaviour
 
         for (int i = 0; i < count; i++)
         {
-            Order order2 = new Order(order, transform.position);
-            orders.Add(order2);
+            Order newOrder = new Order(order, transform.position);
+            orders.Add(newOrder);
 
-            if (!order2.testActivity.repeatable)
+            if (!newOrder.testActivity.repeatable)
             {
                 // Only one-off orders report initialization, which owners such as Toilet use to
                 // withdraw their other unclaimed orders.
-                order2.orderInitialized += OrderInit;
+                newOrder.orderInitialized += OrderInit;
             }
 
-            order2.Finish += OrderFinish;
+            newOrder.Finish += OrderFinish;
         }
     }
 
