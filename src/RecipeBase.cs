@@ -36,9 +36,9 @@ public abstract class RecipeBase
             return null;
         }
 
-        Order[] temp = FindOrder(staffMember);
+        Order[] orders = FindOrder(staffMember);
         
-        if (temp != null)
+        if (orders != null)
         {
             // ReleaseRecipy runs on the staff member's next order search and frees the recipe for
             // others.
@@ -47,20 +47,20 @@ public abstract class RecipeBase
 
             // Only when the last order is of finalOrderType does finishing it complete the recipe.
             // Any earlier final order is unhooked so Finish runs only once.
-            if (temp[temp.Length - 1].testActivity.GetType() == finalOrderType)
+            if (orders[orders.Length - 1].testActivity.GetType() == finalOrderType)
             {
                 if (FinalOrder != null)
                 {
                     FinalOrder.Finish -= Finish; 
                 }
-                FinalOrder = temp[temp.Length - 1];
+                FinalOrder = orders[orders.Length - 1];
                 FinalOrder.Finish += Finish;
             }
 
 
         }
 
-        return temp;
+        return orders;
     }
 
     void ReleaseRecipy()
