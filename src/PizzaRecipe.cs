@@ -29,16 +29,16 @@ public class PizzaRecipe : RecipeBase
         // order is appended, so one staff member does both.
         if (orders != null)
         {
-            Order[] b = OrderManager.Instance.RequestOrder(typeof(PutPizzaOnCounter), staffMember); ;
+            Order[] counterOrders = OrderManager.Instance.RequestOrder(typeof(PutPizzaOnCounter), staffMember); ;
 
             bool invalidOrder = false;
-            if (b != null)
+            if (counterOrders != null)
             {
                 for (int i = 0; i < orders.Length; i++)
                 {
                     // If the counter step is already in the dough chain, appending it would repeat
                     // it. In that case the pair is dropped and the mixer is tried instead.
-                    if (orders[i] == b[b.Length - 1])
+                    if (orders[i] == counterOrders[counterOrders.Length - 1])
                     {
                         invalidOrder = true;
                     }
@@ -46,10 +46,10 @@ public class PizzaRecipe : RecipeBase
 
                 if (!invalidOrder)
                 {
-                    Order[] c = new Order[orders.Length + 1];
-                    Array.Copy(orders, c, orders.Length);
-                    c[c.Length - 1] = b[b.Length - 1];
-                    return c;
+                    Order[] combinedOrders = new Order[orders.Length + 1];
+                    Array.Copy(orders, combinedOrders, orders.Length);
+                    combinedOrders[combinedOrders.Length - 1] = counterOrders[counterOrders.Length - 1];
+                    return combinedOrders;
                 }
             } 
         }
