@@ -109,8 +109,8 @@ public class Pathfinding : MonoBehaviour
             for (int i = 0; i < instance.stairPositions.Count; i++)
             {
                 //find the first stair on the target's layer and then see if we can reach it
-                Vector3 temp = instance.stairPositions[i].GetStairPosition(startPosition);
-                var path = FindPathInternal(startPosition, temp, allowDiagonals);
+                Vector3 startStairPosition = instance.stairPositions[i].GetStairPosition(startPosition);
+                var path = FindPathInternal(startPosition, startStairPosition, allowDiagonals);
                 if (path != null)
                 {
                     availibleStairCase = instance.stairPositions[i];
