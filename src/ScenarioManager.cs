@@ -160,16 +160,16 @@ public class ScenarioManager : Singleton<ScenarioManager>, ISaveable
 
                 // Each ground-layer cell is tested with a box of its own size against the starting
                 // area, buyable land and map layers; flags are only set, never cleared.
-                if (Physics.OverlapBox(cell.worldPosition, (float)grid.cellSize/2f * Vector3.one, Quaternion.identity, startingAreaMask).Length != 0)
+                if (Physics.OverlapBox(cell.worldPosition, grid.cellSize/2f * Vector3.one, Quaternion.identity, startingAreaMask).Length != 0)
                 {
                     cell.landOwned = true;
                 }
-                if (Physics.OverlapBox(cell.worldPosition, (float)grid.cellSize / 2f * Vector3.one, Quaternion.identity, buyableLandMask).Length != 0)
+                if (Physics.OverlapBox(cell.worldPosition, grid.cellSize / 2f * Vector3.one, Quaternion.identity, buyableLandMask).Length != 0)
                 {
                     cell.landBuyable = true;
                 }
 
-                if (Physics.OverlapBox(cell.worldPosition, (float)grid.cellSize / 2f * Vector3.one, Quaternion.identity, mapMask).Length != 0)
+                if (Physics.OverlapBox(cell.worldPosition, grid.cellSize / 2f * Vector3.one, Quaternion.identity, mapMask).Length != 0)
                 {
                     cell.occupied = true;
                 }
