@@ -45,7 +45,7 @@ public class GridLayer : ISaveable
 
                 // The box has a half-height of 3, so colliders up to 3 units above or below the
                 // cell centre count.
-                Collider[] colliders = Physics.OverlapBox(worldPoint, new Vector3(cellradius, 3, cellradius), Quaternion.identity, (int)Grid.Instance.obstacleMask);
+                Collider[] colliders = Physics.OverlapBox(worldPoint, new Vector3(cellradius, 3, cellradius), Quaternion.identity, Grid.Instance.obstacleMask);
 
                 if (colliders.Length > 0)
                 {
@@ -106,8 +106,8 @@ public class GridLayer : ISaveable
     public GridCell CellFromWorldPoint(Vector3 worldPoint)
     {
 
-        float percentX = (worldPoint.x + gridWorldSize.x / 2f) / (float)gridWorldSize.x;
-        float percentY = (worldPoint.z + gridWorldSize.y / 2f) / (float)gridWorldSize.y;
+        float percentX = (worldPoint.x + gridWorldSize.x / 2f) / gridWorldSize.x;
+        float percentY = (worldPoint.z + gridWorldSize.y / 2f) / gridWorldSize.y;
 
         if (percentX > 1 || percentY > 1 || percentX < 0 || percentY < 0)
         {
