@@ -379,7 +379,7 @@ public class WallPlacer : MonoBehaviour, ISaveable
 
 
         Quaternion rotation = IsVertical(wallPosition) == true ? Quaternion.Euler(0, 90, 0) : Quaternion.identity;
-        GameObject newWall = Instantiate(wallPrefab, wallPosition, rotation) as GameObject;
+        GameObject newWall = Instantiate(wallPrefab, wallPosition, rotation);
 
         walls.Add(wallPosition, newWall);
 
@@ -397,7 +397,7 @@ public class WallPlacer : MonoBehaviour, ISaveable
     {
         RemoveNeighboursToIgnore(doorPosition);
         Quaternion rotation = IsVertical(doorPosition) == true ? Quaternion.Euler(0, 90, 0) : Quaternion.identity;
-        GameObject newDoor = Instantiate(door, doorPosition, rotation) as GameObject;
+        GameObject newDoor = Instantiate(door, doorPosition, rotation);
 
         if (!doors.ContainsKey(newDoor.transform.position)) doors.Add(newDoor.transform.position, door.name);
         else doors[newDoor.transform.position] = door.name;
@@ -429,7 +429,7 @@ public class WallPlacer : MonoBehaviour, ISaveable
     public void AddWindow(Vector3 windowPosition)
     {
         Quaternion rotation = IsVertical(windowPosition) == true ? Quaternion.Euler(0, 90, 0) : Quaternion.identity;
-        GameObject newWindow = Instantiate(window, windowPosition, rotation) as GameObject;
+        GameObject newWindow = Instantiate(window, windowPosition, rotation);
 
         RotateWall(newWindow);
 
