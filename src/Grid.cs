@@ -293,10 +293,10 @@ public class Grid : Singleton<Grid>, ISaveable
     /// </summary>
     public Vector3 ClampWorldPositionInsideGrid(Vector3 worldPosition)
     {
-        float halvedSizeY = gridWorldSize.x / 2;
+        float halvedSizeX = gridWorldSize.x / 2;
         float halvedSizeZ = gridWorldSize.y / 2;
 
-        worldPosition.x = Mathf.Clamp(worldPosition.x, -halvedSizeY, halvedSizeY);
+        worldPosition.x = Mathf.Clamp(worldPosition.x, -halvedSizeX, halvedSizeX);
         worldPosition.z = Mathf.Clamp(worldPosition.z, -halvedSizeZ, halvedSizeZ);
 
         return worldPosition;
