@@ -193,14 +193,14 @@ public class Grid : Singleton<Grid>, ISaveable
             selector.transform.position = cell.worldPosition + new Vector3(0, 0.05f, 0);
         }
 
-        var callRightCenter = transform.position - Vector3.right * gridWorldSize.x / 2 - Vector3.forward * gridWorldSize.y / 2;
+        var worldBottomLeft = transform.position - Vector3.right * gridWorldSize.x / 2 - Vector3.forward * gridWorldSize.y / 2;
         var offset = cellSize / 2;
         for (int x = 0; x < 3; x++)
         {
             for (int y = 0; y < 3; y++)
             {
                 // The result of this check is not used.
-                Physics.CheckSphere(callRightCenter + Vector3.right * (x * cellSize + offset) + Vector3.forward * (y * cellSize + offset), offset, obstacleMask);
+                Physics.CheckSphere(worldBottomLeft + Vector3.right * (x * cellSize + offset) + Vector3.forward * (y * cellSize + offset), offset, obstacleMask);
             }
         }
         // Fades the grid overlay alpha toward 0.075 while any placement mode is active and toward
