@@ -38,7 +38,7 @@ public class Grid : Singleton<Grid>, ISaveable
 
     public Renderer gridGraphic;
     float gridGrapicRef;
-    float a;
+    float gridAlpha;
     public float currentHeight;
     public float heightInterval;
     public int currentLayer;
@@ -205,8 +205,8 @@ public class Grid : Singleton<Grid>, ISaveable
         }
         // Fades the grid overlay alpha toward 0.075 while any placement mode is active and toward
         // 0 otherwise. It uses unscaled time so the fade still runs while the game is paused.
-        a = Mathf.SmoothDamp(a, ObjectManager.placementMode != PlacementMode.None ? 0.075f : 0, ref gridGrapicRef, 0.05f, float.MaxValue, Time.unscaledDeltaTime);
-        gridGraphic.material.SetColor("_GridColour", new Color(1, 1, 1, a));
+        gridAlpha = Mathf.SmoothDamp(gridAlpha, ObjectManager.placementMode != PlacementMode.None ? 0.075f : 0, ref gridGrapicRef, 0.05f, float.MaxValue, Time.unscaledDeltaTime);
+        gridGraphic.material.SetColor("_GridColour", new Color(1, 1, 1, gridAlpha));
         gridGraphic.transform.position = Vector3.up * (currentHeight + 0.05f);
 
     }
