@@ -101,9 +101,9 @@ public class GameDataReader
     {
         string val = reader.ReadString();
         // Returns null, after logging, when the type cannot be resolved.
-        var a = Type.GetType(val);
-        if (a != null)
-            return a;
+        var type = Type.GetType(val);
+        if (type != null)
+            return type;
 
         Debug.LogError("Type doesn't existname: " + val);
         return null;
