@@ -130,7 +130,7 @@ public class ObjectPlacer : MonoBehaviour
         if (CameraControlls.Instance.rotating)
             return;
 
-        var placed = MoveObject(ref currentlyMovingObject);
+        MoveObject(ref currentlyMovingObject);
         MoveObject(ref secondaryMovingObject);
     }
 
@@ -420,8 +420,7 @@ public class ObjectPlacer : MonoBehaviour
     public GameObject PlaceItem(Item item, Vector2Int gridPosition, Quaternion rotation, int layer)
     {
         checkSize = GetCheckSize(item.gridSize, rotation);
-        var origin = new Vector3();
-        origin = GetOrigin(grid.GetCell(gridPosition, layer), checkSize, rotation);
+        var origin = GetOrigin(grid.GetCell(gridPosition, layer), checkSize, rotation);
 
         var obj = Instantiate(item.prefab, origin, rotation);
 
@@ -817,10 +816,9 @@ public class ObjectPlacer : MonoBehaviour
 
         var gridP = mousePosition.worldPosition;
 
-        var origin = new Vector3(Mathf.Clamp(gridP.x + modX * direction.x, -14.5f - xBorder1, 14.5f - xBorder2),
+        return new Vector3(Mathf.Clamp(gridP.x + modX * direction.x, -14.5f - xBorder1, 14.5f - xBorder2),
                                     mousePosition.worldPosition.y,
                                     Mathf.Clamp(gridP.z + modZ * direction.y, -14.5f -zBorder1, 14.5f - zBorder2));
-        return origin;
     }
 
     /// <summary>
@@ -1126,9 +1124,7 @@ public class ObjectPlacer : MonoBehaviour
     Vector3 GetWallLocation(GridCell cell, Quaternion rotation)
     {
         var pos = cell.worldPosition + rotation * Vector3.right * 0.5f;
-        var roundedPos = new Vector3(Mathf.Round(pos.x * 10) / 10.0f, Mathf.Round(pos.y * 10) / 10.0f, Mathf.Round(pos.z * 10) / 10.0f);
-
-        return roundedPos;
+        return new Vector3(Mathf.Round(pos.x * 10) / 10.0f, Mathf.Round(pos.y * 10) / 10.0f, Mathf.Round(pos.z * 10) / 10.0f);
     }
 
     void PlaceDecoration(GridCell cell, Quaternion rotation, GameObject gameObject)
