@@ -401,19 +401,19 @@ public class Grid : Singleton<Grid>, ISaveable
                     // The fence sits at the edge midpoint and faces from the neighbour toward the
                     // cell. It is nudged 0.2 outward only where a solid wall already stands on
                     // that edge.
-                    Vector3 clampedPosition = Vector3.Lerp(gridLayer[0].GetCell(x, y).worldPosition, neighbours[i].worldPosition, 0.5f);
+                    Vector3 edgeMidpoint = Vector3.Lerp(gridLayer[0].GetCell(x, y).worldPosition, neighbours[i].worldPosition, 0.5f);
                     Quaternion rotationQ = Quaternion.LookRotation(gridLayer[0].GetCell(x, y).worldPosition - neighbours[i].worldPosition);
-                    Vector3 pos = clampedPosition + rotationQ * -Vector3.forward * 0.2f;
+                    Vector3 pos = edgeMidpoint + rotationQ * -Vector3.forward * 0.2f;
 
-                    if (!wallPlacer.ContainsSolidWall(clampedPosition))
+                    if (!wallPlacer.ContainsSolidWall(edgeMidpoint))
                     {
-                        pos = clampedPosition;
+                        pos = edgeMidpoint;
                     }
                     GameObject fenceObject = Instantiate(fence, pos, rotationQ);
 
                     // Keyed by the edge midpoint. An edge reached a second time would make Add
                     // throw, so the checks above must leave each edge to a single owned side.
-                    fences.Add(clampedPosition, fenceObject);
+                    fences.Add(edgeMidpoint, fenceObject);
 
                 }
             }
