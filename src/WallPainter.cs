@@ -153,8 +153,8 @@ public class WallPainter : Singleton<WallPainter>, ISaveable {
 
 
                 // The preview writes into a copy, so the stored record changes only on a click.
-                Wall paintedWallClone = paitedWalls[hit.transform.position];
-                Wall newWallStats = new Wall(paintedWallClone.insidePaint, paintedWallClone.outsidePaint, paintedWallClone.outsideColor, paintedWallClone.insideColor, hit.transform.rotation);
+                Wall paintedWall = paitedWalls[hit.transform.position];
+                Wall newWallStats = new Wall(paintedWall.insidePaint, paintedWall.outsidePaint, paintedWall.outsideColor, paintedWall.insideColor, hit.transform.rotation);
 
                 if (Vector3.Dot(hit.transform.forward, Singleton<MouseInput>.Instance.lastNormal) < 0) {
                     newWallStats.outsidePaint = currentWallTexture.textures[0];
