@@ -68,9 +68,9 @@ public class ObjectPlacementUI : MonoBehaviour
 
         if (footstepCells.Count == 0)
         {
-            GameObject pref = Instantiate(warningPrefab);
-            pref.transform.position = info.obj.transform.position + Vector3.up * 2;
-            warnings.Add(pref);
+            GameObject warning = Instantiate(warningPrefab);
+            warning.transform.position = info.obj.transform.position + Vector3.up * 2;
+            warnings.Add(warning);
         }
 
 
