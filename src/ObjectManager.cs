@@ -122,8 +122,8 @@ public class ObjectManager : Singleton<ObjectManager>, ISaveable
         // modeChanged protects the button that set the mode from cancelling it straight away.
         if (Input.GetMouseButtonDown(0) && UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject() && !modeChanged)
         {
-            // Remembers that Edit was cancelled by this click, so ToggleDeleteMode, presumably
-            // called by the same button, turns Edit off instead of back on. The flag clears on
+            // Remembers that Edit was cancelled by this click, so ToggleDeleteMode, called by
+            // the same Delete button, turns Edit off instead of back on. The flag clears on
             // mouse release.
             if (placementMode == PlacementMode.Edit)
                 removeCanceled = true;
