@@ -42,7 +42,7 @@ public class TakingShitOnFloor : State
 
             if (((Guest)aiBase).gender == Gender.Men)
             {
-                // Only men's pants are hidden, but line 874 re-enables them for every gender.
+                // Only men's pants are hidden, but they are re-enabled below for every gender.
                 aiBase.GetComponentInChildren<Clothing>().pantsObject.SetActive(false);
             }
 
