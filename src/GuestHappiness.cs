@@ -83,7 +83,7 @@ public struct GuestHappiness
 
         // Share of patience left. Patience 100 with 25 waited gives 0.75, and waiting past
         // patience clamps to 0. Zero patience divides by zero.
-        WaitingHappyness.Value = Mathf.Clamp01(((float)state.ActualPatience - state.TimeWaiting) / state.ActualPatience);
+        WaitingHappyness.Value = Mathf.Clamp01((state.ActualPatience - state.TimeWaiting) / state.ActualPatience);
 
         // Full bladder gives 0 and empty gives 1.
         Bladder.Value = 1 - Mathf.Clamp01(state.Bladder / state.BladderSize);
