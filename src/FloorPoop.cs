@@ -16,6 +16,6 @@ public class FloorPoop : MonoBehaviour
     {
         // Keeps the index within the meshes array whatever value is assigned.
         selectedPoop = Mathf.Clamp(selectedPoop, 0, meshes.Length - 1);
-        meshFilter.mesh = meshes[Mathf.RoundToInt(selectedPoop)];
+        meshFilter.mesh = meshes[selectedPoop];
     }
 }
