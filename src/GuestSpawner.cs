@@ -182,8 +182,7 @@ public class GuestSpawner : Singleton<GuestSpawner>, ISaveable {
     }
     public Guest InstantiateGuest()
     {
-        Guest guest = Instantiate(guestPrefab, transform.position, transform.rotation).GetComponent<Guest>();
-        return guest;
+        return Instantiate(guestPrefab, transform.position, transform.rotation).GetComponent<Guest>();
     }
 
     /// <summary>
