@@ -5,11 +5,11 @@ using UnityEngine;
 /// for every consumed dish, then frees the seat.
 /// </summary>
 public class Eating : State {
-    private Interactable interactable = default(Interactable);
-    private Guest guest = default(Guest);
-    public Seat seat = default(Seat);
-    private GuestState state = default(GuestState);
-    private Consumable consumable = default(Consumable);
+    private Interactable interactable;
+    private Guest guest;
+    public Seat seat;
+    private GuestState state;
+    private Consumable consumable;
     private MenuDish currentOrderedDish { get; set; }
     public bool finished { get; private set; }
     private RecipeBase recipe = null;
