@@ -230,21 +230,21 @@ public class Menu : Singleton<Menu>, ISaveable
     {
         // Each dish contributes (popularity - 0.5) * 0.65 and the result is the average; a
         // popularity of 1 gives 0.325, and an empty menu returns 0.
-        float a = 0;
-        float b = 0;
+        float priceHappinessSum = 0;
+        float dishCount = 0;
 
         for (int i = 0; i < menu.Count; i++)
         {
-            a += (menu[i].popularity - 0.5f) * 0.65f;
-            b++;
+            priceHappinessSum += (menu[i].popularity - 0.5f) * 0.65f;
+            dishCount++;
         }
 
-        if (Mathf.Approximately(b, 0))
+        if (Mathf.Approximately(dishCount, 0))
         {
             return 0;
         }
 
-        return a / b;
+        return priceHappinessSum / dishCount;
     }
 
     /// <summary>  Search for the menu dish of a dish </summary>
