@@ -453,9 +453,9 @@ public class Guest : AIBase, IContextMenuObject, ISaveable
             }
             if (type == typeof(WaitForFood))
             {
-                WaitForFood waitStaff = new WaitForFood();
-                waitStaff.Load(reader);
-                orderQueue.EnqueueActivity(waitStaff);
+                WaitForFood waitForFood = new WaitForFood();
+                waitForFood.Load(reader);
+                orderQueue.EnqueueActivity(waitForFood);
             }
             // Other interaction types are not restored from data but requested again from the
             // order system.
