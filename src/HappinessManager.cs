@@ -101,13 +101,13 @@ public class HappinessManager : Singleton<HappinessManager>
 
     void UpdateCurrentAvarage()
     {
-        int temp = manager.GetGuestCount();
+        int guestCount = manager.GetGuestCount();
         // With no guests at all, the previous average is kept as it is.
-        if (temp > 0)
+        if (guestCount > 0)
         {
             currentAvarage.Reset();
             float div = 0;
-            for (int i = 0; i < temp; i++)
+            for (int i = 0; i < guestCount; i++)
             {
                 Guest guest = manager.GetGuest(i);
                 // Only guests that have entered, are inside and have arrived are averaged. If none
@@ -161,10 +161,10 @@ public class HappinessManager : Singleton<HappinessManager>
 
         for (int i = 0; i < manager.GetGuestCount(); i++)
         {
-            var temp = manager.GetGuest(i);
+            var guest = manager.GetGuest(i);
             // Guests that are eating or leaving are skipped. The result is truncated to whole
             // seconds.
-            if (temp.state.TimeWaiting > longestTime && temp.state.IsEating == false && temp.state.IsLeaving == false)
+            if (guest.state.TimeWaiting > longestTime && guest.state.IsEating == false && guest.state.IsLeaving == false)
             {
                 longestTime = (int)manager.GetGuest(i).state.TimeWaiting;
             }
