@@ -106,7 +106,7 @@ public class GuestManager : Singleton<GuestManager>, ISaveable {
 
     private void OpenGuestWindow(Guest guest)
     {
-        GameObject existingwindow = null;
+        GameObject windowObject = null;
         Window windowScript = null;
         //see if there is already a window open for this guest, in that case reuse it and focus on it
         for (int i = 0; i < WindowManagerNew.Instance.transform.childCount; i++)
@@ -116,21 +116,21 @@ public class GuestManager : Singleton<GuestManager>, ISaveable {
             // share one window.
             if (existingWindow.content.name == guest.data.name)
             {
-                existingwindow = existingWindow.gameObject;
+                windowObject = existingWindow.gameObject;
                 windowScript = existingWindow;
                 break;
             }
         }
-        if(existingwindow == null)
+        if(windowObject == null)
         {
-            existingwindow = Instantiate(guestWindow);
-            existingwindow.gameObject.name = guest.data.name;
-            existingwindow.transform.parent = WindowManagerNew.Instance.transform;
-            existingwindow.GetComponent<GuestContext>().OpenContextMenu(guest.GetContextMenuData(), Input.mousePosition);
-            windowScript = WindowManagerNew.Instance.CreateNewWindow(existingwindow, true);
+            windowObject = Instantiate(guestWindow);
+            windowObject.gameObject.name = guest.data.name;
+            windowObject.transform.parent = WindowManagerNew.Instance.transform;
+            windowObject.GetComponent<GuestContext>().OpenContextMenu(guest.GetContextMenuData(), Input.mousePosition);
+            windowScript = WindowManagerNew.Instance.CreateNewWindow(windowObject, true);
             windowScript.destoyOnClose = true;
         }
-        WindowManagerNew.Instance.OpenWindow(existingwindow);
+        WindowManagerNew.Instance.OpenWindow(windowObject);
         OutlineManager.instance.AddOutlineObject(guest.gameObject);
         windowScript.transform.position = new Vector3(Random.Range(0, Screen.width), Random.Range(0, Screen.height), 0);
         windowScript.content.GetComponent<GuestWindow>().guest = guest;
