@@ -56,7 +56,7 @@ public class IncomeRow : MonoBehaviour
 
         // Average price per item. Mathf.RoundToInt rounds halves to even, so a total of 25 for 2
         // items shows 12.
-        price.text = Mathf.RoundToInt((float)incomeStat.Total/(float)incomeStat.Amount).ToString();
+        price.text = Mathf.RoundToInt(incomeStat.Total/incomeStat.Amount).ToString();
 
         hider.SetActive(Mathf.Approximately(incomeStat.Total, 0));
     }
