@@ -23,9 +23,9 @@ public class ButtonFlasher : MonoBehaviour
             flashingImage.gameObject.SetActive(true);
             flashingImage.gameObject.SetActive(targetObject.activeInHierarchy);
             // Throws if the target has no Button in its children; inactive ones count too.
-            GameObject buttonTransform = targetObject.GetComponentInChildren<Button>(true).gameObject;
-            flashingImage.transform.position = buttonTransform.transform.position;
-            flashingImage.sizeDelta = buttonTransform.transform.GetComponent<RectTransform>().sizeDelta;
+            GameObject buttonObject = targetObject.GetComponentInChildren<Button>(true).gameObject;
+            flashingImage.transform.position = buttonObject.transform.position;
+            flashingImage.sizeDelta = buttonObject.transform.GetComponent<RectTransform>().sizeDelta;
             // Alpha swings between 0 and 0.4; unscaled time keeps it pulsing while the game is
             // paused.
             flashingImage.GetComponent<RawImage>().color = new Color(1,1,1, Mathf.Sin(Time.unscaledTime * 10) * 0.2f + 0.2f);
