@@ -75,7 +75,7 @@ public class IngredientButton : ShopButton
         if(type == IngredientType.Chicken || type == IngredientType.Steak)
         {
             return StorageManager.Instance.ingredientInventory[IngredientType.Steak] + StorageManager.Instance.ingredientInventory[IngredientType.Chicken] +
-                StorageManager.Instance.ingredientOrder[IngredientType.Steak] + StorageManager.Instance.ingredientOrder[IngredientType.Chicken] >= KitchenManager.Instance.fridges.Count * 10;
+                StorageManager.Instance.ingredientOrder[IngredientType.Steak] + StorageManager.Instance.ingredientOrder[IngredientType.Chicken] >= KitchenManager.Instance.fridges.Count * Fridge.Capacity;
         }
         // Other ingredients are capped by stock at 18 per shelf. Three shelves allow 54.
         return ((type == IngredientType.Chicken || type == IngredientType.Steak) ||
@@ -89,7 +89,7 @@ public class IngredientButton : ShopButton
             // The meat count covers both stock and pending orders.
             int meat = StorageManager.Instance.ingredientInventory[IngredientType.Steak] + StorageManager.Instance.ingredientInventory[IngredientType.Chicken] +
                 StorageManager.Instance.ingredientOrder[IngredientType.Steak] + StorageManager.Instance.ingredientOrder[IngredientType.Chicken];
-            return meat + " / " + (KitchenManager.Instance.fridges.Count * 10).ToString();
+            return meat + " / " + (KitchenManager.Instance.fridges.Count * Fridge.Capacity).ToString();
         }
         return StorageManager.Instance.ingredientsAmount + " / " + StorageManager.Instance.shelfs.Count * 18;
     }
