@@ -46,7 +46,7 @@ public class MainMenu : Singleton<MainMenu>
     public void StartNewGame()
     {
         this.tutEnabled = false;
-        // Arguments appear to be: new game, file name, scenario, tutorial, creative.
+        // Arguments: new game, file name, scenario, tutorial, creative.
         Singleton<GameManager>.Instance.LoadScene(true, "", null, false, false);
     }
 
