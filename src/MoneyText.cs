@@ -2,9 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The level's money counter. No script of the game writes MoneyManager.money to the screen (the
-/// component that did is not among the exported scripts), so the level scene puts this one on its
-/// money text.
+/// The level's money counter. No other script of the game writes MoneyManager.money to the
+/// screen, so the level scene puts this one on its money text.
 /// </summary>
 public class MoneyText : MonoBehaviour
 {
