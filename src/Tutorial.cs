@@ -79,11 +79,11 @@ public class Tutorial : Singleton<Tutorial>
 
         // Done once on the first update: the third Button under the kitchen tab's parent replaces
         // the assigned object.
-        if(!poep)
+        if(!kitchenTabButtonFound)
         {
             Button temp = kitchenTabButton.transform.parent.GetComponentsInChildren<Button>()[2];
             kitchenTabButton = temp.gameObject;
-            poep = true;
+            kitchenTabButtonFound = true;
         }
 
         // Runs the first unfinished step each frame and returns; once every step is done, or the
@@ -124,5 +124,5 @@ public class Tutorial : Singleton<Tutorial>
         Singleton<StorageManager>.Instance.DeliveryTimeSeconds *= 2.5f;
         Singleton<StorageManager>.Instance.DeliveryTimeUtillitySeconds /= 0.3f;
     }
-    bool poep;
+    bool kitchenTabButtonFound;
 }
