@@ -81,8 +81,7 @@ public class Tutorial : Singleton<Tutorial>
         // the assigned object.
         if(!kitchenTabButtonFound)
         {
-            Button temp = kitchenTabButton.transform.parent.GetComponentsInChildren<Button>()[2];
-            kitchenTabButton = temp.gameObject;
+            kitchenTabButton = kitchenTabButton.transform.parent.GetComponentsInChildren<Button>()[2].gameObject;
             kitchenTabButtonFound = true;
         }
 
