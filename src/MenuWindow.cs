@@ -87,13 +87,13 @@ public class MenuWindow : Singleton<MenuWindow>
     }
 
     /// <summary>
-    /// Runs each frame to outline missing requirements for the selected dish. The requirementsMet
-    /// flag is actually true when something is missing, which is why it is inverted below.
+    /// Runs each frame to outline missing requirements for the selected dish. The button's
+    /// requirementsMet is set to the inverse of somethingMissing.
     /// </summary>
     private void Update()
     {
         var temp = dishes[currentSelected];
-        bool requirementsMet = false;
+        bool somethingMissing = false;
         for (int i = 0; i < temp.dish.ingredients.Length; i++)
         {
             // An ingredient with a stock of 0 counts as missing.
@@ -101,7 +101,7 @@ public class MenuWindow : Singleton<MenuWindow>
             IngredientSlots.SetBoderActive(i, noItem);
             if (noItem)
             {
-                requirementsMet = true;
+                somethingMissing = true;
             }
         }
 
@@ -112,7 +112,7 @@ public class MenuWindow : Singleton<MenuWindow>
 
             if (noItem)
             {
-                requirementsMet = true;
+                somethingMissing = true;
             }
         }
 
@@ -129,11 +129,11 @@ public class MenuWindow : Singleton<MenuWindow>
             OtherSlots.SetBoderActive(i, noGlass || noPlates || noPans || noWineGlasses);
             if (noGlass || noPlates || noPans || noWineGlasses)
             {
-                requirementsMet = true;
+                somethingMissing = true;
             }
         }
 
-        addToMenuButton.requirementsMet = !requirementsMet;
+        addToMenuButton.requirementsMet = !somethingMissing;
 
         addToMenuButton.Add = !dishes[currentSelected].onMenu;
     }
