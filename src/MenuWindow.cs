@@ -92,12 +92,12 @@ public class MenuWindow : Singleton<MenuWindow>
     /// </summary>
     private void Update()
     {
-        var temp = dishes[currentSelected];
+        var selectedDish = dishes[currentSelected];
         bool somethingMissing = false;
-        for (int i = 0; i < temp.dish.ingredients.Length; i++)
+        for (int i = 0; i < selectedDish.dish.ingredients.Length; i++)
         {
             // An ingredient with a stock of 0 counts as missing.
-            bool noItem = StorageManager.Instance.ingredientInventory[temp.dish.ingredients[i]] == 0;
+            bool noItem = StorageManager.Instance.ingredientInventory[selectedDish.dish.ingredients[i]] == 0;
             IngredientSlots.SetBoderActive(i, noItem);
             if (noItem)
             {
@@ -105,9 +105,9 @@ public class MenuWindow : Singleton<MenuWindow>
             }
         }
 
-        for (int i = 0; i < temp.dish.equipment.Length; i++)
+        for (int i = 0; i < selectedDish.dish.equipment.Length; i++)
         {
-            bool noItem = !ObjectManager.Instance.ItemIsPresent(temp.dish.equipment[i]);
+            bool noItem = !ObjectManager.Instance.ItemIsPresent(selectedDish.dish.equipment[i]);
             EquipmentSlots.SetBoderActive(i, noItem);
 
             if (noItem)
@@ -116,15 +116,15 @@ public class MenuWindow : Singleton<MenuWindow>
             }
         }
 
-        for (int i = 0; i < temp.dish.utillitys.Length; i++)
+        for (int i = 0; i < selectedDish.dish.utillitys.Length; i++)
         {
             // Clears the border first, then sets it again if a glass, plate, pan or wine glass is
             // short.
             OtherSlots.SetBoderActive(i, false);
-            bool noGlass = temp.dish.utillitys[i] == UtillityType.Glass && StorageManager.Instance.glassAmount == 0;
-            bool noPlates = temp.dish.utillitys[i] == UtillityType.Plate && StorageManager.Instance.plateAmount == 0;
-            bool noPans = temp.dish.utillitys[i] == UtillityType.Pan && StorageManager.Instance.pans.Count == 0;
-            bool noWineGlasses = temp.dish.utillitys[i] == UtillityType.WineGlass && StorageManager.Instance.wineGlasses.Count == 0;
+            bool noGlass = selectedDish.dish.utillitys[i] == UtillityType.Glass && StorageManager.Instance.glassAmount == 0;
+            bool noPlates = selectedDish.dish.utillitys[i] == UtillityType.Plate && StorageManager.Instance.plateAmount == 0;
+            bool noPans = selectedDish.dish.utillitys[i] == UtillityType.Pan && StorageManager.Instance.pans.Count == 0;
+            bool noWineGlasses = selectedDish.dish.utillitys[i] == UtillityType.WineGlass && StorageManager.Instance.wineGlasses.Count == 0;
 
             OtherSlots.SetBoderActive(i, noGlass || noPlates || noPans || noWineGlasses);
             if (noGlass || noPlates || noPans || noWineGlasses)
