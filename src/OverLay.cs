@@ -10,7 +10,7 @@ public class OverLay : MonoBehaviour
 {
     public List<ObjectInfo> curtains = new List<ObjectInfo>();
     private Texture2D texture;
-    public new Renderer plate;
+    public Renderer plate;
     [Range(0, 1)]
     public float strength;
     [Range(0, 1)]
