@@ -22,7 +22,7 @@ public class MouseInput : Singleton<MouseInput>
         Ray ray = MouseInput.Instance.cam.ScreenPointToRay(Input.mousePosition);
         // RaycastAll returns hits in no particular order and ignores triggers, so GetObject picks
         // the nearest hit itself.
-        hit = Physics.RaycastAll(ray, 1000, (int)Instance.mask, QueryTriggerInteraction.Ignore);
+        hit = Physics.RaycastAll(ray, 1000, Instance.mask, QueryTriggerInteraction.Ignore);
         // Must run after hit is refreshed, because it reads the new hits through GetObject.
         currentType = UpdateInteractableType();
 
