@@ -132,11 +132,9 @@ public class Window : MonoBehaviour
 
         // Keeps a 40 unit margin at the bottom and at the top, plus the drag bar height at the
         // top.
-        Vector3 bounds = canvas.rect.min + Vector2.up * 40 - rectTransform.rect.min;
-        Vector3 minPosition = bounds;
+        Vector3 minPosition = canvas.rect.min + Vector2.up * 40 - rectTransform.rect.min;
 
-        bounds = canvas.rect.max - Vector2.up * 40 - rectTransform.rect.max - Vector2.up * dragBarTransform.rect.height;
-        Vector3 maxPosition = bounds;
+        Vector3 maxPosition = canvas.rect.max - Vector2.up * 40 - rectTransform.rect.max - Vector2.up * dragBarTransform.rect.height;
 
         pos.x = Mathf.Clamp(rectTransform.localPosition.x, minPosition.x, maxPosition.x);
         pos.y = Mathf.Clamp(rectTransform.localPosition.y, minPosition.y, maxPosition.y);
