@@ -12,15 +12,15 @@ public partial class GameAssets
     void BuildDishes()
     {
         dishItems = new DishItem[] {
-            NewDish(global::Dish.Fries, typeof(FriesRecipe), 8, 15, UtillityType.Plate, IngredientType.Patatoes),
-            NewDish(global::Dish.Pizza, typeof(PizzaRecipe), 15, 20, UtillityType.Plate, IngredientType.Flour, IngredientType.Tomatoes),
-            NewDish(global::Dish.Steak, typeof(SteakRecipe), 20, 20, UtillityType.Plate, IngredientType.Steak),
-            NewDish(global::Dish.Bread, typeof(BreadRecipe), 6, 10, UtillityType.Plate, IngredientType.Flour),
-            NewDish(global::Dish.Burger, typeof(BurgerRecipe), 18, 20, UtillityType.Plate, IngredientType.Flour, IngredientType.Steak),
-            NewDish(global::Dish.Nuggets, typeof(FriedChickenRecipe), 10, 15, UtillityType.Plate, IngredientType.Chicken),
-            NewDish(global::Dish.Chicken, typeof(ChickenRecipe), 22, 20, UtillityType.Plate, IngredientType.Chicken, IngredientType.Wine),
-            NewDish(global::Dish.Beer, typeof(Soup), 5, 10, UtillityType.Glass, IngredientType.Tomatoes),
-            NewDish(global::Dish.Wine, typeof(WineRecipe), 8, 10, UtillityType.WineGlass, IngredientType.Wine),
+            NewDish(Dish.Fries, typeof(FriesRecipe), 8, 15, UtillityType.Plate, IngredientType.Patatoes),
+            NewDish(Dish.Pizza, typeof(PizzaRecipe), 15, 20, UtillityType.Plate, IngredientType.Flour, IngredientType.Tomatoes),
+            NewDish(Dish.Steak, typeof(SteakRecipe), 20, 20, UtillityType.Plate, IngredientType.Steak),
+            NewDish(Dish.Bread, typeof(BreadRecipe), 6, 10, UtillityType.Plate, IngredientType.Flour),
+            NewDish(Dish.Burger, typeof(BurgerRecipe), 18, 20, UtillityType.Plate, IngredientType.Flour, IngredientType.Steak),
+            NewDish(Dish.Nuggets, typeof(FriedChickenRecipe), 10, 15, UtillityType.Plate, IngredientType.Chicken),
+            NewDish(Dish.Chicken, typeof(ChickenRecipe), 22, 20, UtillityType.Plate, IngredientType.Chicken, IngredientType.Wine),
+            NewDish(Dish.Beer, typeof(Soup), 5, 10, UtillityType.Glass, IngredientType.Tomatoes),
+            NewDish(Dish.Wine, typeof(WineRecipe), 8, 10, UtillityType.WineGlass, IngredientType.Wine),
         };
         // Pan dishes also need a pan.
         foreach (int i in new[] { 2, 4, 6, 7 })
@@ -74,8 +74,8 @@ public partial class GameAssets
             plate.dishes[i] = food;
         }
 
-        beer = Glass("Beer", glasstypes.beerglass, dishItems[(int)global::Dish.Beer]);
-        WineGlass = Glass("WineGlass", glasstypes.wineglass, dishItems[(int)global::Dish.Wine]);
+        beer = Glass("Beer", glasstypes.beerglass, dishItems[(int)Dish.Beer]);
+        WineGlass = Glass("WineGlass", glasstypes.wineglass, dishItems[(int)Dish.Wine]);
 
         pan = Prefab("Pan", typeof(Pan), typeof(Interactable));
         Pan panScript = pan.GetComponent<Pan>();
