@@ -48,8 +48,7 @@ public static class MainMenuScene
         menu.scenarios = Panel("Scenarios", canvas.transform, false);
         foreach (ScenarioBase scenario in GameAssets.Get().scenarios)
         {
-            ScenarioBase asset = scenario;
-            CreateButton(asset.name, menu.scenarios.transform, asset.name, () => menu.StartScenario(asset));
+            CreateButton(scenario.name, menu.scenarios.transform, scenario.name, () => menu.StartScenario(scenario));
         }
         CreateButton("Back", menu.scenarios.transform, "Back", menu.OpenNewGameMenu);
 
