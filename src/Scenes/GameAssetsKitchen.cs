@@ -23,7 +23,7 @@ public partial class GameAssets
             NewDish(Dish.Wine, typeof(WineRecipe), 8, 10, UtillityType.WineGlass, IngredientType.Wine),
         };
         // Pan dishes also need a pan.
-        foreach (int i in new[] { 2, 4, 6, 7 })
+        foreach (int i in new[] { (int)Dish.Steak, (int)Dish.Burger, (int)Dish.Chicken, (int)Dish.Beer })
             dishItems[i].utillitys = new UtillityType[] { dishItems[i].utillitys[0], UtillityType.Pan };
     }
 
