@@ -18,11 +18,11 @@ public static partial class LevelScene
         Mill mill = Child(ambient.transform, "Mill").AddComponent<Mill>();
         mill.RotateSpeed = 30;
 
-        GameObject gramophone = Child(ambient.transform, "Grahmophone");
-        gramophone.AddComponent<AudioSource>().enabled = false;
-        Grahmophone grahmophone = gramophone.AddComponent<Grahmophone>();
-        grahmophone.krank = Child(gramophone.transform, "Krank").transform;
-        grahmophone.plate = Child(gramophone.transform, "Plate").transform;
+        GameObject gramophoneObject = Child(ambient.transform, "Grahmophone");
+        gramophoneObject.AddComponent<AudioSource>().enabled = false;
+        Grahmophone grahmophone = gramophoneObject.AddComponent<Grahmophone>();
+        grahmophone.krank = Child(gramophoneObject.transform, "Krank").transform;
+        grahmophone.plate = Child(gramophoneObject.transform, "Plate").transform;
         grahmophone.krankSpeed = 90;
         grahmophone.plateSpeed = 180;
 
