@@ -21,10 +21,10 @@ public class Door : MonoBehaviour
     void Update()
     {
         // A side counts as occupied if an agent stood on that cell within the last half second.
-        bool a = Time.time - cell1.agentOnCell < 0.5f;
-        bool b = Time.time - cell2.agentOnCell < 0.5f;
+        bool cell1Occupied = Time.time - cell1.agentOnCell < 0.5f;
+        bool cell2Occupied = Time.time - cell2.agentOnCell < 0.5f;
 
-        if (a && b && !open)
+        if (cell1Occupied && cell2Occupied && !open)
         {
             // The door swings away from the cell occupied more recently, so it opens in the
             // walking direction.
@@ -41,8 +41,8 @@ public class Door : MonoBehaviour
             open = true;
         }
 
-        // It closes as soon as either side has been empty for half a second.
-        if(!a || !b)
+        // It closes as soon as either side has been empty for half cell1Occupied second.
+        if(!cell1Occupied || !cell2Occupied)
         {
             open = false;
 
