@@ -118,9 +118,9 @@ public class Window : MonoBehaviour
 
     public bool UpdateDragBar()
     {
-        bool b = dragBar.UpdateDragBar();
+        bool dragging = dragBar.UpdateDragBar();
         ClampToWindow();
-        return b;
+        return dragging;
     }
 
     /// <summary>
