@@ -501,21 +501,21 @@ public class WallPlacer : MonoBehaviour, ISaveable
         negative.y = 0;
         GridCell positiveCell = grid.CellFromWorldPoint(positive);
         GridCell negativeCell = grid.CellFromWorldPoint(negative);
-        bool b = (!(cell.occupied && cell2.occupied) || cell.objectID != cell2.objectID) && (((positiveCell.landOwned || positiveCell.type == itemType.Path) && (negativeCell.landOwned || negativeCell.type == itemType.Path)));
+        bool isFree = (!(cell.occupied && cell2.occupied) || cell.objectID != cell2.objectID) && (((positiveCell.landOwned || positiveCell.type == itemType.Path) && (negativeCell.landOwned || negativeCell.type == itemType.Path)));
         if (ignoreFences)
         {
-            b = (!(cell.occupied && cell2.occupied) || cell.objectID != cell2.objectID) && (((positiveCell.landOwned || positiveCell.type == itemType.Path || negativeCell.landOwned || negativeCell.type == itemType.Path) && positiveCell.landOwned)) || negativeCell.landOwned;
+            isFree = (!(cell.occupied && cell2.occupied) || cell.objectID != cell2.objectID) && (((positiveCell.landOwned || positiveCell.type == itemType.Path || negativeCell.landOwned || negativeCell.type == itemType.Path) && positiveCell.landOwned)) || negativeCell.landOwned;
         }
 
-        if (!b) PlacementHints.Instance.SetText("土地尚未拥有");
+        if (!isFree) PlacementHints.Instance.SetText("土地尚未拥有");
         if (wallPosition.y > grid.heightInterval * 0.5f)
         {
-            if (b)
+            if (isFree)
             {
-                b = positiveCell.insideRestaurant || negativeCell.insideRestaurant;
+                isFree = positiveCell.insideRestaurant || negativeCell.insideRestaurant;
             }
         }
-        return b;
+        return isFree;
     }
 
     private void RemoveNeighboursToIgnore(Vector3 wallPosition)
