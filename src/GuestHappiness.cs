@@ -122,7 +122,7 @@ public struct GuestHappiness
         }
 
         // Weighted mean of the stats. If every weight is 0 this divides by zero.
-        float temp = appliedWeights / weightAddition;
+        float weightedMean = appliedWeights / weightAddition;
         relevantStatCount = stats.Count;
         // Food quality shifts the result by up to ±0.325 around 0.5. Quality 1 adds 0.325 and
         // quality 0 takes 0.325 off.
@@ -134,7 +134,7 @@ public struct GuestHappiness
             foodQualityHappinessMultiplier = 0;
         }
 
-        return Mathf.Clamp01(temp + foodQualityHappinessMultiplier);
+        return Mathf.Clamp01(weightedMean + foodQualityHappinessMultiplier);
     }
 
 
