@@ -131,8 +131,8 @@ public class ScenarioManager : Singleton<ScenarioManager>, ISaveable
 
         if(scenario.mapPrefab != null)
         {
-            GameObject temp = Instantiate(scenario.mapPrefab, Vector3.zero, Quaternion.identity);
-            ScenarioMap map = temp.GetComponent<ScenarioMap>();
+            GameObject mapObject = Instantiate(scenario.mapPrefab, Vector3.zero, Quaternion.identity);
+            ScenarioMap map = mapObject.GetComponent<ScenarioMap>();
 
             if(map != null)
             {
