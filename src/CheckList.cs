@@ -12,7 +12,7 @@ public class CheckList : MonoBehaviour
     public TextMeshProUGUI text;
     bool fade = false;
     private Image[] img;
-    float a;
+    float alpha;
 
     /// <summary>
     /// Subscribes in Awake so no placement is missed. requiredItemsList holds the item types not
@@ -29,7 +29,7 @@ public class CheckList : MonoBehaviour
         img = GetComponentsInChildren<Image>();
         text = GetComponentInChildren<TextMeshProUGUI>();
         RefreshText();
-        a = 1;
+        alpha = 1;
     }
 
     private void Update()
@@ -37,14 +37,14 @@ public class CheckList : MonoBehaviour
         if (fade)
         {
             // The fade lasts half a second. The object is destroyed once alpha drops below zero.
-            a -= Time.deltaTime * 2;
-            Color col = new Color(1f, 1f, 1f, a);
+            alpha -= Time.deltaTime * 2;
+            Color col = new Color(1f, 1f, 1f, alpha);
             text.color = col;
             for (int i = 0; i < img.Length; i++)
             {
-                img[i].color = new Color(img[i].color.r, img[i].color.g, img[i].color.b, a);
+                img[i].color = new Color(img[i].color.r, img[i].color.g, img[i].color.b, alpha);
             }
-            if (a < 0)
+            if (alpha < 0)
             {
                 Destroy(gameObject);
             }

@@ -11,7 +11,7 @@ public class Fader : MonoBehaviour
 {
     [SerializeField] float fadeSpeed;
 
-    float a;
+    float alpha;
     int fadeDirection;
 
     MaskableGraphic image;
@@ -21,15 +21,15 @@ public class Fader : MonoBehaviour
     {
         image = GetComponent<MaskableGraphic>();
         color = image.color;
-        a = image.color.a;
+        alpha = image.color.a;
         // Starts fading out, so a faded-in graphic disappears on its own after load.
         FadeOut();
     }
 
     public void Hide()
     {
-        a = 0;
-        image.color = new Color(color.r, color.g, color.b, a);
+        alpha = 0;
+        image.color = new Color(color.r, color.g, color.b, alpha);
     }
 
     public void FadeIn()
@@ -49,7 +49,7 @@ public class Fader : MonoBehaviour
     /// </summary>
     public bool FadeReady()
     {
-        if (fadeDirection == 1 && a == 1 || fadeDirection == -1 && a == 0)
+        if (fadeDirection == 1 && alpha == 1 || fadeDirection == -1 && alpha == 0)
             return true;
 
         return false;
@@ -65,9 +65,9 @@ public class Fader : MonoBehaviour
         {
             // At fadeSpeed 2 and 60 fps each frame changes alpha by about 0.033, so a full fade
             // takes half a second.
-            a += Time.unscaledDeltaTime * fadeDirection * fadeSpeed;
-            a = Mathf.Clamp01(a);
-            image.color = new Color(color.r, color.g, color.b, a);
+            alpha += Time.unscaledDeltaTime * fadeDirection * fadeSpeed;
+            alpha = Mathf.Clamp01(alpha);
+            image.color = new Color(color.r, color.g, color.b, alpha);
             yield return null;
         }
     }
