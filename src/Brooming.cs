@@ -129,11 +129,11 @@ public class Brooming : Interaction
         float dist = float.MaxValue;
         for (int i = 0; i < dirtPos.Count; i++)
         {
-            float temp = Vector3.Distance(staffMemberPosition, dirtPos[i]);
-            if (temp < dist)
+            float distance = Vector3.Distance(staffMemberPosition, dirtPos[i]);
+            if (distance < dist)
             {
                 nearestPos = dirtPos[i];
-                dist = temp;
+                dist = distance;
             }
         }
         return nearestPos;
