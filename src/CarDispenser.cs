@@ -134,10 +134,10 @@ public class CarDispenser : MonoBehaviour
         // keep being instantiated until the pool holds 4.
         if (pool.Count > 3)
         {
-            GameObject temp = pool[0];
+            GameObject car = pool[0];
             pool[0].SetActive(true);
             pool.RemoveAt(0);
-            return temp;
+            return car;
         }
         return null;
     }
